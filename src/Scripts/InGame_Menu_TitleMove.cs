@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InGame_Menu_TitleMove : MonoBehaviour {
+	public virtual void Show(bool bShow) {
+	}
+}

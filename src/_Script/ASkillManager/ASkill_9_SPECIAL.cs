@@ -1,0 +1,166 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ASkill_SPECIAL : ASkill_Base
+{
+	public ASkill_SPECIAL() { }
+	public override void UseSkill()
+	{
+		Debug.Log("USE : ASkill_SPECIAL");
+		Initialize();
+
+		// 잃은 체력 비율에 따른 데미지
+		int iDamage;
+		float fHpRatio = 1.0f - (float)m_pHUDManager.m_pParty.GetNowHP() / m_pHUDManager.m_pParty.m_iMaxHP;
+		iDamage = (int)(fHpRatio * 90000) + 10000;
+
+		StartCoroutine(SceneSkill_Shot(m_pOwner.m_iIndex, Info.GetIntToBubble(m_iBulletColor), iDamage));
+	}
+
+	IEnumerator SceneSkill_Shot(int iUnitIndex, EBubble eBulletColor, int iDamage)
+	{
+		// 같은 그림 뒤집기 그림자 켬
+		m_pBubbleManager.MakeShadow();
+
+		if (m_pScreenManager.m_bShowMovie)
+		{
+			// 전투 시작
+			m_pScreenManager.m_bPlayShotScene = true;
+
+			// 함선 전투
+			if(m_pScreenManager.m_pMyUnit.ContainsKey(iUnitIndex))
+			{
+				m_pScreenManager.m_bShowMyUnit = true;
+
+				// 본인의 화면이 될때까지 대기
+				while (m_pScreenManager.m_vMyScreen != m_pScreenManager.m_pTransform.localPosition)
+				{
+					yield return StartCoroutine(RUtil._WaitForSecound(0.1f));
+				}
+
+				// ZM 스킬 이펙트 재생 대기
+				yield return StartCoroutine(_Wait_ZM_Effect());
+
+				m_pScreenManager.m_fWaittingTime = 0;
+
+				// 공격
+				m_pScreenManager.m_pMyUnit[iUnitIndex].SetBulletPower(iDamage, true);
+				m_pScreenManager.m_pMyUnit[iUnitIndex].SetMainBullet(1);
+
+				// 공격할 대상
+				int iTarget;
+
+				// 생존 대상자 찾기
+				do
+				{
+					// 약간 대기
+					yield return StartCoroutine(RUtil._WaitForSecound(0.05f));
+
+					iTarget = UnityEngine.Random.Range(0, 5);
+				}
+				while (m_pScreenManager.m_bMonsterDeath[iTarget]);
+
+				// 공격
+				Ingame_ScreenManager.m_bWaitForShot = true;  
+				m_pScreenManager.SkillMyUnit(iUnitIndex, iTarget, eBulletColor, iDamage);
+				
+
+				// 공격 시퀀스가 종료될 때까지 대기
+				while (Ingame_ScreenManager.m_bWaitForShot)
+				{
+					yield return StartCoroutine(RUtil._WaitForSecound(0.1f));
+				}
+
+				// 기본 탄환으로 되돌림
+				m_pScreenManager.m_pMyUnit[iUnitIndex].SetBulletPower(300, true);
+				m_pScreenManager.m_pMyUnit[iUnitIndex].SetMainBullet(0);
+
+				// 적 전함이 보이는 화면으로 변경
+				m_pScreenManager.m_bShowMyUnit = false;
+				while (m_pScreenManager.m_vEnemyScreen != m_pScreenManager.m_pTransform.localPosition)
+				{
+					yield return StartCoroutine(RUtil._WaitForSecound(0.1f));
+				}
+
+				// 함선 공격 데미지 연출 코루틴 전개하고 대기
+				Ingame_ScreenManager.m_bWaitForBomb = true;
+				while (Ingame_ScreenManager.m_bWaitForBomb)
+				{
+					yield return StartCoroutine(RUtil._WaitForSecound(0.1f));
+				}
+
+				// 리액션 모션 종료 대기
+				yield return StartCoroutine(RUtil._WaitForSecound(0.5f));
+			}
+
+			// 파괴됨 연출까지 기다림
+			bool bRoop = true;
+			while (bRoop == true)
+			{
+				bRoop = false;
+
+				for (int i = 0; i < 5; ++i)
+				{
+					if (m_pScreenManager.m_pEnemyUnit.ContainsKey(i) 
+					&& m_pScreenManager.m_pEnemyUnit[i].IsDestoying())
+					{
+						bRoop = true;
+
+						// 파괴 연출이 끝날 때까지 대기
+						yield return StartCoroutine(RUtil._WaitForSecound(0.2f));
+					}
+				}
+			}
+
+			// 약간의 여유 시간 부여
+			yield return StartCoroutine(RUtil._WaitForSecound(0.5f));
+
+			// 승리확인
+			bool bAllDie = true;
+			for (int i = 0; i < 5; ++i)
+			{
+				if (m_pScreenManager.m_bMonsterDeath[i] == false)
+				{
+					bAllDie = false;
+					break;
+				}
+			}
+			if (bAllDie == true)
+			{
+				// 전투 종결
+				m_pScreenManager.m_bPlayNextScene = true;
+
+				// 라운드 클리어, 다음 씬으로 넘어가는 역할을 수행함
+				StartCoroutine(m_pScreenManager.ClearRound());
+
+				// 다음 씬 과정이 끝날 때까지 대기
+				while (m_pScreenManager.m_bPlayNextScene == true)
+				{
+					yield return StartCoroutine(RUtil._WaitForSecound(0.01f));
+				}
+			}
+
+			// 뭔가 나중에 정리하기 위하여 넣었음
+			m_pBubbleManager.BubbleResetCheck();
+			m_pScreenManager.m_bPlayShotScene = false;
+
+		}
+
+		m_pScreenManager.ResetBullet();			// 데미지 내림
+		m_pHUDManager.ResetAttackerDamage();	// 공격자 동기화
+
+		m_pBubbleManager.HideShadow();
+
+		/* 튜토리얼 5 진행 처리 */
+		if (InfoMyChar.m_bIsTutorialDungeon)
+		{
+			if (InfoMyChar.m_iTutorialStage == 5)
+			{
+				InfoMyChar.m_bIsWaitSkill = false;
+			}
+		}
+	}
+
+}
