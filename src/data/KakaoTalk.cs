@@ -19,7 +19,8 @@ public enum EBubble
 	eBubble_Heal,
 	eBubble_None,
 	eBubble_Disturb,
-	eBubble_Joker
+	eBubble_Joker,
+	EMPTY = eBubble_None
 }
 
 [Flags]
@@ -70,7 +71,9 @@ public enum EGoCheckError
 {
 	NO_ERROR,
 	OVER_COST,
-	LOW_RANK_OPERATOR
+	LOW_RANK_OPERATOR,
+	eGoCheckError_None = NO_ERROR,
+	SUCCESS = NO_ERROR
 }
 
 public enum EInventoryMode
@@ -83,7 +86,11 @@ public enum EInventoryMode
 	eInventoryMode_PowerUpSingleSelect,
 	eInventoryMode_PowerUpMultiSelect,
 	eInventoryMode_RobotBook,
-	eInventoryMode_Dummy
+	eInventoryMode_Dummy,
+	eInventoryMode_General,
+	eInventoryMode_Basic = eInventoryMode_General,
+	eInventoryMode_Normal = eInventoryMode_TeamSelect,
+	eInventoryMode_None = eInventoryMode_TeamSelect
 }
 
 public enum EInventory_Sort
@@ -170,7 +177,8 @@ public enum ELobbyType
 	eLobbyType_TimeAttackRank_Child,
 	eLobbuType_KakaoFriend,
 	eLobbyType_Colony_Normal2,
-	eLobbyType_Colony_Normal3
+	eLobbyType_Colony_Normal3,
+	eLobbyType_Hangar_Normal = eLobbyType_Colony_Normal
 }
 
 public enum ESkill

@@ -169,7 +169,7 @@ public class BattleMenuManager : MonoBehaviour {
 	}
 	
 	// 배틀 메뉴 팝업 오픈.
-	public void OpenBattleMessage(int iType) {
+	public void OpenBattleMessage(int iType = 0) {
 		if( m_pLobbyManager == null )
 			return;
 		

@@ -284,7 +284,7 @@ public class GameManager : InfoMyChar
         }
     }
 
-    public void ShowLoadingCicle(float fX, float fY, float fZ, bool bBackground = false )
+    public void ShowLoadingCicle(float fX = 0, float fY = 0, float fZ = 0, bool bBackground = false )
     {
         if (LoadingCircle.m_iCallCount == 0)
         {
@@ -1552,7 +1552,7 @@ public class GameManager : InfoMyChar
         m_bIsExitDialogOpen = false;       
     } 
 
-    public void OpenDialog( string strTitle, string strContext, string strOK, string strCancel)
+    public void OpenDialog( string strTitle, string strContext, string strOK, string strCancel = "")
     {
         if (m_pPopup_Dialog == null)
         {

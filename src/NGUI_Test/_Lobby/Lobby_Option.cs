@@ -121,7 +121,7 @@ public class Lobby_Option : OnClick_Parent
         CheckOption();
 	}
 	
-    public void Show(bool bShow)
+    public void Show(bool bShow = true)
     {
         if(m_bInitialize == false)
         {

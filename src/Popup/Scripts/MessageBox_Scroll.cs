@@ -90,7 +90,7 @@ public class MessageBox_Scroll : OnClick_Parent {
 	}
 	
 	// 메시지 박스 표현 용도
-	public void SetStyle(int iStyle, bool bIsAnimate){
+	public void SetStyle(int iStyle, bool bIsAnimate = true){
 		Initialize();
 		m_iStyle = iStyle;
 		m_bIsAnimate = bIsAnimate;

@@ -6,6 +6,14 @@ public class StringManager : MonoBehaviour
 	static Dictionary<int, string>[] m_mapGameString;
 	static bool m_bInitialize = false;
 	
+	// 언어 번호 : ES, BR 는 공지를 EN 으로 받는다
+	public enum LocalDef
+	{
+		EN = 1,
+		ES = 5,
+		BR = 6,
+	}
+
 	public static int m_iLocal = -1;
 	static int m_iLocalBase = -1;
 	

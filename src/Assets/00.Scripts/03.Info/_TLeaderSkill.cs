@@ -375,7 +375,7 @@ public struct _TLeaderSkill_BuffType
 		}
 	}
 	
-	public bool IsSameType( int iType1, int iType2 )
+	public bool IsSameType( int iType1, int iType2 = -1 )
 	{
 		if ( (m_iType & (1<<iType1)) != 0 )
 			return true;

@@ -131,7 +131,7 @@ public class SupportUsing : OnClick_Parent
 		strData[2] = WWW.EscapeURL( m_pLabel_Text_2.text , Encoding.UTF8 );
 
 
-		byte[] sendPacket;
+		_TPacket sendPacket;
 
 		sendPacket = GameManager.Instance.m_pPacketParser.Send_Notice( strData );
 
@@ -191,7 +191,7 @@ public class SupportUsing : OnClick_Parent
 
 		string strData = WWW.EscapeURL( m_pEmail_Message.text , Encoding.UTF8 );
 
-		byte[] sendPacket;
+		_TPacket sendPacket;
 		
 		sendPacket = GameManager.Instance.m_pPacketParser.Send_GMMail( m_pEmail_ID.text, strData, m_pEmail_Type.text, m_pEmail_Count.text );
 		

@@ -1292,7 +1292,7 @@ public class UI_LobbyManager : UISceneBase
         StartCoroutine(m_pLobbyTitle.Show(true));
     }
 
-    public void ShowRoboInfo(int iRobotBoxIndex, bool bShow)
+    public void ShowRoboInfo(int iRobotBoxIndex, bool bShow = true)
     {
         m_bisShowEnded[(int)Lobby_Gacha.getShowGetItem()] = false;
         m_pLobby_MyInfo.ActiveButton(false);

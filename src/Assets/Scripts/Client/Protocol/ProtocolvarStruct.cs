@@ -752,6 +752,12 @@ public struct _TGuerrillaColony
 		return iGuerrillaColonyIndex;
 	}
 
+	// 오늘 m_iGuerrillaTime 시부터 한 시간
+	public void GetOpenTime(out DateTime pDateTime_Start, out DateTime pDateTime_End)
+	{
+		pDateTime_Start	= RUtil.GetTimeNow().Date.AddHours(m_iGuerrillaTime);
+		pDateTime_End	= pDateTime_Start.AddHours(1);
+	}
 
 }
 

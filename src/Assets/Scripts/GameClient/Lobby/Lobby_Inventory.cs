@@ -4,20 +4,6 @@ using UnityEngine;
 
 public class Lobby_Inventory : MonoBehaviour
 {
-	public enum EInventoryMode
-	{
-		eInventoryMode_Dummy = -1,
-		eInventoryMode_General,
-		eInventoryMode_PowerUp,
-		eInventoryMode_Upgrade,
-		eInventoryMode_Storage,
-		eInventoryMode_TeamSelect,
-		eInventoryMode_RobotBook,
-		eInventoryMode_Sell,
-		eInventoryMode_PowerUpSingleSelect,
-		eInventoryMode_PowerUpMultiSelect
-	}
-
 	private UI_LobbyManager m_pLobbyManager;
 
 	private Lobby_Inventory_SelectOption m_pSelectOptionWnd;

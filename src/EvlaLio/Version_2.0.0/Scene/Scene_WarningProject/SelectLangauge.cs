@@ -32,7 +32,7 @@ public class SelectLangauge : OnClick_Parent
         return m_bShow;
     }
 
-    public void Show(bool bShow)
+    public void Show(bool bShow = true)
     {
         m_bShow = bShow;
         if (!m_bInitialize)

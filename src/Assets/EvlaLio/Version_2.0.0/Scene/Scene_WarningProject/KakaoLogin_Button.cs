@@ -18,7 +18,7 @@ public class KakaoLogin_Button : OnClick_Parent
         m_pTransform_Base = transform.Find("Base");
     }
 
-    public void Show(bool bShow)
+    public void Show(bool bShow = true)
     {
         Initialize();
         m_bIsShow = bShow;

@@ -3,6 +3,13 @@ using System.Collections;
 
 public class Lobby_Achieve_Popup : OnClick_Parent
 {
+	// Achieve_Manager._Achieve_Popup 의 종류 : Recv_Reward 는 목록에서 연 창 (진행도 / 보상 받기)
+	public enum eAchieveState
+	{
+		Complete_Simple	= (int)Define.Achievement_PopupShowType.ePopupShow_Starts,
+		Recv_Reward		= (int)Define.Achievement_PopupShowType.ePopupShow_Continue,
+	}
+
     private Transform m_pTransform_Base;
 
     private Transform m_pTransform_Button_Base;

@@ -163,7 +163,7 @@ public class Lobby_MessageBox : OnClick_Parent {
     }
 
     #region "MessageBoxType" 0 : 아무버튼도 없음, 1 : 확인버튼, 2 : 취소버튼, 3 : 확인,취소버튼, 4 : 일반 확인버튼, 5 : 확인,취소 일반 버튼
-    public void CreateMessageBox(string strTitle, string strText, int iType, int iValue = 0, bool bIsNotice = false) {
+    public void CreateMessageBox(string strTitle, string strText, int iType = 1, int iValue = 0, bool bIsNotice = false) {
         if ( m_bInitialize ) {
         } else {
             Initialize();

@@ -40,8 +40,8 @@ public class Ingame_Newbie_Order : OnClick_Parent
 		m_pLabel_Title				= m_pTransform_Popup_Base.Find("Label_Title").GetComponent<UILabel>();
 		m_pLabel_Context			= m_pTransform_Popup_Base.Find("Label_Context").GetComponent<UILabel>();
 
-		m_pLabel_Title.text			= StringManager.GetGameString((uint)SGS.order_popup_1);
-		m_pLabel_Context.text		= StringManager.GetGameString((uint)SGS.order_popup_2);
+		m_pLabel_Title.text			= StringManager.GetGameString((int)SGS.order_popup_1);
+		m_pLabel_Context.text		= StringManager.GetGameString((int)SGS.order_popup_2);
 		
 		StartCoroutine(_LoadResource());
 

@@ -765,7 +765,7 @@ public class Lobby_Gacha : OnClick_Parent
                 m_bIsRolling = true;
 
                 // get egg number
-                byte nEggNum = InfoMyChar.GetGachaGetItem2( i );
+                int nEggNum = InfoMyChar.GetGachaGetItem2( i );
                 m_pLobbyManager.ShowGetItem( nEggNum , m_iGachaBoxIndex );
 
                 if ( i == 10 )
@@ -820,7 +820,7 @@ public class Lobby_Gacha : OnClick_Parent
                     yield return StartCoroutine( RUtil._WaitForSecound( 0.1f ) );
                 }
 
-                byte nEggNum = InfoMyChar.GetGachaGetItem();
+                int nEggNum = InfoMyChar.GetGachaGetItem();
                 m_pLobbyManager.ShowGetItem( nEggNum , m_iGachaBoxIndex );
 
                 yield return StartCoroutine( RUtil._WaitForSecound( 0.2f ) );

@@ -100,7 +100,7 @@ public class RUtil : MonoBehaviour
         tTime = pCompareTime.AddSeconds(fDateTime);
     }
 
-    public static string SetDateTimeString(System.DateTime tTimeTarget, UILabel pLabel, int iType)
+    public static string SetDateTimeString(System.DateTime tTimeTarget, UILabel pLabel = null, int iType = 0)
     {
         System.TimeSpan tTimeGap = GetTimeNow().Subtract(tTimeTarget);
 
