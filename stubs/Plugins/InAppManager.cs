@@ -37,6 +37,11 @@ public class InAppManager : MonoBehaviour
 	void Deliver(string[] strMessage)
 	{
 		GameObject pObject = GameObject.Find(GAME_OBJECT);
+		if (pObject == null)
+		{
+			Debug.LogWarning("UnitySendMessage: no object " + GAME_OBJECT + " for " + strMessage[0]);
+			return;
+		}
 		if (strMessage.Length <= 2)
 		{
 			if (strMessage.Length == 1) pObject.SendMessage(strMessage[0]);

@@ -10,7 +10,9 @@
 //                         FrameStep and runs FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate,
 //                         WaitForEndOfFrame, destroys, pending scene loads.
 //   Host.Run(seconds)     frames until `seconds` of game time (Time.time) have passed (at least one frame).
-//   Host.Roots            the scene's root objects; Host.FindPath("A/B/C") finds an object by path without making one.
+//   Host.Roots            the scene's root objects; Host.FindPath("A/B/C"[, makeMissing]) finds an object by path.
+//   Host.IsSceneObject(go) whether go stands for part of a scene or prefab (so Find/GetComponent hand out its parts).
+//   Host.SendMessageTo(go, method, arg, hasArg)  SendMessage that tells whether some script received it.
 //   Host.Quit()           OnApplicationQuit, then every object is destroyed. Host.QuitRequested: Application.Quit was called.
 //   Host.Reset()          wipes every object, the clock, input, the prefs cache, resources cache and pending work.
 //   Host.ResourcesPath    the folder holding the Resources (default: found by walking up to src/Assets/Resources).
@@ -384,16 +386,36 @@ namespace UnityEngine
 		/// <summary>Makes a root object of a scene (a "scene object": its missing parts are handed out by Find/GetComponent).</summary>
 		public static GameObject CreateSceneRoot(string name) { return new GameObject(name, true, false); }
 		/// <summary>The object at "Root/Child/..." (exact names, inactive ones too), without making anything up.</summary>
-		public static GameObject FindPath(string path)
+		public static GameObject FindPath(string path) { return FindPath(path, false); }
+		/// <summary>
+		/// The object at "Root/Child/...". With <paramref name="makeMissing"/>, a missing part under a scene object is made
+		/// as Transform.Find makes it (the part a scene or prefab would hold); the root must exist.
+		/// </summary>
+		public static GameObject FindPath(string path, bool makeMissing)
 		{
 			string[] parts = path.Trim('/').Split('/');
+			GameObject first = null;
 			foreach (GameObject root in RootsSnapshot())
 			{
 				if (root.name != parts[0]) continue;
+				if (first == null) first = root;
 				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1), false);
 				if (t != null) return t.gameObject;
 			}
-			return null;
+			if (first == null || !makeMissing || parts.Length == 1) return null;
+			Transform made = first.transform.Find(string.Join("/", parts, 1, parts.Length - 1), true);
+			return made == null ? null : made.gameObject;
+		}
+		/// <summary>Whether the object stands for part of a scene or prefab (DESIGN "Scenes and prefabs are not in the project").</summary>
+		public static bool IsSceneObject(GameObject go) { return go != null && go.m_bSceneObject; }
+
+		/// <summary>SendMessage to one object (no "no receiver" error); true if some script had the method.</summary>
+		public static bool SendMessageTo(GameObject go, string method, object value, bool hasValue)
+		{
+			bool any = false;
+			foreach (Component c in go.m_listComponents.ToArray())
+				if (c is MonoBehaviour && !c.m_bDestroyed && Messages.Call(c, method, value, hasValue)) any = true;
+			return any;
 		}
 
 		internal static void RegisterRoot(GameObject go) { if (!s_listRoots.Contains(go)) s_listRoots.Add(go); }

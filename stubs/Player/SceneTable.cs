@@ -1,0 +1,59 @@
+// Stand-in for the game's scenes (not in the project): which root objects each scene holds and their root script,
+// as the code shows (DESIGN.md, "The player"). The roots are "scene objects": the parts the scripts look up under them
+// (Find) and the components those parts carry (GetComponent) are handed out by the engine stand-in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Player
+{
+	public static class SceneTable
+	{
+		/// <summary>Scene name -> its roots: (root object name, root script type or null).</summary>
+		public static readonly Dictionary<string, KeyValuePair<string, Type>[]> Scenes = new Dictionary<string, KeyValuePair<string, Type>[]>
+		{
+			// UI_WarmProject.OnStart; StartButtonClick and LangaugeButtonClick look it up with GameObject.Find("WarmingUp")
+			{ "1_Logo", new[] { Root("WarmingUp", typeof(UI_WarmProject)) } },
+			// CharacterManager: its children reach it as transform.parent x5 (UI/Camera/Anchor/Panel/X)
+			{ "1_1NewPlayer", new[] { Root("CharacterManager", typeof(CharacterManager)) } },
+			// UI_LobbyManager: GameObject.Find("LobbyManager") in many lobby scripts
+			{ "2_Lobby", new[] { Root("LobbyManager", typeof(UI_LobbyManager)) } },
+			// Ingame_Manager: its children reach it walking up the parents (RUtil.GetIngameManager)
+			{ "3_InGame", new[] { Root("InGame", typeof(Ingame_Manager)) } },
+			// the transition scene between steps
+			{ "empty", new KeyValuePair<string, Type>[0] },
+			// loaded additively by UI_LobbyManager._WaitGallavelNotice, which waits for GameObject.Find("GallavelBanner")
+			{ "GallavelBanner", new[] { Root("GallavelBanner", typeof(GallavelPopupNews)) } },
+		};
+
+		/// <summary>
+		/// Names the game's code makes itself with `new GameObject` after looking them up with GameObject.Find, so the
+		/// engine must not make them up (Info.GetActiveSkill_Ship: "ActiveSkill/Member_BattleShip"; Info.GetCustomScriptParent: "CustonScript").
+		/// </summary>
+		public static readonly string[] CodeMadeNames = { "Member_BattleShip", "CustonScript" };
+
+		static KeyValuePair<string, Type> Root(string name, Type script) { return new KeyValuePair<string, Type>(name, script); }
+
+		/// <summary>Makes this table the engine's scene loader.</summary>
+		public static void Install()
+		{
+			Host.SceneLoader = Load;
+			foreach (KeyValuePair<string, Type>[] roots in Scenes.Values)
+				foreach (KeyValuePair<string, Type> r in roots) Host.SceneRootNames.Add(r.Key);
+			foreach (string n in CodeMadeNames) Host.CodeMadeNames.Add(n);
+		}
+
+		/// <summary>Creates the scene's roots and adds their scripts (Awake runs now, Start before their first Update).</summary>
+		public static bool Load(string scene)
+		{
+			KeyValuePair<string, Type>[] roots;
+			if (!Scenes.TryGetValue(scene, out roots)) return false;
+			foreach (KeyValuePair<string, Type> r in roots)
+			{
+				GameObject go = Host.CreateSceneRoot(r.Key);
+				if (r.Value != null) go.AddComponent(r.Value);
+			}
+			return true;
+		}
+	}
+}
