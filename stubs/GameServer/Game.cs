@@ -1032,8 +1032,10 @@ namespace GameServer
 
         static Dictionary<string, object> PlayBlock(Play p)
         {
-            if (p == null) return D("playing_state", false, "monster_index_list", new List<object>(), "monster_level_list", new List<object>());
             Func<List<int>, List<object>> L = l => l.Select(x => (object)x).ToList();
+            if (p == null)   // not playing: empty lists (monster_list makes the client reset its wave lists)
+                return D("playing_state", false, "monster_list", new List<object>(), "monster_index_list", new List<object>(), "monster_level_list", new List<object>(),
+                         "drop_list", new List<object>(), "chestbox_list", new List<object>(), "plus_list", new List<object>());
             return D("playing_state", true, "start_ts", p.StartTs, "team_id", p.Team, "friend_id", p.Friend, "dungeon_id", p.Dungeon, "exp", p.Exp, "gold", p.Gold,
                      "monster_list", p.Waves.Select(w => (object)L(w)).ToList(), "monster_index_list", L(p.DropIndex), "monster_level_list", L(p.DropLevel),
                      "drop_list", L(p.Drop), "chestbox_list", L(p.Box), "plus_list", L(p.Plus));

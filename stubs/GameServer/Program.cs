@@ -11,7 +11,7 @@ namespace GameServer
         {
             string strText = null;
             for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--text") strText = args[i + 1];
-            using (var pServer = new Server(strText))
+            using (var pServer = new Server(strText) { Log = true })
             {
                 pServer.Start();
                 Console.WriteLine("GameServer: login 127.0.0.1:{0}, game :{1}, patch :{2}, chat :{3}; tables from {4}",

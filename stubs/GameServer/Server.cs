@@ -19,6 +19,7 @@ namespace GameServer
         public readonly Game Game;
         public readonly Patch Patch;
         public readonly Chat Chat = new Chat();
+        public bool Log;   // print each request and the start of its answer
         readonly List<string> m_listRequests = new List<string>();
         readonly List<HttpListener> m_listListeners = new List<HttpListener>();
         static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -88,6 +89,8 @@ namespace GameServer
                     var answer = Command(iPort == LoginPort, strPath, q < 0 ? "" : strRaw.Substring(q + 1));
                     if (answer != null) { body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer, Json)); strType = "application/json; charset=utf-8"; }
                 }
+                if (Log) Console.WriteLine("{0} :{1}{2} -> {3}", DateTime.Now.ToString("HH:mm:ss"), iPort, strRaw,
+                    body == null ? "404" : strType.StartsWith("application/json") ? Encoding.UTF8.GetString(body, 0, Math.Min(body.Length, 300)) : body.Length + " bytes");
                 c.Response.StatusCode = body == null ? 404 : 200;
                 c.Response.ContentType = strType;
                 body = body ?? Encoding.UTF8.GetBytes("not found");

@@ -7,8 +7,9 @@
 //   mousedown / mouseup    the left button goes down / up (one frame)
 //   key NAME               a key (ESC, RETURN, A, ...) down for one frame and up in the next
 //   type TEXT              the open on-screen keyboard gets TEXT and is done, then one frame
-//   show [PATH]            the active objects under PATH (all roots if none), indented, with scripts, label texts
-//                          and sprite names
+//   attach PATH SCRIPT     adds SCRIPT (a class name) to the prefab part at PATH, as its prefab would carry it
+//   show [PATH]            the active objects under PATH (all roots if none), indented, with scripts, label texts,
+//                          sprite names, and the alpha of NGUI panels and widgets that are not fully shown
 //   scene / prefs / quit   the loaded scene; the PlayerPrefs; OnApplicationQuit and stop
 // Blank lines and lines starting with '#' are skipped.
 using System;
@@ -94,6 +95,17 @@ namespace Player
 							else Show(go, 0, output);
 						}
 						break;
+					case "attach":
+						{
+							if (words.Length < 3) { output.WriteLine("error: attach PATH SCRIPT"); break; }
+							GameObject go = Host.FindPath(words[1], true);
+							if (go == null) { output.WriteLine("error: no object at " + words[1]); break; }
+							Type t = Host.FindComponentType(words[2]);
+							if (t == null) { output.WriteLine("error: no script " + words[2]); break; }
+							go.AddComponent(t);
+							output.WriteLine("attached " + t.Name + " to " + words[1]);
+							break;
+						}
 					case "scene": output.WriteLine("scene " + Application.loadedLevelName); break;
 					case "prefs":
 						foreach (KeyValuePair<string, object> kv in PlayerPrefs.All())
@@ -104,7 +116,7 @@ namespace Player
 						output.WriteLine("quit");
 						return false;
 					case "help":
-						output.WriteLine("commands: wait S | click PATH | press PATH true|false | send PATH METHOD [ARG] | mouse X Y | mousedown | mouseup | key NAME | type TEXT | show [PATH] | scene | prefs | quit");
+						output.WriteLine("commands: wait S | click PATH | press PATH true|false | send PATH METHOD [ARG] | mouse X Y | mousedown | mouseup | key NAME | type TEXT | attach PATH SCRIPT | show [PATH] | scene | prefs | quit");
 						break;
 					default:
 						output.WriteLine("error: unknown command " + words[0] + " (try help)");
@@ -123,9 +135,10 @@ namespace Player
 		static void Message(TextWriter output, string path, string method, object arg, bool hasArg, string done)
 		{
 			if (path.Length == 0) { output.WriteLine("error: no PATH"); return; }
-			GameObject go = Host.FindPath(path);
+			GameObject go = Host.FindPath(path, true);
 			if (go == null) { output.WriteLine("error: no object at " + path); return; }
 			if (!go.activeInHierarchy) { output.WriteLine("error: " + path + " is not active"); return; }
+			PrefabButtons.Ensure(go, method);
 			bool received = Host.SendMessageTo(go, method, arg, hasArg);
 			Host.Frame();
 			output.WriteLine(done + " " + path + (received ? "" : " (no script has " + method + ")"));
@@ -145,6 +158,10 @@ namespace Player
 				if (label != null) parts.Add("text=\"" + label.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\"", "\\\"") + "\"");
 				string sprite = Property(c, "UISprite", "spriteName");
 				if (sprite != null) parts.Add("sprite=\"" + sprite + "\"");
+				string alpha = Property(c, "UIPanel", "alpha") ?? Property(c, "UIWidget", "alpha");
+				float a;
+				if (alpha != null && float.TryParse(alpha, NumberStyles.Float, CultureInfo.InvariantCulture, out a) && a < 0.995f)
+					parts.Add(c.GetType().Name + ".alpha=" + a.ToString("0.00", CultureInfo.InvariantCulture));
 			}
 			output.WriteLine(indent + go.name + (scripts.Count > 0 ? " [" + string.Join(", ", scripts) + "]" : "") + (parts.Count > 0 ? " " + string.Join(" ", parts) : "") + (go.activeInHierarchy ? "" : " (inactive)"));
 			foreach (Transform child in go.transform)

@@ -3,6 +3,7 @@
 // (Find) and the components those parts carry (GetComponent) are handed out by the engine stand-in.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -55,5 +56,52 @@ namespace Player
 			}
 			return true;
 		}
+	}
+}
+
+namespace Player
+{
+	/// <summary>
+	/// The scripts the game's prefabs put on their buttons, which no code adds (the prefabs are not in the project).
+	/// A touch on a blank prefab part that no script receives gets, before the message is sent:
+	///  1. the script this table names for its path (the path ends with the key), else
+	///  2. OnClick_Child when an ancestor holds an OnClick_Parent: every popup of the game is built so
+	///     (notes A: "Each clickable child has an OnClick_Child, which walks up to the first OnClick_Parent").
+	/// The player's `attach PATH SCRIPT` adds any other script a prefab part would carry.
+	/// </summary>
+	public static class PrefabButtons
+	{
+		public static readonly List<KeyValuePair<string, Type>> Scripts = new List<KeyValuePair<string, Type>>
+		{
+			// the start button of the title (StartButtonClick: "UI_WarmingUp에 떠있는 시작하기 버튼")
+			new KeyValuePair<string, Type>("Prefeb_Title(Clone)/Panel_Main/Button", typeof(StartButtonClick)),
+		};
+
+		/// <summary>Gives a blank prefab part the script its prefab would have carried for <paramref name="method"/>; true if it added one.</summary>
+		public static bool Ensure(GameObject go, string method)
+		{
+			if (!Host.IsSceneObject(go) || (method != "OnClick" && method != "OnPress")) return false;
+			foreach (Component c in go.GetComponents<Component>())
+				if (c is MonoBehaviour && HasMethod(c.GetType(), method)) return false;
+			string path = Path(go.transform);
+			foreach (KeyValuePair<string, Type> kv in Scripts)
+				if ((path == kv.Key || path.EndsWith("/" + kv.Key)) && go.GetComponent(kv.Value) == null) { go.AddComponent(kv.Value); return true; }
+			for (Transform p = go.transform.parent; p != null; p = p.parent)
+				if (p.GetComponent<OnClick_Parent>() != null)
+				{
+					if (go.GetComponent<OnClick_Child>() != null) return false;
+					go.AddComponent<OnClick_Child>();
+					return true;
+				}
+			return false;
+		}
+
+		static bool HasMethod(Type t, string name)
+		{
+			for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly).Any(m => m.Name == name)) return true;
+			return false;
+		}
+		static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 	}
 }

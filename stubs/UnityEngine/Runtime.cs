@@ -445,6 +445,8 @@ namespace UnityEngine
 		internal static Type ConcreteTypeFor(Type t)
 		{
 			if (t.IsInterface || t.ContainsGenericParameters) return null;
+			if (t == typeof(Collider)) return typeof(BoxCollider);
+			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (!t.IsAbstract) return t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) ? null : t;
 			if (t == typeof(Collider)) return typeof(BoxCollider);
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
