@@ -391,6 +391,7 @@ namespace UnityEngine
 		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		public static void SetResolution(int width, int height, bool fullscreen) { s_iWidth = width; s_iHeight = height; fullScreen = fullscreen; }
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
+		internal static void Reset() { s_iWidth = 720; s_iHeight = 1280; fullScreen = true; orientation = ScreenOrientation.Portrait; sleepTimeout = SleepTimeout.SystemSetting; }
 	}
 
 	public static class SleepTimeout

@@ -405,12 +405,9 @@ namespace UnityEngine
 		public Matrix4x4 inverse { get { return Inverse(this); } }
 		public static Matrix4x4 Inverse(Matrix4x4 m)
 		{
-			float[] a = new float[16], inv = new float[16];
-			for (int i = 0; i < 16; i++) a[i] = m[i % 4, i / 4];
-			// a is row-major here: a[r*4+c]
-			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) a[r * 4 + c] = m[r, c];
+			// Gauss-Jordan on [m | I]
 			double[,] g = new double[4, 8];
-			for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) g[r, c] = a[r * 4 + c]; g[r, 4 + r] = 1; }
+			for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) g[r, c] = m[r, c]; g[r, 4 + r] = 1; }
 			for (int col = 0; col < 4; col++)
 			{
 				int piv = col; for (int r = col + 1; r < 4; r++) if (Math.Abs(g[r, col]) > Math.Abs(g[piv, col])) piv = r;

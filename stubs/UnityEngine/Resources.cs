@@ -51,9 +51,9 @@ namespace UnityEngine
 	public class ResourceRequest : AsyncOperation { internal Object m_pAsset; public Object asset { get { return m_pAsset; } } }
 	public class AssetBundleRequest : AsyncOperation
 	{
-		internal Object m_pAsset; internal Object[] m_allAssets;
+		internal Object m_pAsset;
 		public Object asset { get { return m_pAsset; } }
-		public Object[] allAssets { get { return m_allAssets ?? (m_pAsset == null ? new Object[0] : new[] { m_pAsset }); } }
+		public Object[] allAssets { get { return m_pAsset == null ? new Object[0] : new[] { m_pAsset }; } }
 	}
 	public class AssetBundleCreateRequest : AsyncOperation { internal AssetBundle m_pBundle; public AssetBundle assetBundle { get { return m_pBundle; } } }
 
@@ -137,30 +137,43 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, null); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		/// <summary>
+		/// A text asset when one is asked for (or nothing is) and the file exists; otherwise a placeholder of the asked type
+		/// (untyped: by UntypedKinds, else GameObject). One asset per path: a component type gives that component of the
+		/// same placeholder prefab that `Load(path) as GameObject` gives.
+		/// </summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (path == null) return null;
 			Type type = systemTypeInstance;
-			bool wantsText = type == null || type == typeof(Object) || type == typeof(TextAsset);
-			string key = path + "|" + (type == null ? "" : type.FullName);
-			Object cached;
-			if (s_cache.TryGetValue(key, out cached) && cached != null) return cached;
-			Object result = null;
-			if (wantsText)
+			if (type == null || type == typeof(Object) || type == typeof(TextAsset))
 			{
 				string file = TextAssetFile(path);
-				if (file != null) result = new TextAsset(System.IO.Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
-				else if (type == typeof(TextAsset)) { Debug.LogWarning("Resources.Load: no text asset at '" + path + "'"); return null; }
+				if (file != null) return Cached(path, typeof(TextAsset), () => new TextAsset(System.IO.Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)));
+				if (type == typeof(TextAsset)) { Debug.LogWarning("Resources.Load: no text asset at '" + path + "'"); return null; }
 			}
-			if (result == null)
+			if (type == null || type == typeof(Object))
 			{
-				if (type == null || type == typeof(Object))
-					foreach (KeyValuePair<string, Type> kind in UntypedKinds)
-						if (path.StartsWith(kind.Key, StringComparison.OrdinalIgnoreCase)) { type = kind.Value; break; }
-				result = Placeholders.Make(System.IO.Path.GetFileName(path.TrimEnd('/')), type);
+				type = typeof(GameObject);
+				foreach (KeyValuePair<string, Type> kind in UntypedKinds)
+					if (path.StartsWith(kind.Key, StringComparison.OrdinalIgnoreCase)) { type = kind.Value; break; }
 			}
-			s_cache[key] = result;
-			return result;
+			string name = System.IO.Path.GetFileName(path.TrimEnd('/'));
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = (GameObject)Cached(path, typeof(GameObject), () => Placeholders.Make(name, typeof(GameObject)));
+				return go.GetComponent(type);
+			}
+			return Cached(path, type, () => Placeholders.Make(name, type));
+		}
+		static Object Cached(string path, Type kind, Func<Object> make)
+		{
+			string key = path + "|" + kind.FullName;
+			Object o;
+			if (s_cache.TryGetValue(key, out o) && o != null) return o;
+			o = make();
+			if (o != null) s_cache[key] = o;
+			return o;
 		}
 		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { m_pAsset = Load(path) }; }
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_pAsset = Load(path, type) }; }
@@ -226,18 +239,26 @@ namespace UnityEngine
 		public string[] GetAllAssetNames() { return m_entries.Keys.OrderBy(k => k, StringComparer.Ordinal).ToArray(); }
 		public Object Load(string name) { return Load(name, null); }
 		public T Load<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
+		/// <summary>A zip entry of that name as a TextAsset; other asked types a placeholder, one per name (see Resources.Load).</summary>
 		public Object Load(string name, Type type)
 		{
 			if (m_bUnloaded || name == null) return null;
-			bool wantsText = type == null || type == typeof(Object) || type == typeof(TextAsset);
-			string key = name + "|" + (type == null ? "" : type.FullName);
+			byte[] data;
+			if ((type == null || type == typeof(Object) || type == typeof(TextAsset)) && m_entries.TryGetValue(name, out data))
+				return Cached(name, typeof(TextAsset), () => new TextAsset(name, data));
+			if (type == typeof(TextAsset)) return null;
+			if (type == null || type == typeof(Object)) type = typeof(GameObject);
+			if (typeof(Component).IsAssignableFrom(type))
+				return ((GameObject)Cached(name, typeof(GameObject), () => Placeholders.Make(name, typeof(GameObject)))).GetComponent(type);
+			return Cached(name, type, () => Placeholders.Make(name, type));
+		}
+		Object Cached(string name, Type kind, Func<Object> make)
+		{
+			string key = name + "|" + kind.FullName;
 			Object o;
 			if (m_loaded.TryGetValue(key, out o) && o != null) return o;
-			byte[] data;
-			if (wantsText && m_entries.TryGetValue(name, out data)) o = new TextAsset(name, data);
-			else if (type == typeof(TextAsset)) return null;
-			else o = Placeholders.Make(name, type);
-			m_loaded[key] = o;
+			o = make();
+			if (o != null) m_loaded[key] = o;
 			return o;
 		}
 		public Object LoadAsset(string name) { return Load(name); }
@@ -315,7 +336,6 @@ namespace UnityEngine
 		byte[] m_bytes = new byte[0];
 		Dictionary<string, string> m_headers = new Dictionary<string, string>();
 		AssetBundle m_pBundle;
-		bool m_bBundleWanted;
 
 		public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null) { }
 		public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
@@ -406,7 +426,17 @@ namespace UnityEngine
 				}
 			}
 			m_bDone = true;
+			// Unity does not log failed requests; a stand-in run is easier to follow when it says, once per address, that
+			// nothing answered (the game retries such requests forever).
+			Uri uri; Uri.TryCreate(m_strUrl, UriKind.Absolute, out uri);
+			string where = uri == null ? m_strUrl : uri.Host + ":" + uri.Port;
+			lock (s_setFailing)
+			{
+				if (m_strError == null) s_setFailing.Remove(where);
+				else if (s_setFailing.Add(where)) Debug.LogWarning("WWW failed: " + m_strUrl + ": " + m_strError);
+			}
 		}
+		static readonly HashSet<string> s_setFailing = new HashSet<string>();
 
 		/// <summary>Waits, up to <paramref name="seconds"/> of real time in all, for the pending requests, and completes the finished ones.</summary>
 		internal static void WaitForPending(float seconds)
@@ -463,7 +493,7 @@ namespace UnityEngine
 		public void Dispose() { }
 
 		/// <summary>As WWW but for a bundle: the answer's assetBundle (cache and version are not kept here).</summary>
-		public static WWW LoadFromCacheOrDownload(string url, int version) { WWW w = new WWW(url); w.m_bBundleWanted = true; return w; }
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return LoadFromCacheOrDownload(url, version); }
 
 		/// <summary>Unity's URL escaping: '+' for space, %xx (lower-case hex) for bytes outside letters, digits and -_.*</summary>

@@ -299,7 +299,7 @@ namespace UnityEngine
 				bool engine = SceneRules.IsEngineOrNgui(t);
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					// Unity serializes public and [SerializeField] fields; engine and NGUI components keep their whole state.
 					if (!engine && !f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) continue;
 					if (!IsSerializable(f.FieldType, engine)) continue;
@@ -771,7 +771,7 @@ namespace UnityEngine
 			lock (s_listPendingWWW) s_listPendingWWW.Clear();
 			Exceptions.Clear();
 			s_fFixedAccumulator = 0; QuitRequested = false; s_bInFrame = false;
-			Time.Reset(); Input.Reset(); PlayerPrefs.ResetCache(); Resources.ResetCache(); TouchScreenKeyboard.Reset();
+			Time.Reset(); Input.Reset(); PlayerPrefs.ResetCache(); Resources.ResetCache(); TouchScreenKeyboard.Reset(); Screen.Reset();
 			Application.s_strLoadedLevelName = ""; Application.s_iLoadedLevel = -1;
 			SceneManagement.SceneManager.Reset();
 		}
