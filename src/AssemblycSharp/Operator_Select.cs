@@ -64,6 +64,10 @@ public class Operator_Select : MonoBehaviour {
 			m_pOperator_Popup_Menu		= m_Panel_Popup_Menu.GetComponent("Operator_Popup_Menu") as Operator_Popup_Menu;
 			m_pOperator_Popup_Confirm	= m_Panel_Popup_Confirm.GetComponent("Operator_Popup_Confirm") as Operator_Popup_Confirm;
 			m_pOperator_Popup_Info		= m_Panel_Popup_Info.GetComponent("Operator_Popup_Info") as Operator_Popup_Info;
+			m_pOperator_Popup_Menu.m_pOperator_Select = m_pOperator_Popup_Confirm.m_pOperator_Select = m_pOperator_Popup_Info.m_pOperator_Select = this;
+			m_pOperator_Popup_Menu.m_pOperator_Popup_Confirm	= m_pOperator_Popup_Confirm;
+			m_pOperator_Popup_Menu.m_pOperator_Info			= m_pOperator_Popup_Info;
+			m_pOperator_Popup_Confirm.m_pOperator_Popup_Menu	= m_pOperator_Popup_Menu;
 			m_pOperator_Potrait_Anchor	= transform.Find("Panel_Operator_Select/Operator_Portrait_Anchor");
 
 			m_iSelectIndex_Before		= InfoMyChar.GetSelectCaptine();
@@ -205,6 +209,7 @@ public class Operator_Select : MonoBehaviour {
 
 		m_Transform_PopupBase.gameObject.SetActive(false);
 		m_Panel_Popup_Confirm.gameObject.SetActive(false);
+		m_Panel_Popup_Info.gameObject.SetActive(false);
 		StartCoroutine(OpenSceneAction());
 	}
 	public void CloseScene()

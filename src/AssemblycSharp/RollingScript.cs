@@ -35,6 +35,11 @@ public class RollingScript : MonoBehaviour
 		
 		m_pLabel				= transform.Find("Announcement").GetComponent<UILabel>();
 		
+		if(null == m_pRollingBackGround)
+		{
+			m_pRollingBackGround	= transform.Find("BackGround").GetComponent<UISprite>();
+		}
+		
 		vPos					= m_pLabel.transform.localPosition;
 
 		GameManager.Instance.m_pLocalizeManager.SetFont(gameObject);

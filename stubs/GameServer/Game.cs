@@ -75,7 +75,7 @@ namespace GameServer
         public string EncodingKey = "KEY_HERE";
         public string GmId = "GM_ID_PLACEHOLDER", GmPassword = "GM_PASSWORD_PLACEHOLDER";
         public Dictionary<string, string> Notices = new Dictionary<string, string>();   // language index -> "lobby|capsule"
-        public string NoticeXml = "";
+        public string NoticeXml = Notice.Xml;
         public Dictionary<string, Attach> Coupons = new Dictionary<string, Attach>();
         public Dictionary<string, int> CouponsLeft = new Dictionary<string, int>();     // redemptions left; absent = no limit
         public Dictionary<string, int> GemProducts = new Dictionary<string, int>();    // store product -> gems
@@ -294,7 +294,7 @@ namespace GameServer
             Add("G:event_ts_all/united", "602", r => EventTimes(), false);
             Add("G:server_time/common", "200", r => Ok("timestamp", Now()), false);
             Add("G:skillup_event_ts/common", "208", r => Ok("timestamp", ListTs), false);
-            Add("G:ping/common", "203", r => Ok(), true, true);
+            Add("G:ping/common", "203", r => Ok());   // TimeCounter sends it with the uid but no token
             Add("G:login", "103", Login);
             Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "51", "56", "95", "15", "240", "91", "300", "309" }));
             Add("G:init/user", "10", InitUser);
@@ -999,7 +999,7 @@ namespace GameServer
             if (r.A.AchvTs.ContainsKey(w.Index)) throw new Fail(Already);
             if (!Achieved(r.A, w)) throw new Fail(NotMet);
             r.A.AchvTs[w.Index] = Now();
-            return Ok();
+            return Ok("160", Achievements(r.A));   // the client marks it complete only from a 160 list
         }
 
         Dictionary<string, object> AchievementReward(Req r)
@@ -1011,7 +1011,9 @@ namespace GameServer
             r.A.AchvGetTs[w.Index] = Now();
             var blocks = new HashSet<string>();
             for (int i = 0; i < 5; i++) if (w.Types[i] > 0) Grant(r.A, w.Types[i], w.Values[i], 1, blocks);
-            return WithInfo(r.A, blocks);
+            var d = WithInfo(r.A, blocks);
+            ((Dictionary<string, object>)d["info"])["160"] = Achievements(r.A);   // and received only from a 160 list
+            return d;
         }
 
         #endregion

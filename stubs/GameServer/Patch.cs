@@ -41,7 +41,7 @@ namespace GameServer
         public byte[] Get(string strPath)
         {
             int i = strPath.IndexOf("/patch/");
-            if (i < 0) return null;
+            if (i < 0) return Notice.Get(strPath);
             string[] p = strPath.Substring(i + 7).Split('/');
             string strVersion = m_pGame.PatchVersion;
             if (p.Length == 1 && p[0] == "patch.txt")

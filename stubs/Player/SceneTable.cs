@@ -33,15 +33,24 @@ namespace Player
 		/// </summary>
 		public static readonly string[] CodeMadeNames = { "Member_BattleShip", "CustonScript" };
 
+		/// <summary>
+		/// Prefab parts their prefab holds inactive, which the code shows only when it needs them (Host.InactiveParts):
+		/// InGame_Unit shows "Enemy" (life bar, attack time) and "EnemyBuff" only on enemies (SetActive(true) in its setup);
+		/// the title shows its start button once the version check, patch and sign-in are done (UI_WarmProject.RoboAnimation).
+		/// </summary>
+		public static readonly string[] InactiveParts = { "Prefeb_Unit(Clone)/Enemy", "Prefeb_Unit(Clone)/EnemyBuff", "Prefeb_Title(Clone)/Panel_Main/Button" };
+
 		static KeyValuePair<string, Type> Root(string name, Type script) { return new KeyValuePair<string, Type>(name, script); }
 
 		/// <summary>Makes this table the engine's scene loader.</summary>
 		public static void Install()
 		{
 			Host.SceneLoader = Load;
+			Resources.PrefabMade = PrefabParts.Make;
 			foreach (KeyValuePair<string, Type>[] roots in Scenes.Values)
-				foreach (KeyValuePair<string, Type> r in roots) Host.SceneRootNames.Add(r.Key);
+				foreach (KeyValuePair<string, Type> r in roots) { Host.SceneRootNames.Add(r.Key); if (r.Value != null) Host.SceneRootScripts.Add(r.Value); }
 			foreach (string n in CodeMadeNames) Host.CodeMadeNames.Add(n);
+			foreach (string n in InactiveParts) Host.InactiveParts.Add(n);
 		}
 
 		/// <summary>Creates the scene's roots and adds their scripts (Awake runs now, Start before their first Update).</summary>
@@ -75,6 +84,12 @@ namespace Player
 		{
 			// the start button of the title (StartButtonClick: "UI_WarmingUp에 떠있는 시작하기 버튼")
 			new KeyValuePair<string, Type>("Prefeb_Title(Clone)/Panel_Main/Button", typeof(StartButtonClick)),
+			// the title's option button (LangaugeButtonClick: opens Prefeb/Public/Option through UI_WarmProject.ShowOptionClick)
+			new KeyValuePair<string, Type>("Prefeb_Title(Clone)/Panel_Main/Button_Option", typeof(LangaugeButtonClick)),
+			// the popup whose Y/N buttons report to it (Char_MessageBox: no code adds or looks it up; it forwards to CharacterManager)
+			new KeyValuePair<string, Type>("CharacterManager/UI/Camera/Anchor/Panel_Popup/Popup", typeof(Char_MessageBox)),
+			// the forced-update popup (GameManager.CheckServerVersion instantiates it and looks nothing up)
+			new KeyValuePair<string, Type>("Prefeb_DownloadNewVer(Clone)", typeof(DownLoadNewVer)),
 		};
 
 		/// <summary>Gives a blank prefab part the script its prefab would have carried for <paramref name="method"/>; true if it added one.</summary>
@@ -86,6 +101,11 @@ namespace Player
 			string path = Path(go.transform);
 			foreach (KeyValuePair<string, Type> kv in Scripts)
 				if ((path == kv.Key || path.EndsWith("/" + kv.Key)) && go.GetComponent(kv.Value) == null) { go.AddComponent(kv.Value); return true; }
+			// an OnClick_Parent the table names for an ancestor: the popup script the touched button reports to
+			for (Transform p = go.transform.parent; p != null; p = p.parent)
+				foreach (KeyValuePair<string, Type> kv in Scripts)
+					if (typeof(OnClick_Parent).IsAssignableFrom(kv.Value) && (Path(p) == kv.Key || Path(p).EndsWith("/" + kv.Key)) && !p.GetComponents<Component>().Any(c => kv.Value.IsInstanceOfType(c)))
+						p.gameObject.AddComponent(kv.Value);
 			for (Transform p = go.transform.parent; p != null; p = p.parent)
 				if (p.GetComponent<OnClick_Parent>() != null)
 				{

@@ -118,6 +118,8 @@ namespace UnityEngine
 		/// <summary>A prefab/asset: not in the scene, runs no lifecycle (only its Instantiate copies do).</summary>
 		internal bool m_bAsset;
 		internal bool m_bDontDestroyOnLoad;
+		/// <summary>The frame it was made in; a part rule 1 makes up takes its parent's (it was there as long as the parent).</summary>
+		internal int m_iMadeFrame = Time.frameCount;
 		string m_strTag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -205,7 +207,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = GetComponentNoAdd(type);
-			if (c == null && SceneRules.ShouldAdd(this, type)) c = AddComponent(type);
+			if (c == null && SceneRules.ShouldAdd(this, type)) { c = AddComponent(SceneRules.NamedScript(this, type)); SceneRules.StartIfSceneRan(c); }
 			return c;
 		}
 		/// <summary>Unity 4's GetComponent(string): by class name.</summary>
@@ -571,7 +573,9 @@ namespace UnityEngine
 				{
 					if (!makeMissing || !SceneRules.MayMakeChild(t)) return null;
 					GameObject go = new GameObject(part, true, t.m_pGameObject.IsAsset);
+					go.m_iMadeFrame = t.m_pGameObject.m_iMadeFrame;
 					go.m_pTransform.SetParent(t, false);
+					if (SceneRules.StartsInactive(go.m_pTransform)) go.m_bActiveSelf = false;
 					next = go.m_pTransform;
 				}
 				t = next;

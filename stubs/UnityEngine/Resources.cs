@@ -135,6 +135,12 @@ namespace UnityEngine
 				?? files.FirstOrDefault(f => string.Equals(System.IO.Path.GetFileNameWithoutExtension(f), file, StringComparison.OrdinalIgnoreCase));
 		}
 
+		/// <summary>
+		/// Called with (path, blank prefab) when a GameObject placeholder is made for a Resources path, so the player can give it
+		/// the parts its prefab carried that scripts find only by their components, not by name (stubs/Player PrefabParts.cs).
+		/// </summary>
+		public static Action<string, GameObject> PrefabMade;
+
 		public static Object Load(string path) { return Load(path, null); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		/// <summary>
@@ -161,10 +167,16 @@ namespace UnityEngine
 			string name = System.IO.Path.GetFileName(path.TrimEnd('/'));
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = (GameObject)Cached(path, typeof(GameObject), () => Placeholders.Make(name, typeof(GameObject)));
+				GameObject go = (GameObject)Cached(path, typeof(GameObject), () => Prefab(path, name));
 				return go.GetComponent(type);
 			}
-			return Cached(path, type, () => Placeholders.Make(name, type));
+			return Cached(path, type, () => type == typeof(GameObject) ? Prefab(path, name) : Placeholders.Make(name, type));
+		}
+		static Object Prefab(string path, string name)
+		{
+			GameObject go = (GameObject)Placeholders.Make(name, typeof(GameObject));
+			if (PrefabMade != null) PrefabMade(path, go);
+			return go;
 		}
 		static Object Cached(string path, Type kind, Func<Object> make)
 		{

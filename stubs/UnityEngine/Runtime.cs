@@ -5,6 +5,9 @@
 //   Host.SceneLoader      Func<string,bool>: scene name -> creates that scene's roots (Host.CreateSceneRoot); false if unknown.
 //   Host.SceneRootNames   names of roots that only a scene load makes (GameObject.Find never makes them up).
 //   Host.CodeMadeNames    names the game's own code creates with `new GameObject` (Find never makes them up either).
+//   Host.SceneRootScripts the scenes' root scripts: only a scene load adds them (rule 2 never makes one up, so a
+//                         lookup walking up for Ingame_Manager from the lobby's tutorial finds none, as in Unity).
+//   Host.InactiveParts    prefab parts ("Prefab(Clone)/Part" path endings) that their prefab holds inactive: rule 1 makes them so.
 //   Host.LoadScene(name)  loads a scene now, as Application.LoadLevel does at the end of a frame.
 //   Host.Frame()          one frame: waits (bounded, real time) for pending WWW requests, then advances the clock by
 //                         FrameStep and runs FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate,
@@ -212,9 +215,45 @@ namespace UnityEngine
 			if (go == null || !go.m_bSceneObject || go.m_bDestroyed) return false;
 			if (t == typeof(Transform) || !typeof(Component).IsAssignableFrom(t) || Host.ConcreteTypeFor(t) == null) return false;
 			if (IsEngineOrNgui(t)) return true;
+			if (Host.SceneRootScripts.Contains(t)) return false;
 			for (Transform p = go.transform.parent; p != null; p = p.parent)
 				if (p.gameObject.GetComponentNoAdd(t) != null) return false;
 			return true;
+		}
+		/// <summary>
+		/// The type rule 2 adds for T: a prefab named after a game script that derives from T carries that script (Lobby_List_v2
+		/// loads "Prefeb/Lobby/Lobby_List_ItemFriend" and asks its copy for the base Lobby_List_ItemBase); else T.
+		/// </summary>
+		public static Type NamedScript(GameObject go, Type t)
+		{
+			if (IsEngineOrNgui(t)) return t;
+			string name = go.name;
+			while (name.EndsWith("(Clone)")) name = name.Substring(0, name.Length - 7).TrimEnd();
+			Type named = name == t.Name ? null : Host.FindComponentType(name);
+			return named != null && !named.IsAbstract && t.IsAssignableFrom(named) ? named : t;
+		}
+		/// <summary>
+		/// A script rule 2 hands out on a part that has been in the scene since an earlier frame had its Start in Unity by
+		/// now (the scene's scripts start in its first frame): Start runs at once (Ingame_HUDManager's HUD reads
+		/// AnimationNumber, whose label is set in Start, frames after the scene loaded).
+		/// </summary>
+		internal static void StartIfSceneRan(Component c)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null || b.m_bStarted || !b.m_bAwoken || !b.isActiveAndEnabled || b.gameObject.m_iMadeFrame >= Time.frameCount) return;
+			b.m_bStarted = true;
+			Messages.Call(b, "Start");
+		}
+		/// <summary>A part rule 1 makes starts inactive when its path ends with one of Host.InactiveParts (its prefab held it so).</summary>
+		internal static bool StartsInactive(Transform t)
+		{
+			string path = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent)
+			{
+				path = p.name + "/" + path;
+				if (Host.InactiveParts.Contains(path)) return true;
+			}
+			return false;
 		}
 		/// <summary>Rule 1: only under a scene object does Transform.Find make a missing child.</summary>
 		internal static bool MayMakeChild(Transform parent) { return parent.gameObject.m_bSceneObject; }
@@ -357,6 +396,8 @@ namespace UnityEngine
 		public static Func<string, bool> SceneLoader;
 		public static readonly HashSet<string> SceneRootNames = new HashSet<string>();
 		public static readonly HashSet<string> CodeMadeNames = new HashSet<string>();
+		public static readonly HashSet<string> InactiveParts = new HashSet<string>();
+		public static readonly HashSet<Type> SceneRootScripts = new HashSet<Type>();
 		public static string ResourcesPath;
 		public static string PersistentDataPath;
 		public static TextWriter LogWriter = Console.Error;

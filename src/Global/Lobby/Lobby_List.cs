@@ -87,6 +87,7 @@ public class Lobby_List : MonoBehaviour
 	void Awake()
 	{
 		RUtil.GetLobbyManager(this.transform.parent, out m_pLobbyManager);
+		if( NewPrefep == null) NewPrefep = Resources.Load("Prefeb/pf_Context") as GameObject;
 
 		if( m_pScrollBar == null )
 		{

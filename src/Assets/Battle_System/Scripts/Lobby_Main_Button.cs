@@ -127,6 +127,8 @@ public class MainButton : OnClick_Parent {
 		m_vSelectPos[6] = vSwitchTemp;
 
 		m_pSelect = transform.Find("Sprite_Select").GetComponent<UISprite>();
+		m_pArrow_R = transform.Find("Arrow_R").GetComponent<UISprite>();
+		m_pArrow_L = transform.Find("Arrow_L").GetComponent<UISprite>();
 
 		m_pArrow_R.gameObject.SetActive(false);
 		m_pArrow_L.gameObject.SetActive(false);

@@ -627,6 +627,7 @@ public class UI_LobbyManager : UISceneBase
         m_pLobby_GetItem = trans.GetComponent<Lobby_Egg_Main>();
         gmObject = m_pBaseTrans.Find("Panel_MessageBox/Use_Gem").gameObject;
         m_pLobby_Using_Gem = gmObject.GetComponent<Lobby_Use_Gem>();
+        m_pMainList = m_pBaseTrans.Find("Panel_List").GetComponent<Lobby_List>();
 
         if (m_pLobbyMessageBox == null)
         {

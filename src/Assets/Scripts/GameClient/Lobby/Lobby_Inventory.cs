@@ -60,6 +60,7 @@ public class Lobby_Inventory : MonoBehaviour
 	{
 		GameManager.Instance.m_pLocalizeManager.SetFont(base.gameObject);
 		m_pScrollBar = base.transform.parent.parent.Find("ScrollBar").GetComponent<Lobby_Inventory_ScrollBar>();
+		base.transform.parent.parent.Find("HaveNum").GetComponent<Lobby_Inventory_HaveNum>();
 		RUtil.GetLobbyManager(base.transform.parent, out m_pLobbyManager);
 		m_bInitialize = true;
 	}
@@ -69,6 +70,10 @@ public class Lobby_Inventory : MonoBehaviour
 		if (!m_bInitialize)
 		{
 			Initialize();
+		}
+		if (m_pBoxBase == null)
+		{
+			m_pBoxBase = Resources.Load("Prefeb/Lobby/Inventory_Box") as GameObject;
 		}
 		while (m_listInventory.Count < 400)
 		{

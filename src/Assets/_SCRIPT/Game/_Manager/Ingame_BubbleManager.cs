@@ -316,6 +316,7 @@ public class Ingame_BubbleManager : OnClick_Parent {
 		m_pSprite_Ballground = transform.Find("BallGround").GetComponent<UISprite>();
 		m_pSprite_Stackground = transform.Find("BallParent/BallStack/BallGround").GetComponent<UISprite>();
 		m_pPrefabStrongCore		= Resources.Load("Prefeb/Game/Bubble/Prefeb_StrongBubble") as GameObject;
+		m_pPrefebCombo			= Resources.Load("Prefeb/Game/Prefeb_Combo") as GameObject;
 		RUtil.GetIngameManager(transform.parent, out m_pIngameManager);
 
 		GetParserIgnoreCore();

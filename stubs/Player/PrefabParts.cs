@@ -1,0 +1,48 @@
+// Stand-in for the parts of the game's prefabs (not in the project) that the scripts find only by their components,
+// never by name: GetComponentsInChildren<UISprite>() sorted by the children's names (Lobby_Title.Awake), or a script
+// that sits on a child of the prefab (UI_LobbyManager asks the copy of "Title" for its Lobby_Title and then finds
+// "Title/_TitleLeft/_TitleText", so the script is on the child "Title"), and scripts on a prefab's parts that no code
+// adds or starts. Parts found by name are handed out by the engine's scene-object rules; only these are made when
+// the blank prefab is.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Player
+{
+	public static class PrefabParts
+	{
+		/// <summary>Resources path of a prefab -> its parts: (path below the prefab, the components it carries).</summary>
+		public static readonly Dictionary<string, KeyValuePair<string, Type[]>[]> Parts = new Dictionary<string, KeyValuePair<string, Type[]>[]>
+		{
+			{ "Prefeb/Lobby/Title", new[] {
+				Part("Title", typeof(Lobby_Title)),
+				Part("Title/_TitleLeft/_TitleLeftBack", typeof(UISprite)),
+				Part("Title/_TitleLeft/_TitleLeftBack_Long", typeof(UISprite)),
+				Part("Title/_TitleLeft/_BtnBack", typeof(UISprite), typeof(Lobby_Title_BackButton)),
+				Part("Title/_TitleLeft/_TitleLeftBack_2/BackGround", typeof(UISprite)),
+				Part("Title/_TitleLeft/Arrow_R", typeof(UISprite)),
+				Part("Title/_TitleLeft/Arrow_L", typeof(UISprite)) } },
+			// the energy clock and bar of the player's info: each looks up its siblings through transform.parent
+			{ "Prefeb/Lobby/MyInfo", new[] {
+				Part("Text_Energy_Time", typeof(Lobby_MyInfo_EnergyText)),
+				Part("Bar_Energy", typeof(Lobby_MyInfo_EnergyBar)) } },
+			// the tutorial (lobby and battle): its root carries Info_Tutorial_Manager, which nothing adds (notes E1 J7)
+			{ "Prefeb/Tutorial/Prefeb_Tutorial_Base", new[] { Part("", typeof(Info_Tutorial_Manager)) } },
+		};
+
+		static KeyValuePair<string, Type[]> Part(string path, params Type[] types) { return new KeyValuePair<string, Type[]>(path, types); }
+
+		/// <summary>Gives a blank prefab made for a Resources path the parts the table names.</summary>
+		public static void Make(string path, GameObject prefab)
+		{
+			KeyValuePair<string, Type[]>[] parts;
+			if (!Parts.TryGetValue(path, out parts)) return;
+			foreach (KeyValuePair<string, Type[]> p in parts)
+			{
+				GameObject go = prefab.transform.Find(p.Key).gameObject;
+				foreach (Type t in p.Value) if (go.GetComponent(t) == null) go.AddComponent(t);
+			}
+		}
+	}
+}

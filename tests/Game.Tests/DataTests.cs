@@ -1,0 +1,144 @@
+// Data tables (issue 5): the game's own readers load every Text table and find the rows the jobs use, and the
+// lookup rules the jobs rest on hold on those rows.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("Game")]
+	public class DataTests
+	{
+		public DataTests(ServerFixture fixture) { }
+
+		// The managers as the program makes them: GameManager (DEVELOP_INFO, Achievement, Filter*), Info_GameManager (the rest).
+		static Info_GameManager Load(TextWriter pLog = null)
+		{
+			new Game();
+			Host.LogWriter = pLog ?? TextWriter.Null;
+			GameManager.Instance.ToString();
+			return Info_GameManager.Instance;
+		}
+
+		static void NamedInEveryLanguage(int iString)
+		{
+			for (int i = 0; i < DevelopInfo.GetNumLanguage(); i++)
+				Assert.DoesNotContain("Text Invalid", StringManager.GetGameString(iString, i));
+		}
+
+		[Fact]
+		public void ReadersLoadEveryTableAndFindTheJobsRows()
+		{
+			var log = new StringWriter();
+			Info_GameManager info = Load(log);
+			InfoMyChar.RefreshLevel();
+			GameManager.Instance.CheckPatchData();   // as GetPlayerInfo does: reads the reward tables too
+
+			// the starters CharacterManager offers, the ships, their skills, sprites and names
+			foreach (int iRobot in new[] { 1, 5, 9, 10000, 10001, 10002, 10003, 10004, 10005, 10006 })
+			{
+				_TInfoRobot r = info.m_pRobotManager.GetRobot(iRobot);
+				Assert.Equal(iRobot, r.m_iIndex);
+				Assert.Equal(iRobot, info.m_pRobotManager.GetSpriteRobot(iRobot).m_iIndex);
+				Assert.Equal(r.m_iSkill, info.m_pSkillManager.GetSkill(r.m_iSkill).m_iIndex);
+				Assert.Equal(r.m_iLeaderSkill, info.m_pSkillManager.GetLeaderSkill(r.m_iLeaderSkill).m_iIndex);
+				NamedInEveryLanguage(1000000 + iRobot);
+			}
+			InfoMyChar.SetSelectCaptine(1);   // ship skills read the pilot, as after the 95 block
+			foreach (int iSkill in Info_Ship_Manager.GetBattleShipSkillGroup(10006).m_iShipSkill)
+				Assert.Equal(iSkill, info.m_pSkillManager.GetSkill(iSkill).m_iIndex);
+			Assert.Equal(3, Info_Operator_Manager.GetOperatorDataCount());
+			Assert.Equal(1, Info_Operator_Manager.GetOperatorSkillData(Info_Operator_Manager.GetOperatorData(1).m_iSkill[0]).m_iIndex);
+
+			// the normal colony with its stages, the special and time-attack colonies; the monsters their groups name
+			Assert.Equal(3, info.m_pColony_Manager.GetColonyData_Data(13).m_iStageCount);
+			Assert.Equal(1010, info.m_pColony_Manager.GetColonyDataList_Title(1)[0].m_iColonyIndex);
+			Assert.Equal(1000010, info.m_pColony_Manager.GetColonyDataList_Title(1000)[0].m_iColonyIndex);
+			NamedInEveryLanguage(1500010);
+			for (int iGroup = 1; iGroup <= 4; iGroup++)
+			{
+				_TDungeon_MonsterGroup g = info.m_pInGame_Manager.GetDungeon_MonsterGroup(iGroup);
+				Assert.True(g.m_iMonsterCount > 0);
+				for (int i = 0; i < g.m_iMonsterCount; i++)
+					Assert.False(info.m_pInGame_Manager.GetDungeon_MonsterInfo(g.m_iMonster[i]).IsEmpty());
+			}
+			Assert.NotEqual(0, info.m_pGachaManager.GetSomeLareItem());
+			BattleMenuManager pMenu = GameManager.Instance.m_pBattleMenuManager;
+			Assert.Equal(3, pMenu.GetLeagueReward(3).m_iIndex);
+			for (int i = 1; i <= 3; i++) Assert.Equal(1, pMenu.GetTimeAttackReward(i, 1).m_iIndex);
+			Assert.Equal(4, GameManager.Instance.m_pAchieve_Manager.GetAchieveData(3).m_iComp_Con_SubIndex);
+
+			// no reader logged a cell it could not parse or a duplicate; only the patch bundle a first start lacks
+			Assert.DoesNotContain("Cant Convert", log.ToString());
+			Assert.DoesNotContain("Duplicate", log.ToString());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void LeaderSkillIdsDecodeToTheirTableRowsAndStrings()
+		{
+			Info_Skill_Manager pSkill = Load().m_pSkillManager;
+			// a plain id names strings 1100000/1200000 + id
+			Assert.Equal("Battle Spirit", pSkill.GetLeaderSkill(101).GetSpellName());
+			// id/1e6 = 1: a set skill; (id%1e6)/1e4 its set row; strings 11e6/12e6 + id
+			_TLeaderSkill tSet = pSkill.GetLeaderSkill(1010001);
+			Assert.Equal("Alpha Command", tSet.GetSpellName());
+			Assert.Equal("All robots ATK x1.2. Alpha set bonus.", tSet.GetSpellText());
+			Assert.Equal(1, pSkill.GetSetItemOption(1010001).m_iIndex);
+			// an id no row has falls back to row 0
+			Assert.Equal(0, pSkill.GetLeaderSkill(999).m_iIndex);
+		}
+
+		[Fact]
+		public void LevelFollowsTotalExp()
+		{
+			Load();
+			// as Recv_MyInfo sets it; LevelTable: level 2 from 10, 3 from 30, 4 from 60, 400 from 798000
+			foreach (int[] c in new[] { new[] { 0, 1 }, new[] { 29, 2 }, new[] { 40, 3 }, new[] { 798000, 400 } })
+			{
+				InfoMyChar.SetTotalEXP(c[0]);
+				InfoMyChar.RefreshLevel();
+				Assert.Equal(c[1], InfoMyChar.Info_iLevel);
+				if (c[1] != 3) continue;
+				// the lobby's bar and energy at level 3 with 40 exp
+				Assert.Equal(10, InfoMyChar.GetEXP());
+				Assert.Equal(30, InfoMyChar.GetRankUpEXP());
+				Assert.Equal(21, InfoMyChar.Info_iMaxEnergy);
+			}
+		}
+
+		[Fact]
+		public void ColonyIndexesSortIntoTheirCategories()
+		{
+			Info_Colony_Manager pColony = Load().m_pColony_Manager;
+			// index/1000 is the category (0 normal, 1 special, 9 tutorial, 1000 time attack); index%10 == 0 is the title row
+			Assert.Equal(10, pColony.GetColonyData_Title(12).m_iColonyIndex);
+			Assert.Equal(1010, pColony.GetColonyData_Title(1011).m_iColonyIndex);
+			Assert.Equal(9010, pColony.GetColonyData_Title(9011).m_iColonyIndex);
+			Assert.Equal(1000010, pColony.GetColonyData_Title(1000013).m_iColonyIndex);
+			Assert.Equal(-1, pColony.GetColonyData_Data(10).m_iColonyIndex);
+			Assert.True(pColony.GetIsNormalDungeon(13));
+			Assert.False(pColony.GetIsNormalDungeon(1011));
+			// the next stage is the following index in the same category; the last stays
+			Assert.Equal(13, pColony.GetColony_Next(12));
+			Assert.Equal(13, pColony.GetColony_Next(13));
+			Assert.Equal(1000012, pColony.GetColony_Next(1000011));
+		}
+
+		[Fact]
+		public void FilterStarsOutListedWordsInAnyCase()
+		{
+			Load();
+			FilterManager pFilter = GameManager.Instance.m_pFilterManager;
+			string s;
+			pFilter.CheckNicknameString("TheADMIN7", out s);
+			Assert.Equal("The***7", s);
+			pFilter.CheckNicknameString("Ace", out s);
+			Assert.Equal("Ace", s);
+			pFilter.CheckNicknameString("Idiot", out s);   // FilterMessage words are for chat only
+			Assert.Equal("Idiot", s);
+			pFilter.CheckMessageString("you Idiot, stupid", out s);
+			Assert.Equal("you ***, ***", s);
+		}
+	}
+}
