@@ -60,9 +60,10 @@ namespace GameServer
 
     public class Game
     {
-        // cmderr values the client maps: 104 not found, 107 already done, 109 condition not met; 500/501 coupons.
+        // cmderr values the client maps: 104 not found, 107 already done, 109 condition not met; coupons (Lobby_Static_Coupon):
+        // 500 expired, 501 not a valid code, 502 already used.
         public const int NotFound = 104, WrongPassword = 105, NotEnough = 106, Already = 107, Full = 108, NotMet = 109;
-        public const int CouponInvalid = 500, CouponUsed = 501;
+        public const int CouponInvalid = 501, CouponUsed = 502;
         const int EnergyMinutes = 5, InvenStart = 50, InvenStep = 5, InvenMaxAll = 500, FriendStep = 5, StartGold = 1000;
         const int RarePrice = 5, HelperPrice = 200, ContinuePrice = 1, SocialGem = 1, LeagueWinPoint = 10;
 
@@ -80,6 +81,9 @@ namespace GameServer
         public Dictionary<string, int> CouponsLeft = new Dictionary<string, int>();     // redemptions left; absent = no limit
         public Dictionary<string, int> GemProducts = new Dictionary<string, int>();    // store product -> gems
         public long StartTs, ListTs;
+        // Gacha events (301: gacha_type, event_type, event_sub_type, start_ts, end_ts) and the capsule-ticket period (212); none by default.
+        public List<Dictionary<string, object>> GachaEvents = new List<Dictionary<string, object>>();
+        public long TicketStart, TicketEnd;
         public int LeagueSeason, TimeAttackSeason;
 
         delegate Dictionary<string, object> Cmd(Req r);
@@ -296,7 +300,7 @@ namespace GameServer
             Add("G:skillup_event_ts/common", "208", r => Ok("timestamp", ListTs), false);
             Add("G:ping/common", "203", r => Ok());   // TimeCounter sends it with the uid but no token
             Add("G:login", "103", Login);
-            Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "51", "56", "95", "15", "240", "91", "300", "309" }));
+            Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "45", "51", "56", "95", "15", "240", "91", "300", "309" }));   // 45: a first log-in never calls GetFriendInfo
             Add("G:init/user", "10", InitUser);
             Add("G:notice/common", "201", r => { string s; if (!Notices.TryGetValue(r.S("lang_index"), out s)) s = Notices.Values.FirstOrDefault() ?? "|"; return Ok("notice", s); }, false);
             Add("G:notice_xml/common", "216", r => Ok("notice_xml", NoticeXml), false);
@@ -312,7 +316,7 @@ namespace GameServer
             Add("G:list_period_dungeon/dungeon", "75", r => Ok("list", PeriodDungeons()), false);
             Add("G:list_dungeon_event/event", "302", r => Ok("list", new List<object>()), false);
             Add("G:list_skillup_event/event", "304", r => Ok("list", new List<object>()), false);
-            Add("G:list_gacha_event/event", "301", r => Ok("list", new List<object>()), false);
+            Add("G:list_gacha_event/event", "301", r => Ok("list", GachaEvents.Select(e => (object)e).ToList()), false);
             Add("G:list_payback_event/event", "310", r => Ok("list", new List<object>()), false);
             Add("G:list_login_event/event", "303", r => Ok("list", new List<object> { LoginEvent() }), false);
             // lobby
@@ -457,7 +461,7 @@ namespace GameServer
             long lMonth = (long)(new DateTime(t.Year, t.Month, 1, 4, 0, 0) - Base).TotalMilliseconds;
             return Ok("204", D("timestamp", ListTs), "205", D("timestamp", ListTs), "206", D("timestamp", ListTs), "207", D("timestamp", lMonth),
                       "208", D("timestamp", ListTs), "217", D("timestamp", ListTs), "211", D(),
-                      "212", D("enabled", false, "start_ts", 0L, "end_ts", 0L),
+                      "212", D("enabled", TicketEnd > 0, "start_ts", TicketStart, "end_ts", TicketEnd),
                       "213", D("enabled", true, "start_ts", StartTs - 86400000L, "end_ts", StartTs + 30 * 86400000L, "start_ts_jp", StartTs - 86400000L, "end_ts_jp", StartTs + 30 * 86400000L),
                       "215", D("enabled", false, "start_ts", 0L, "end_ts", 0L));
         }

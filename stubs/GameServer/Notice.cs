@@ -12,9 +12,10 @@ namespace GameServer
     {
         public const int Width = 576, Height = 864;   // the size Lobby_Image_Notice shows a banner at
 
-        public static readonly string Xml =
-            "<BannerInfo><Banner><FileName>http://127.0.0.1:8111/notice/notice_01.png</FileName><LinkUrl>127.0.0.1:8111/notice/event.html</LinkUrl></Banner>" +
-            "<Banner><FileName>http://images.example/notice/notice_02.png</FileName><LinkUrl>http://images.example/notice/event.html</LinkUrl></Banner></BannerInfo>";
+        // One element a line, as the banner file is written (the client's reader needs the space between the elements).
+        public static readonly string Xml = "<BannerInfo>\n" +
+            "  <Banner>\n    <FileName>http://127.0.0.1:8111/notice/notice_01.png</FileName>\n    <LinkUrl>127.0.0.1:8111/notice/event.html</LinkUrl>\n  </Banner>\n" +
+            "  <Banner>\n    <FileName>http://images.example/notice/notice_02.png</FileName>\n    <LinkUrl>http://images.example/notice/event.html</LinkUrl>\n  </Banner>\n</BannerInfo>\n";
 
         // The body for a path on the patch server, or null.
         public static byte[] Get(string strPath)

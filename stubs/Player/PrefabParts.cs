@@ -29,6 +29,12 @@ namespace Player
 				Part("Bar_Energy", typeof(Lobby_MyInfo_EnergyBar)) } },
 			// the tutorial (lobby and battle): its root carries Info_Tutorial_Manager, which nothing adds (notes E1 J7)
 			{ "Prefeb/Tutorial/Prefeb_Tutorial_Base", new[] { Part("", typeof(Info_Tutorial_Manager)) } },
+			// the team setting's reset question: its buttons report to Lobby_TeamSetting_Popup, which nothing adds (notes C J8)
+			{ "Prefeb/Lobby/TeamSetting", new[] { Part("ResetPopup", typeof(Lobby_TeamSetting_Popup)) } },
+			// the robot info's back button: Lobby_RoboInfo_BackButton reaches Lobby_RoboInfo_v2 four parents up, so it sits here (notes C J7)
+			{ "Prefeb/Lobby/Prefab_RoboInfo", new[] { Part("Panel/Base/RoboInfo_TitleLeft_Base/Sprite_Back", typeof(Lobby_RoboInfo_BackButton)) } },
+			// the friend search: its root carries Lobby_Friend_Search beside Select_List_Context (both find "Label_ID"), which nothing adds (notes D J2)
+			{ "Prefeb/Lobby/Search_ID", new[] { Part("", typeof(Lobby_Friend_Search)) } },
 		};
 
 		static KeyValuePair<string, Type[]> Part(string path, params Type[] types) { return new KeyValuePair<string, Type[]>(path, types); }

@@ -1,0 +1,238 @@
+// Friends and mail jobs (notes D J1-J8), from the player: a second account on the server stand-in plays the other side.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The lobby as the social, chat and rank tests reach it.
+	public static class Lobby
+	{
+		public const string Base = "LobbyManager/Main/Camera/Anchor_Lobby/";
+		public const string Popup = Base + "Panel_MessageBox/";
+		public const string List = Base + "Panel_List";
+		public const string SubList = Base + "Lobby_List_v2(Clone)/Panel_List/Base/Item_Base/";
+		public const string Tabs = Base + "Panel_MainButton/MainButton/MainButton/";
+
+		// Another player, made on the server as its own client would make it.
+		public static GameServer.Account Other(GameServer.Server s, string strNick, int iExp = 0)
+		{
+			GameServer.Game g = s.Game;
+			g.Handle(true, "new", "", GameServer.Server.Query("password=pw&udid=other"));
+			GameServer.Account a = g.Accounts.Values.Last();
+			g.Handle(false, "init/user", a.Uid.ToString(), GameServer.Server.Query("nick=" + strNick + "&base_type=5"));
+			a.Exp = iExp;
+			return a;
+		}
+
+		// A new account that finished the tutorial, the server state set up, then a start to its lobby's first page.
+		public static Game Enter(GameServer.Server s, string strNick, Action<GameServer.Account> pSetup = null)
+		{
+			Game game = Flows.NewAccount(new Game(), strNick);
+			GameServer.Account me = s.Account(long.Parse(InfoMyChar.Info_UID));
+			game.Play("quit");
+			me.CapsuleRare = 1;
+			if (pSetup != null) pSetup(me);
+			game = Flows.LoginToLobby(new Game(game.DataPath));
+			// the notice, the beginner and the daily login bonus close with a touch each
+			foreach (string strButton in new[] { "MessageBox(Clone)/Base/Btn_OK/Btn_OK", "LogIn_Bonus_Beginer(Clone)/Panel_LogIn_Bonus/BackGround_Base/Button_OK/Sprite_OK",
+			                                     "LogIn_Bonus(Clone)/Panel_LogIn_Bonus/Background_Base/Button_OK/Sprite_OK" })
+			{
+				game.WaitShown(Popup + strButton, 10);
+				game.Play("click " + Popup + strButton);
+			}
+			Assert.True(game.WaitFor(() => UI_LobbyManager.GetNowLobbyType() == ELobbyType.eLobbyType_Colony_Normal, 10));
+			return game;
+		}
+
+		// A tab of the main menu, then the n-th row of the menu it lists (a row's touch sends OnClick(row) to the list).
+		public static void Menu(Game game, string strTab, int iRow, ELobbyType eOpens)
+		{
+			game.Play("click " + Tabs + strTab);
+			game.Wait(1.5f);
+			game.Play("send " + List + " OnClick " + iRow);
+			Assert.True(game.WaitFor(() => UI_LobbyManager.GetNowLobbyType() == eOpens, 10), "not " + eOpens + ": " + UI_LobbyManager.GetNowLobbyType());
+			game.Wait(1.5f);
+		}
+
+		public static void Friends(GameServer.Account a, GameServer.Account b) { long t = GameServer.Game.Now(); a.Friends[b.Uid] = t; b.Friends[a.Uid] = t; }
+	}
+
+	[Collection("Game")]
+	public class SocialTests
+	{
+		readonly ServerFixture m_Fixture;
+		GameServer.Server Server { get { return m_Fixture.Server; } }
+		public SocialTests(ServerFixture fixture) { m_Fixture = fixture; }
+
+		[Fact]
+		public void FriendListShowsFriendsSortsAndMarksAFavorite()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob"), carol = Lobby.Other(Server, "Carol", 5000);
+			Game game = Lobby.Enter(Server, "Alice", me => { Lobby.Friends(me, bob); Lobby.Friends(me, carol); });
+			Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbyType_Friend_List);
+			Assert.Equal("2/20", game.Label(Lobby.List + "/Lobby_FriendCount(Clone)/Label"));
+			string strRow = Lobby.SubList + "Lobby_List_ItemFriend(Clone)/Base/";
+			Assert.Equal("Friend", game.Label(strRow + "Label_Friend"));
+			Assert.Equal("Lv.1", game.Label(strRow + "Label_Lv"));
+			Assert.StartsWith("Played ", game.Label(strRow + "Label_TimeSpan"));
+
+			// the title's Sort button opens the options; by rank puts Carol (rank 32) first
+			game.Play("click " + Lobby.Base + "PanelMainBackGround/Title(Clone)/Title/_TitleRight");
+			game.Wait(1);
+			game.Play("click " + Lobby.List + "/SortMenu/Sprite_Btn_07");
+			game.Wait(2);
+			Assert.Equal("Carol", game.Label(strRow + "Label_ID"));
+			Assert.Equal("Rank 32", game.Label(strRow + "Label_Rank"));
+
+			// her popup's first button makes her a favorite, kept on this device only
+			game.Play("click " + strRow + "Sprite_BackGround");
+			game.WaitShown(Lobby.Popup + "Friend_Popup(Clone)");
+			Assert.Equal(carol.Uid.ToString(), game.Label(Lobby.Popup + "Friend_Popup(Clone)/Label_ID"));
+			game.Play("click " + Lobby.Popup + "Friend_Popup(Clone)/Btn1");
+			game.WaitShown(strRow + "Sprite_Favorit");
+			Assert.True(InfoMyChar.GetFriend(carol.Uid).m_bIsFavorite);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		// The search box of "Add Friend": a 10-digit ID, then its OK.
+		static void Search(Game game, long lUid)
+		{
+			string strBox = Lobby.List + "/Item_Base/Search_ID(Clone)/";
+			game.Play("click " + strBox + "Text_Input_Back");
+			game.Play("type " + lUid);
+			game.Play("click " + strBox + "Btn_OK");
+			game.Wait(2);
+		}
+		static string Message(Game game) { return game.Label(Lobby.Popup + "MessageBox(Clone)/Base/Panel_Contents/Grid/Text"); }
+
+		[Fact]
+		public void SearchShowsTheUserAndSendsAFriendRequest()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob");
+			Game game = Lobby.Enter(Server, "Alice");
+			Lobby.Menu(game, "5Friend", 1, ELobbyType.eLobbyType_Search_ID);
+			Search(game, bob.Uid);
+			string strPopup = Lobby.Base + "PanelMainBackGround/AddFriend_Popup(Clone)/";
+			game.WaitShown(strPopup + "Text_Name");
+			Assert.Equal("Bob", game.Label(strPopup + "Text_Name"));
+			Assert.Equal("ID: " + bob.Uid, game.Label(strPopup + "Text_ID"));
+			Assert.Equal("Friends 0/20", game.Label(strPopup + "Text_Friend"));
+			game.Play("click " + strPopup + "OK/OK");
+			game.Wait(2);
+			Assert.Equal("A friend request was sent to ID " + bob.Uid + ".", Message(game));
+			Assert.Equal(InfoMyChar.Info_UID, bob.Mails.Single(m => m.Type == 2).From.ToString());
+		}
+
+		[Fact]
+		public void SearchRefusesMyOwnIdAFriendAndAnUnknownId()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob");
+			Game game = Lobby.Enter(Server, "Alice", me => Lobby.Friends(me, bob));
+			Lobby.Menu(game, "5Friend", 1, ELobbyType.eLobbyType_Search_ID);
+			int iMark = Server.Requests.Count;
+			foreach (var c in new[] { Tuple.Create(long.Parse(InfoMyChar.Info_UID), "You cannot add yourself."), Tuple.Create(bob.Uid, "This player is already your friend."),
+			                          Tuple.Create(1999999999L, "Player not found.") })
+			{
+				Search(game, c.Item1);
+				Assert.Equal(c.Item2, Message(game));
+				game.Play("click " + Lobby.Popup + "MessageBox(Clone)/Base/Btn_OK/Btn_OK");
+				game.Wait(1);
+			}
+			Assert.DoesNotContain(Server.Requests.Skip(iMark), r => r.StartsWith("/add_friend/mail/") || r.StartsWith("/search/friend/" ) && !r.EndsWith("=1999999999"));
+		}
+
+		[Fact]
+		public void AcceptingARequestMakesBothFriendsAndRefusingDeletesIt()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob"), carol = Lobby.Other(Server, "Carol");
+			Game game = Lobby.Enter(Server, "Alice");
+			foreach (GameServer.Account a in new[] { bob, carol }) Server.Game.Handle(false, "add_friend/mail", a.Uid.ToString(), GameServer.Server.Query("to_uid=" + InfoMyChar.Info_UID));
+			string strRow = Lobby.SubList + "Lobby_List_ItemMail(Clone)/Base/", strShow = Lobby.List + "/Item_Base/Show_Friend_Reception(Clone)/";
+			Lobby.Menu(game, "5Friend", 2, ELobbyType.eLobbyType_Check_Mail);
+			Assert.Equal("Bob", game.Label(strRow + "Label_ID"));
+			game.Play("click " + strRow + "Btn_Accept");
+			game.WaitShown(strShow + "Label_Context");
+			Assert.Equal("Accept this friend request?", game.Label(strShow + "Label_Context"));
+			game.Play("click " + strShow + "Btn_OK");
+			game.Wait(2);
+			Assert.Contains(bob.Uid, Server.Account(long.Parse(InfoMyChar.Info_UID)).Friends.Keys);
+			Assert.Equal("Bob", InfoMyChar.Info_FriendList.Single().m_strFriendName);   // from the 45 list the answer carries
+
+			// the mailbox lists again from the server once its minute has passed on the device's clock: Carol's request is left, refused
+			InfoMyChar.Info_LastMailBoxOpenTime = InfoMyChar.Info_LastMailBoxOpenTime.AddMinutes(-1);
+			Lobby.Menu(game, "5Friend", 2, ELobbyType.eLobbyType_Check_Mail);
+			Assert.Equal("Carol", game.Label(strRow + "Label_ID"));
+			game.Play("click " + strRow + "Btn_Refuse");
+			game.WaitShown(strShow + "Label_Context");
+			game.Play("click " + strShow + "Btn_OK");
+			game.Wait(2);
+			GameServer.Account me = Server.Account(long.Parse(InfoMyChar.Info_UID));
+			Assert.Empty(me.Mails);
+			Assert.DoesNotContain(carol.Uid, me.Friends.Keys);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void RemovingAFriendTakesHimOffTheList()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob"), carol = Lobby.Other(Server, "Carol");
+			Game game = Lobby.Enter(Server, "Alice", me => { Lobby.Friends(me, bob); Lobby.Friends(me, carol); });
+			Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbyType_Friend_List);
+			string strRow = Lobby.SubList + "Lobby_List_ItemFriend(Clone)/Base/";
+			Assert.Equal("Bob", game.Label(strRow + "Label_ID"));
+			game.Play("click " + strRow + "Sprite_BackGround");
+			game.WaitShown(Lobby.Popup + "Friend_Popup(Clone)");
+			game.Play("click " + Lobby.Popup + "Friend_Popup(Clone)/Btn3");
+			game.Wait(2);
+			Assert.Equal("Carol", game.Label(strRow + "Label_ID"));
+			Assert.Equal("1/20", game.Label(Lobby.List + "/Lobby_FriendCount(Clone)/Label"));
+			Assert.Empty(bob.Friends);
+		}
+
+		[Fact]
+		public void AMailWrittenToAFriendReachesHisMailbox()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob");
+			Game game = Lobby.Enter(Server, "Alice", me => Lobby.Friends(me, bob));
+			Lobby.Menu(game, "5Friend", 3, ELobbyType.eLobbyType_Send_Mail);
+			game.Play("click " + Lobby.SubList + "Lobby_List_ItemFriend(Clone)/Base/Sprite_BackGround");
+			string strPopup = Lobby.Popup + "Send_Mail_Popup(Clone)/Base/Panel/";
+			game.WaitShown(strPopup + "Label_To");
+			Assert.Equal("To: Bob", game.Label(strPopup + "Label_To"));
+			game.Play("type Hello Bob!");   // the keyboard opens with the popup
+			game.Play("click " + strPopup + "Sprite_Send");
+			game.Wait(2);
+			Assert.Equal("Your mail has been sent.", Message(game));
+			GameServer.Mail m = bob.Mails.Single();
+			Assert.Equal(1, m.Type);
+			Assert.Equal("Hello Bob!", m.Content);
+		}
+
+		[Fact]
+		public void ReadingAMailClaimsItsGoldAndDeletesIt()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob");
+			Game game = Lobby.Enter(Server, "Alice", me => Lobby.Friends(me, bob));
+			GameServer.Account me2 = Server.Account(long.Parse(InfoMyChar.Info_UID));
+			Server.Game.Handle(false, "reward_mail/gm", "", GameServer.Server.Query("gm_id=" + Server.Game.GmId + "&gm_password=" + Server.Game.GmPassword +
+				"&to_uid=" + me2.Uid + "&content=Welcome&attach_type=3&attach_num=500"));
+			Server.Game.Handle(false, "send/mail", bob.Uid.ToString(), GameServer.Server.Query("subject=A&content=Hi&fid=" + me2.Uid));
+			int iGold = me2.Gold;
+			Lobby.Menu(game, "5Friend", 2, ELobbyType.eLobbyType_Check_Mail);
+			string strRow = Lobby.SubList + "Lobby_List_ItemMail(Clone)/Base/";
+			Assert.Equal("GM", game.Label(strRow + "Label_ID"));
+			game.Play("click " + strRow + "Btn_Reception");
+			string strMail = Lobby.Base + "Show_Mail(Clone)/";
+			game.WaitShown(strMail + "Panel_Text/Center/Label_Context");
+			Assert.Equal("Welcome", game.Label(strMail + "Panel_Text/Center/Label_Context"));
+			game.Play("click " + strMail + "Btn_OK");
+			game.Wait(2);
+			Assert.Equal(iGold + 500, me2.Gold);
+			Assert.Equal((iGold + 500).ToString("#,#"), game.Label(Lobby.Base + "Panel_AlwaysTop/MyInfo(Clone)/Text_Gold"));
+			Assert.Equal("Hi", me2.Mails.Single().Content);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+}
