@@ -636,7 +636,7 @@ namespace GameServer
             return WithInfo(r.A, new[] { "41", "23" });
         }
 
-        // Materials (any robot but the representative) feed the base: exp as the client's GetExp counts it, their plus values, and a chance of a skill level each
+        // Materials (any robot but the representative) feed the base: exp as the client's RefreshPowerUpMonster counts it, their plus values, and a chance of a skill level each
         // when they share the base's skill; a "great" (x1.5) or "perfect" (x2) bonus is drawn.
         Dictionary<string, object> Reinforce(Req r)
         {
@@ -655,7 +655,7 @@ namespace GameServer
             {
                 RobotInfo tm;
                 if (!T.Robots.TryGetValue(m.Index, out tm)) continue;
-                fExp += (int)(T.RobotLevel(m.Index, m.Exp) * tm.ExpBase * (tb != null && tb.Color1 == tm.Color1 ? 1.5f : 1f));
+                fExp += (int)Math.Round(T.RobotLevel(m.Index, m.Exp) * tm.ExpBase * (tb != null && tb.Color1 == tm.Color1 ? 1.5f : 1f));
             }
             if (a.VvipEnd > Now()) fExp *= 1.1;
             int iBonus = Rnd.Next(100) < 5 ? 2 : Rnd.Next(100) < 15 ? 1 : 0;
@@ -944,6 +944,24 @@ namespace GameServer
             return d;
         }
 
+        // Text/Recommend numbers its rewards as Lobby_Recommendation_Reward_Item shows them: 1 gold, 2 friend points, 3 gems,
+        // 4 ticket, 5 robot, 6/7 VIP/VVIP days.
+        void GrantRecommend(Account a, RewardRow w, HashSet<string> blocks)
+        {
+            int[] map = { 0, 3, 4, 1, 6, 5 };
+            for (int i = 0; i < 5; i++)
+            {
+                int t = w.Types[i], v = w.Values[i];
+                if (t >= 1 && t <= 5) Grant(a, map[t], v, 1, blocks);
+                else if (t == 6 || t == 7)
+                {
+                    long lAdd = v * 86400000L;
+                    if (t == 6) a.VipEnd = Math.Max(Now(), a.VipEnd) + lAdd; else a.VvipEnd = Math.Max(Now(), a.VvipEnd) + lAdd;
+                    blocks.Add("240");
+                }
+            }
+        }
+
         Dictionary<string, object> RecommendUser(Req r)
         {
             Account to = Get(r.L("to_uid"));
@@ -953,7 +971,7 @@ namespace GameServer
             to.RecommendCount++;
             var blocks = new HashSet<string> { "250" };
             var w = T.Recommend.FirstOrDefault(x => x.Index == 0);
-            if (w != null) GrantRow(r.A, w, blocks);
+            if (w != null) GrantRecommend(r.A, w, blocks);
             return WithInfo(r.A, blocks);
         }
 
@@ -964,7 +982,7 @@ namespace GameServer
             if (!r.A.RecommendRewards.Add(n)) throw new Fail(Already);
             var blocks = new HashSet<string> { "250" };
             var w = T.Recommend.Where(x => x.Index <= n).OrderByDescending(x => x.Index).FirstOrDefault();
-            if (w != null) GrantRow(r.A, w, blocks);
+            if (w != null) GrantRecommend(r.A, w, blocks);
             return WithInfo(r.A, blocks);
         }
 

@@ -29,6 +29,24 @@ namespace Player
 				Part("Bar_Energy", typeof(Lobby_MyInfo_EnergyBar)) } },
 			// the tutorial (lobby and battle): its root carries Info_Tutorial_Manager, which nothing adds (notes E1 J7)
 			{ "Prefeb/Tutorial/Prefeb_Tutorial_Base", new[] { Part("", typeof(Info_Tutorial_Manager)) } },
+			// the battle's bullets (Info_InGame_Manager's bullet table names them) carry their flight script, and the hit
+			// effects they leave end the volley: each bullet counts in Ingame_ScreenManager.AddBulletCount and its explosion
+			// counts out (SubBombCount); the battle waits for that before the enemies' turn
+			{ "Prefeb/Game/Prefeb_Bullet", new[] { Part("", typeof(InGame_Bullet_Bullet)) } },
+			{ "Prefeb/Game/Prefeb_Bullet_Plazma", new[] { Part("", typeof(InGame_Bullet_Bullet)) } },
+			{ "Prefeb/Game/Prefeb_Bazuka", new[] { Part("", typeof(InGame_Bullet_Bazuka)) } },
+			{ "Prefeb/Game/Prefeb_Bullet_Lightning", new[] { Part("", typeof(InGame_Bullet_Lightning)) } },
+			{ "Prefeb/Game/Prefeb_Beam", new[] { Part("", typeof(InGame_Bullet_Laser_Beam)) } },
+			{ "Prefeb/Game/Prefeb_Laser", new[] { Part("", typeof(InGame_Bullet_Laser)) } },
+			{ "Prefeb/Game/Prefeb_Ship_Missle", new[] { Part("", typeof(InGame_Bullet_Grenade)) } },
+			{ "Prefeb/Game/Prefeb_Bullet_Blackhole", new[] { Part("", typeof(InGame_Bullet_Blackhole)) } },
+			{ "Prefeb/Game/Prefeb_Melee", new[] { Part("", typeof(InGame_Bullet_Melee)) } },
+			{ "Prefeb/Game/Prefeb_Red_Strike", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
+			{ "Prefeb/Game/Prefeb_Blue_Strike", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
+			{ "Prefeb/Game/Prefeb_Violet_Strike", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
+			{ "Prefeb/Game/Prefeb_Explosion_Bazuka", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
+			{ "Prefeb/Game/Prefeb_Explosion_Lightning", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
+			{ "Prefeb/Game/Prefab_Explosion_Ship_Missile", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
 			// the team setting's reset question: its buttons report to Lobby_TeamSetting_Popup, which nothing adds (notes C J8)
 			{ "Prefeb/Lobby/TeamSetting", new[] { Part("ResetPopup", typeof(Lobby_TeamSetting_Popup)) } },
 			// the robot info's back button: Lobby_RoboInfo_BackButton reaches Lobby_RoboInfo_v2 four parents up, so it sits here (notes C J7)

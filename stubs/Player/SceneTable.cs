@@ -25,6 +25,9 @@ namespace Player
 			{ "empty", new KeyValuePair<string, Type>[0] },
 			// loaded additively by UI_LobbyManager._WaitGallavelNotice, which waits for GameObject.Find("GallavelBanner")
 			{ "GallavelBanner", new[] { Root("GallavelBanner", typeof(GallavelPopupNews)) } },
+			// the GM panel (SupportUsing; the code names no scene for it): its packets need the server address the title sets
+			// (UI_WarmProject._ServerSetting), so the scene holds the title beside it; the player starts it with `Player GM`
+			{ "GM", new[] { Root("WarmingUp", typeof(UI_WarmProject)), Root("SupportUsing", typeof(SupportUsing)) } },
 		};
 
 		/// <summary>
@@ -36,9 +39,10 @@ namespace Player
 		/// <summary>
 		/// Prefab parts their prefab holds inactive, which the code shows only when it needs them (Host.InactiveParts):
 		/// InGame_Unit shows "Enemy" (life bar, attack time) and "EnemyBuff" only on enemies (SetActive(true) in its setup);
+		/// the battle's popups show the continue offer and the skill question when they are called (Ingame_PopupManager);
 		/// the title shows its start button once the version check, patch and sign-in are done (UI_WarmProject.RoboAnimation).
 		/// </summary>
-		public static readonly string[] InactiveParts = { "Prefeb_Unit(Clone)/Enemy", "Prefeb_Unit(Clone)/EnemyBuff", "Prefeb_Title(Clone)/Panel_Main/Button" };
+		public static readonly string[] InactiveParts = { "Prefeb_Unit(Clone)/Enemy", "Prefeb_Unit(Clone)/EnemyBuff", "Panel_Popup/Continue", "Panel_Popup/InGame_MessageBox", "Prefeb_Title(Clone)/Panel_Main/Button" };
 
 		static KeyValuePair<string, Type> Root(string name, Type script) { return new KeyValuePair<string, Type>(name, script); }
 

@@ -344,6 +344,7 @@ namespace UnityEngine
 		readonly string m_strUrl;
 		Task<Tuple<int, string, byte[], Dictionary<string, string>>> m_task;
 		bool m_bDone;
+		float m_fSentAt = Time.time;
 		string m_strError;
 		byte[] m_bytes = new byte[0];
 		Dictionary<string, string> m_headers = new Dictionary<string, string>();
@@ -458,7 +459,7 @@ namespace UnityEngine
 			if (pending.Length == 0) return;
 			try { Task.WaitAll(pending.Select(w => (Task)w.m_task).ToArray(), TimeSpan.FromSeconds(seconds)); } catch (Exception) { }
 			foreach (WWW w in pending)
-				if (w.m_task.IsCompleted)
+				if (w.m_task.IsCompleted && Time.time >= w.m_fSentAt + Host.WwwLatency)
 				{
 					w.Complete();
 					lock (Host.s_listPendingWWW) Host.s_listPendingWWW.Remove(w);

@@ -22,6 +22,7 @@
 //   Host.PersistentDataPath  overrides Application.persistentDataPath (default: env PERSISTENT_DATA_PATH or a user folder).
 //   Host.Exceptions       exceptions thrown by game code inside callbacks (logged like Unity and kept for tests).
 //   Host.LogWriter        where Debug.Log writes (standard error by default).
+//   Host.WwwLatency       game time a WWW takes at least (0 by default; a test sets it where the game relies on a delay).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -400,6 +401,11 @@ namespace UnityEngine
 		public static readonly HashSet<Type> SceneRootScripts = new HashSet<Type>();
 		public static string ResourcesPath;
 		public static string PersistentDataPath;
+		/// <summary>
+		/// Game time a WWW takes at least (default 0: done when the answer is in). A real network takes a while: a test sets it where
+		/// the game relies on that (BattleMenuManager reopens the Lobby_BattleMessage whose close animation is still running).
+		/// </summary>
+		public static float WwwLatency;
 		public static TextWriter LogWriter = Console.Error;
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static bool QuitRequested { get; internal set; }
@@ -801,6 +807,7 @@ namespace UnityEngine
 		/// <summary>A clean start for a test: every object gone (no callbacks), clock, input, prefs cache and queues reset.</summary>
 		public static void Reset()
 		{
+			WwwLatency = 0;
 			foreach (GameObject root in s_listRoots.ToArray())
 				foreach (Transform t in root.transform.SubtreeList())
 				{

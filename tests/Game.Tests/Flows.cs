@@ -34,9 +34,9 @@ namespace Game.Tests
 		}
 
 		// First start: choose the language, accept the terms, and wait until the title shows its start button.
-		public static Game FirstStartToTitle(Game game, int iLanguage = 1)
+		public static Game FirstStartToTitle(Game game, int iLanguage = 1, string strScene = "1_Logo")
 		{
-			game.Start();
+			game.Start(strScene);
 			game.WaitShown(Language + "Panel_Langauge");
 			game.Play("click " + Language + "Panel_Langauge/" + iLanguage);
 			game.Play("click " + Language + "Panel_Popup/Y");

@@ -42,8 +42,8 @@ namespace Game.Tests
 			Player.SceneTable.Install();
 		}
 
-		// Loads the first scene as the player does.
-		public Game Start() { Host.LoadScene("1_Logo"); return this; }
+		// Loads the first scene as the player does (another one as the player's first-scene argument names it).
+		public Game Start(string strScene = "1_Logo") { Host.LoadScene(strScene); return this; }
 
 		// Runs one of the player's commands and returns what it answered.
 		public string Do(string strLine)

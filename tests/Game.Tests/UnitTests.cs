@@ -50,6 +50,7 @@ namespace Game.Tests
 		public static void Menu(this Game game, string strTab, ELobbyType eScreen, string strRow)
 		{
 			game.Tab(strTab, eScreen);
+			game.Wait(1);
 			game.Row(strRow);
 			game.Wait(1);
 		}
@@ -65,7 +66,8 @@ namespace Game.Tests
 		// The robot a cell shows, by its server slot.
 		public static long Slot(int iCell) { return InfoMyChar.GetRobotData(InfoMyChar.ConvertSlotIndexToSort(iCell)).m_lServerIndex; }
 
-		public static void Popup1(this Game game, int iCell, int iButton)
+		// A cell, then button N of its popup (1 favorite/base/select, 2 info, 4 representative).
+		public static void PopupButton(this Game game, int iCell, int iButton)
 		{
 			game.Tap(iCell);
 			game.Play("click " + Popup + "Button_" + (iButton - 1) + "/Menu" + iButton);
@@ -144,7 +146,7 @@ namespace Game.Tests
 			Units.CloseInfo(game);
 
 			long lSlot = Units.Slot(2);
-			game.Popup1(2, 4);
+			game.PopupButton(2, 4);
 			Assert.Equal("/set/leader/murodem/" + InfoMyChar.Info_UID + "?slot_index=" + lSlot, Units.LastRequest(m_Server, "set/leader"));
 			Assert.Equal(lSlot, Account.Leader);
 			Assert.Equal("robo_icon_0016", game.Icon(0));
@@ -156,7 +158,7 @@ namespace Game.Tests
 		{
 			var game = Units.Start(m_Fixture, null, 5, 3, 13, 5);
 			game.Menu("2Monster", ELobbyType.eLobbyType_Robot, "Robot Storage");
-			game.Popup1(1, 1);
+			game.PopupButton(1, 1);
 			Assert.Equal("star_white", game.Mark(1));
 			long lSlot = Units.Slot(1);
 			Assert.Contains("\t" + lSlot, File.ReadAllText(Path.Combine(game.DataPath, "MyFavorite")));
@@ -199,7 +201,7 @@ namespace Game.Tests
 		{
 			var game = Units.Start(m_Fixture, null, 5, 3, 13, 5, 16, 10);
 			game.Menu("2Monster", ELobbyType.eLobbyType_Robot, "Power Up");
-			game.Popup1(3, 1);
+			game.PopupButton(3, 1);
 			string LevelUp = Units.Base + "Inventory_LevelUp(Clone)/Inventory_LevelUp/";
 			game.Play("click " + LevelUp + "Btn_Select");
 			game.Wait(1);
@@ -230,7 +232,7 @@ namespace Game.Tests
 			var game = Units.Start(m_Fixture, a => a.Gold = 5000, 1, 20, 21, 1);
 			game.Menu("2Monster", ELobbyType.eLobbyType_Robot, "Evolve");
 			Assert.Equal(0.2f, game.Alpha(2));   // the material has nothing to evolve into
-			game.Popup1(1, 1);
+			game.PopupButton(1, 1);
 			string Upgrade = Units.Base + "Inventory_Upgrade(Clone)/Inventory_Upgrade/";
 			Assert.Equal("robo_icon_0021", game.Find(Upgrade + "Resource/0").GetComponent<UISprite>().spriteName);
 			Assert.Equal("2000", game.Label(Upgrade + "Resource/Label_Price"));
@@ -253,10 +255,10 @@ namespace Game.Tests
 			string Party = Units.Base + "PanelMainBackGround/TeamSetting(Clone)/Main/TeamSetting_Party(Clone)";
 			game.Play("send " + Party + " OnChildClick Sprite_Unit1");
 			game.Wait(1);
-			game.Popup1(1, 1);
+			game.PopupButton(1, 1);
 			game.Play("send " + Party + " OnChildClick Sprite_Unit2");
 			game.Wait(1);
-			game.Popup1(2, 1);
+			game.PopupButton(2, 1);
 			Assert.Equal("Lv.3\nCost 3", game.Label(Party + "/Level_02"));
 			Assert.Equal("Leader Skill: Battle Spirit", game.Label(Party + "/Label_LeaderSkillTitle"));
 			Assert.Equal("[000000]21/26", game.Label(Party + "/Label_Cost"));   // 3 + 3 + 10 and the battleship's 5

@@ -2113,6 +2113,9 @@ public class UI_LobbyManager : UISceneBase
                     case 13://제작자
                         OnCredits();
                         break;
+                    case 14://추천인
+                        m_eNextLobbyType = ELobbyType.eLobbyType_Recommend;
+                        break;
                     case 1001:
                         break;
 
