@@ -237,6 +237,9 @@ namespace GameServer
                 case "250": return D("did_recommend", a.RecommendedUid != 0, "get_recommend_count", a.RecommendCount, "get_reward_list", a.RecommendRewards.Select(i => (object)i).ToList());
                 case "300": return D("sum", a.MonthLogins);
                 case "309": return D("sum", a.BeginnerLogins, "join_date", Time(a.JoinTs).ToString("yyyyMMdd", CultureInfo.InvariantCulture));
+                // Kakao: whom this player invited and sent gifts (the client asks for neither: answers and the log-in carry them)
+                case "811": return D("count", a.KakaoInvites.Count, "invite_list", a.KakaoInvites.Select(k => (object)D("kakao_id", k)).ToList());
+                case "820": return D("send_list", a.KakaoGifts.Select(g => (object)D("kakao_id", g.Key, "uid", Accounts.Values.Where(x => x.KakaoId == g.Key).Select(x => x.Uid).FirstOrDefault(), "send_ts", g.Value)).ToList());
             }
             return D();
         }
@@ -300,7 +303,7 @@ namespace GameServer
             Add("G:skillup_event_ts/common", "208", r => Ok("timestamp", ListTs), false);
             Add("G:ping/common", "203", r => Ok());   // TimeCounter sends it with the uid but no token
             Add("G:login", "103", Login);
-            Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "45", "51", "56", "95", "15", "240", "91", "300", "309" }));   // 45: a first log-in never calls GetFriendInfo
+            Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "45", "51", "56", "95", "15", "240", "91", "300", "309", "811", "820" }));   // 45: a first log-in never calls GetFriendInfo
             Add("G:init/user", "10", InitUser);
             Add("G:notice/common", "201", r => { string s; if (!Notices.TryGetValue(r.S("lang_index"), out s)) s = Notices.Values.FirstOrDefault() ?? "|"; return Ok("notice", s); }, false);
             Add("G:notice_xml/common", "216", r => Ok("notice_xml", NoticeXml), false);
@@ -384,10 +387,10 @@ namespace GameServer
             Add("G:continue/dungeon", "55", r => { if (r.A.Play == null || r.A.Play.Dungeon != r.I("dungeon_id")) throw new Fail(NotFound); Spend(r.A, ContinuePrice); return Ok("gem", Block(r.A, "22")); });
             Add("G:restart/dungeon", "110", RestartDungeon);
             // Kakao
-            Add("G:kakao/invite", "810", r => { if (!r.A.KakaoInvites.Add(r.S("k_uid"))) throw new Fail(Already); return Ok(); });
-            Add("G:kakao/info_invite", "811", r => Ok("count", r.A.KakaoInvites.Count, "invite_list", r.A.KakaoInvites.Select(k => (object)D("kakao_id", k)).ToList()));
+            Add("G:kakao/invite", "810", r => { if (!r.A.KakaoInvites.Add(r.S("k_uid"))) throw new Fail(Already); return WithInfo(r.A, new[] { "811" }); });
+            Add("G:kakao/info_invite", "811", r => { var d = Block(r.A, "811"); d["cmderr"] = 0; return d; });
             Add("G:kakao/send_gift", "821", KakaoGift);
-            Add("G:kakao/info_gift", "820", r => Ok("send_list", r.A.KakaoGifts.Select(g => (object)D("kakao_id", g.Key, "uid", Accounts.Values.Where(x => x.KakaoId == g.Key).Select(x => x.Uid).FirstOrDefault(), "send_ts", g.Value)).ToList()));
+            Add("G:kakao/info_gift", "820", r => { var d = Block(r.A, "820"); d["cmderr"] = 0; return d; });
             Add("G:kakao/add_friend_mail", "830", r => { RequestFriend(r.A, Accounts.Values.FirstOrDefault(x => x.KakaoId != "" && x.KakaoId == r.S("k_uid"))); return Ok(); });
             Add("G:kakao/info_block_message", "840", r => Ok("block", r.A.KakaoBlock));
             Add("G:kakao/block_message", "841", r => { r.A.KakaoBlock = r.I("block") != 0 ? 1 : 0; return Ok(); });
@@ -869,7 +872,7 @@ namespace GameServer
             r.A.KakaoGifts[k] = Now();
             Account to = Accounts.Values.FirstOrDefault(x => x.KakaoId != "" && x.KakaoId == k);
             if (to != null) NewMail(to, 7, r.A.Uid, r.A.Nick, "").Attach.Add(new Attach { Type = 4, Number = 10 });
-            return Ok();
+            return WithInfo(r.A, new[] { "820" });
         }
 
         #endregion

@@ -1,5 +1,6 @@
 // Shared flows for the job tests: what a player does from a start to the lobby, through the player's commands.
 // Each takes a Game that is not started yet (a fresh `new Game()`, or `new Game(dataPath)` for a second start).
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -71,10 +72,11 @@ namespace Game.Tests
 			return LoginToLobby(new Game(game.DataPath));
 		}
 
-		// The same up to the lobby scene's load, before the lobby boots.
-		public static Game NewAccount(Game game, string strNick = "Pilot", int iUnit = 1, int iLanguage = 1)
+		// The same up to the lobby scene's load, before the lobby boots (in the Kakao build of that settings copy, if given).
+		public static Game NewAccount(Game game, string strNick = "Pilot", int iUnit = 1, int iLanguage = 1, string strKakao = null)
 		{
-			FirstStartToTitle(game, iLanguage);
+			if (strKakao == null) FirstStartToTitle(game, iLanguage);
+			else KakaoStart(game, strKakao);
 			game.Play("click " + StartButton);
 			NewCharacter(game, strNick, iUnit);
 			return WaitScene(game, "2_Lobby");
@@ -103,12 +105,44 @@ namespace Game.Tests
 			return WaitLobby(Login(game));
 		}
 
-		// The same up to the lobby scene's load, before the lobby boots.
-		public static Game Login(Game game)
+		// The same up to the lobby scene's load, before the lobby boots (in the Kakao build of that settings copy, if given).
+		public static Game Login(Game game, string strKakao = null)
 		{
-			WaitTitle(game.Start());
+			if (strKakao == null) WaitTitle(game.Start());
+			else KakaoStart(game, strKakao);
 			game.Play("click " + StartButton);
 			return WaitScene(game, "2_Lobby");
+		}
+
+		// A Kakao build: a settings copy for the caller's own use (the shipped settings stay the free build) with the Kakao
+		// build flag, its server list and its language pack (99). A start uses it by Host.ResourcesPath (see KakaoStart).
+		public static string KakaoSettings()
+		{
+			string strResources = Directory.CreateTempSubdirectory("kakao").FullName, strText = Path.Combine(strResources, "Text");
+			Directory.CreateDirectory(strText);
+			foreach (string f in Directory.GetFiles(Path.Combine(Game.Resources, "Text"))) File.Copy(f, Path.Combine(strText, Path.GetFileName(f)));
+			File.WriteAllText(Path.Combine(strText, "DEVELOP_INFO.txt"), "0\t1.0.0\t0\t1\t0\n");
+			File.Copy(Path.Combine(strText, "ServerList.txt"), Path.Combine(strText, "ServerList_Kakao.txt"));
+			File.Copy(Path.Combine(strText, "LangaugePack_01.txt"), Path.Combine(strText, "LangaugePack_99.txt"));
+			return strResources;
+		}
+
+		// A start of the Kakao build (a Game not started yet, on those settings) to its title: no language choice, both terms
+		// checks, the Kakao sign-in button when not signed in.
+		public static Game KakaoStart(Game game, string strKakao)
+		{
+			Host.ResourcesPath = strKakao;
+			game.Start();
+			if (!PlayerPrefs.HasKey("UserAgreement"))
+			{
+				game.WaitShown(Terms);
+				game.Play("click " + Terms + "Sprite_CheckClick0");
+				game.Play("click " + Terms + "Sprite_CheckClick1");
+				game.Play("click " + Terms + "Sprite_Agree");
+				game.WaitShown(Title + "Prefab_KakaoLogin(Clone)/Base");
+				game.Play("click " + Title + "Prefab_KakaoLogin(Clone)/Base/Sprite_KakaoLogin");
+			}
+			return WaitTitle(game);
 		}
 
 		public static Game WaitScene(Game game, string strScene)

@@ -1,5 +1,6 @@
 // Friends and mail jobs (notes D J1-J8), from the player: a second account on the server stand-in plays the other side.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -27,14 +28,15 @@ namespace Game.Tests
 		}
 
 		// A new account that finished the tutorial, the server state set up, then a start to its lobby's first page.
-		public static Game Enter(GameServer.Server s, string strNick, Action<GameServer.Account> pSetup = null)
+		// (In the Kakao build of that settings copy, if given.)
+		public static Game Enter(GameServer.Server s, string strNick, Action<GameServer.Account> pSetup = null, string strKakao = null)
 		{
-			Game game = Flows.NewAccount(new Game(), strNick);
+			Game game = Flows.NewAccount(new Game(), strNick, strKakao: strKakao);
 			GameServer.Account me = s.Account(long.Parse(InfoMyChar.Info_UID));
 			game.Play("quit");
 			me.CapsuleRare = 1;
 			if (pSetup != null) pSetup(me);
-			game = Flows.LoginToLobby(new Game(game.DataPath));
+			game = Flows.WaitLobby(Flows.Login(new Game(game.DataPath), strKakao));
 			// the notice, the beginner and the daily login bonus close with a touch each
 			foreach (string strButton in new[] { "MessageBox(Clone)/Base/Btn_OK/Btn_OK", "LogIn_Bonus_Beginer(Clone)/Panel_LogIn_Bonus/BackGround_Base/Button_OK/Sprite_OK",
 			                                     "LogIn_Bonus(Clone)/Panel_LogIn_Bonus/Background_Base/Button_OK/Sprite_OK" })
@@ -233,6 +235,80 @@ namespace Game.Tests
 			Assert.Equal((iGold + 500).ToString("#,#"), game.Label(Lobby.Base + "Panel_AlwaysTop/MyInfo(Clone)/Text_Gold"));
 			Assert.Equal("Hi", me2.Mails.Single().Content);
 			Assert.Empty(Host.Exceptions);
+		}
+
+		// F7: the Kakao build's friend list: the stand-in's friends who play (gift, friend request), then the others (invite).
+		const string KakaoRow = Lobby.SubList + "Lobby_List_ItemKakaoFriend(Clone)/Base/";
+		const string Dialog = "GameManager/Prefeb_Dialog(Clone)/UI_Root/Camera/Anchor/Dialog/Panel_Dialog/Dialog_Base/";
+		static string Hash(int i) { return RUtil.MD5HashCrypt("2000000000000000" + i); }
+
+		// A row's button, the dialog it opens (its text), then its OK.
+		static string Confirm(Game game, string strButton)
+		{
+			game.Play("click " + KakaoRow + strButton);
+			game.WaitShown(Dialog + "Button_OK", 10);
+			string strText = game.Label(Dialog + "Text_Context/Label_Context");
+			game.Play("click " + Dialog + "Button_OK/Sprite_OK");
+			game.Wait(2);
+			return strText;
+		}
+
+		[Fact]
+		public void KakaoFriendsShowAndTakeAGiftAndAnInviteOnceEach()
+		{
+			GameServer.Account bob = Lobby.Other(Server, "Bob");
+			bob.KakaoId = Hash(1);   // Kakao Friend 1 plays the game as Bob
+			List<KakaoFriends.Friend> friends = new List<KakaoFriends.Friend>(KakaoNativeExtension.Instance.m_listFriend);
+			List<bool> players = new List<bool>(KakaoNativeExtension.Instance.m_listFriendIsAppUser);
+			try
+			{
+				Game game = Lobby.Enter(Server, "Alice", null, Flows.KakaoSettings());
+				Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbuType_KakaoFriend);
+				Transform rows = game.Find(Lobby.SubList).transform;
+				Assert.Equal(new[] { "Kakao Friend 1", "Kakao Friend 2", "Kakao Friend 3", "Kakao Friend 4" },
+					Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Base/Label_KakaoNickName").GetComponent<UILabel>().text));
+				Assert.Equal("Gift (3)", game.Label(KakaoRow + "Label_Present"));
+
+				Assert.Equal("Send a gift?", Confirm(game, "Btn_Present"));
+				GameServer.Account me = Server.Account(long.Parse(InfoMyChar.Info_UID));
+				Assert.Equal(new[] { Hash(1) }, me.KakaoGifts.Keys);
+				Assert.Equal(10, bob.Mails.Single(m => m.Type == 7).Attach.Single().Number);
+				Assert.Equal("Gift", game.Label(KakaoRow + "Label_Present"));
+				Assert.Equal("btn_addfriend_02", game.Find(KakaoRow + "Btn_Present").GetComponent<UISprite>().spriteName);
+
+				// the screen asks Kakao again when it opens: now only the friends who do not play
+				KakaoNativeExtension.Instance.m_listFriend.RemoveRange(0, 2);
+				KakaoNativeExtension.Instance.m_listFriendIsAppUser.RemoveRange(0, 2);
+				Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbuType_KakaoFriend);
+				Assert.Equal("Invite Kakao Friend 3?", Confirm(game, "Btn_InviteGame"));
+				Assert.Equal(new[] { Hash(3) }, me.KakaoInvites);
+				Assert.Equal("btn_addfriend_02", game.Find(KakaoRow + "Btn_InviteGame").GetComponent<UISprite>().spriteName);
+				Assert.Empty(Host.Exceptions);
+			}
+			finally
+			{
+				KakaoNativeExtension.Instance.m_listFriend.Clear(); KakaoNativeExtension.Instance.m_listFriend.AddRange(friends);
+				KakaoNativeExtension.Instance.m_listFriendIsAppUser.Clear(); KakaoNativeExtension.Instance.m_listFriendIsAppUser.AddRange(players);
+			}
+		}
+
+		[Fact]
+		public void KakaoGiftsStopAtTwentyADay()
+		{
+			long lNow = GameServer.Game.Now();
+			Game game = Lobby.Enter(Server, "Alice", me =>
+			{
+				me.KakaoGifts[Hash(1)] = lNow - 2 * 86400000L;   // two days ago: free again
+				me.KakaoGifts[Hash(2)] = lNow;
+				for (int i = 0; i < 19; i++) me.KakaoGifts["other" + i] = lNow;
+			}, Flows.KakaoSettings());
+			Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbuType_KakaoFriend);
+			Transform rows = game.Find(Lobby.SubList).transform;
+			Assert.Equal("Gift", rows.GetChild(1).Find("Base/Label_Present").GetComponent<UILabel>().text);
+			Assert.Equal("Gift (3)", game.Label(KakaoRow + "Label_Present"));
+			int iMark = Server.Requests.Count;
+			Assert.Equal("You can send up to 20 gifts a day.", Confirm(game, "Btn_Present"));
+			Assert.DoesNotContain(Server.Requests.Skip(iMark), r => r.StartsWith("/kakao/"));
 		}
 	}
 }

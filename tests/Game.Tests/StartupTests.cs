@@ -240,18 +240,9 @@ namespace Game.Tests
 		[Fact]
 		public void KakaoBuildSignsInAndTheAccountLogsIn()
 		{
-			// a settings copy for this test only: the Kakao build flag, its server list and its language pack (99)
-			string strResources = Directory.CreateTempSubdirectory("kakao").FullName, strText = Path.Combine(strResources, "Text");
-			Directory.CreateDirectory(strText);
-			foreach (string f in Directory.GetFiles(Path.Combine(Game.Resources, "Text"))) File.Copy(f, Path.Combine(strText, Path.GetFileName(f)));
-			File.WriteAllText(Path.Combine(strText, "DEVELOP_INFO.txt"), "0\t1.0.0\t0\t1\t0\n");
-			File.Copy(Path.Combine(strText, "ServerList.txt"), Path.Combine(strText, "ServerList_Kakao.txt"));
-			File.Copy(Path.Combine(strText, "LangaugePack_01.txt"), Path.Combine(strText, "LangaugePack_99.txt"));
-
+			string strResources = Flows.KakaoSettings();   // a settings copy for this test only
 			int iMark = m_Fixture.Server.Requests.Count;
-			var game = new Game();
-			Host.ResourcesPath = strResources;
-			KakaoStart(game.Start());
+			var game = Flows.KakaoStart(new Game(), strResources);
 			Assert.True(DevelopInfo.m_bKakao);
 			game.Play("click " + Flows.StartButton);
 			game.WaitShown(Flows.NewChar + "Panel/NickName/Main");
@@ -274,29 +265,12 @@ namespace Game.Tests
 			game.Play("quit");
 
 			iMark = m_Fixture.Server.Requests.Count;
-			game = new Game(game.DataPath);
-			Host.ResourcesPath = strResources;
-			KakaoStart(game.Start());
+			game = Flows.KakaoStart(new Game(game.DataPath), strResources);
 			game.Play("click " + Flows.StartButton);
 			Flows.WaitScene(game, "2_Lobby");
 			Assert.Equal(new[] { "/kakao/check_user", "/login", "/login", "/info_all/united" }, Sent(iMark).Where(r => r.StartsWith("/kakao") || r.StartsWith("/login") || r == "/info_all/united"));
 			Assert.Equal(a.Uid.ToString(), InfoMyChar.Info_UID);
 			Assert.Equal(strNick, InfoMyChar.Info_Name);
-		}
-
-		// A Kakao build's title: no language choice, both terms checks, the Kakao sign-in button when not signed in.
-		static void KakaoStart(Game game)
-		{
-			if (!PlayerPrefs.HasKey("UserAgreement"))
-			{
-				game.WaitShown(Flows.Terms);
-				game.Play("click " + Flows.Terms + "Sprite_CheckClick0");
-				game.Play("click " + Flows.Terms + "Sprite_CheckClick1");
-				game.Play("click " + Flows.Terms + "Sprite_Agree");
-				game.WaitShown(Flows.Title + "Prefab_KakaoLogin(Clone)/Base");
-				game.Play("click " + Flows.Title + "Prefab_KakaoLogin(Clone)/Base/Sprite_KakaoLogin");
-			}
-			Flows.WaitTitle(game);
 		}
 	}
 }
