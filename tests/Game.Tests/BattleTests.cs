@@ -62,26 +62,82 @@ namespace Game.Tests
 		}
 
 		// Two neighbouring cores of one colour (not heal when another colour has a pair), as the player picks them on the board.
-		public static int[] Pair(Ingame_Manager m)
+		public static int[] Pair(Ingame_Manager m, System.Func<EBubble, bool> pColour = null, params int[] not)
 		{
 			var b = m.m_pBubbleManager.GetBubble();
 			int[] heal = null;
 			for (int i = 0; i < 24; i++)
 				foreach (int j in new[] { i + 1, i + 5, i + 6, i + 7 })
-					if (j < 24 && System.Math.Abs(i % 6 - j % 6) <= 1 && b[i].m_pScript.m_eBubbleImage == b[j].m_pScript.m_eBubbleImage)
-					{
-						if (b[i].m_pScript.m_eBubbleImage != EBubble.eBubble_Heal) return new[] { i, j };
-						heal = heal ?? new[] { i, j };
-					}
-			return heal;
+				{
+					EBubble e = b[i].m_pScript.m_eBubbleImage;
+					if (j >= 24 || System.Math.Abs(i % 6 - j % 6) > 1 || e != b[j].m_pScript.m_eBubbleImage || not.Contains(i) || not.Contains(j)) continue;
+					if (pColour != null ? pColour(e) : e != EBubble.eBubble_Heal) return new[] { i, j };
+					heal = heal ?? new[] { i, j };
+				}
+			return pColour == null ? heal : null;
 		}
 
-		// One turn: a pair drawn, then the shots and the enemies' turn until the board takes input again.
+		// A path of n neighbouring cores of one colour, or null.
+		public static int[] Line(Ingame_Manager m, int n)
+		{
+			var b = m.m_pBubbleManager.GetBubble();
+			System.Func<System.Collections.Generic.List<int>, int[]> grow = null;
+			grow = path =>
+			{
+				if (path.Count == n) return path.ToArray();
+				int c = path[path.Count - 1];
+				for (int j = 0; j < 24; j++)
+					if (!path.Contains(j) && System.Math.Abs(c % 6 - j % 6) <= 1 && System.Math.Abs(c / 6 - j / 6) <= 1 && b[j].m_pScript.m_eBubbleImage == b[c].m_pScript.m_eBubbleImage)
+					{
+						path.Add(j);
+						int[] r = grow(path);
+						if (r != null) return r;
+						path.RemoveAt(path.Count - 1);
+					}
+				return null;
+			};
+			for (int i = 0; i < 24; i++)
+			{
+				int[] r = grow(new System.Collections.Generic.List<int> { i });
+				if (r != null) return r;
+			}
+			return null;
+		}
+
+		// One turn: a pair drawn (of the leader's colour if there is one), then the shots and the enemies' turn until the
+		// board takes input again.
 		public static void Turn(Game game, Ingame_Manager m)
 		{
-			Draw(game, Pair(m));
-			Assert.True(game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10), "the turn did not start");
+			EBubble eLeader = m.m_pHUDManager.GetParty(0).m_tRobot.m_eColor;
+			int[] pair = Pair(m, e => e == eLeader) ?? Pair(m);
+			if (pair == null) { game.Wait(1); return; }
+			Draw(game, pair);
+			game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10);
 			game.WaitFor(() => m == null || !m.m_bInitialize || m.m_pBubbleManager.IsCanMouseInput() || m.m_pHUDManager.IsGameOver() || m.m_pPopupManager.IsPopupOpen(), 60);
+		}
+
+		// Turns until the condition holds (or the board no longer takes input); false if it never held.
+		public static bool PlayUntil(Game game, Ingame_Manager m, System.Func<bool> pDone, int iTurns = 40)
+		{
+			for (int t = 0; t < iTurns && !pDone(); t++)
+			{
+				if (!m.m_bInitialize || !m.m_pBubbleManager.IsCanMouseInput()) break;
+				Turn(game, m);
+			}
+			return game.WaitFor(pDone, 20);
+		}
+
+		// Turns in which the party is left with 1 HP once its own shots start, until the enemies' attack ends it.
+		public static bool Defeat(Game game, Ingame_Manager m, string strShown)
+		{
+			for (int t = 0; t < 20 && !game.Active(strShown); t++)
+			{
+				Draw(game, Pair(m));
+				game.WaitFor(() => !m.m_pScreenManager.IsCanInput(), 15);
+				m.m_pHUDManager.m_pParty.AddHP(1 - m.m_pHUDManager.m_pParty.GetNowHP());
+				game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput() || game.Active(strShown), 60);
+			}
+			return game.Active(strShown);
 		}
 
 		static int Life(Ingame_Manager m, int i) { return m.m_pScreenManager.GetMonsterLife(i); }
@@ -127,13 +183,153 @@ namespace Game.Tests
 		{
 			var game = Lobby();
 			Ingame_Manager m = Start(game);
-			int[] pair = Pair(m);
-			EBubble eColour = m.m_pBubbleManager.GetBubble()[pair[0]].m_pScript.m_eBubbleImage;
-			int[] before = Enumerable.Range(0, 3).Select(i => Life(m, i)).ToArray();
+			EBubble eLeader = m.m_pHUDManager.GetParty(0).m_tRobot.m_eColor;
+			int[] pair;
+			while ((pair = Pair(m, e => e == eLeader)) == null) Turn(game, m);   // until the leader's colour has a pair
+			int[] other = Pair(m, e => true, pair);
+			int iLife = Enumerable.Range(0, 3).Sum(i => Life(m, i));
+			float fBar = Enumerable.Range(0, 3).Sum(i => game.Find(Enemy + i + "/Prefeb_Unit(Clone)/Enemy/Life").GetComponent<UISprite>().width);
 			Draw(game, pair);
-			Assert.True(game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10));
 			Assert.NotNull(game.Find(Anchor + "Panel_Bubble/BallParent/BubbleLink(Clone)"));
-			game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 60);
+			Draw(game, other);
+			bool bCombo = false, bNumber = false;
+			Assert.True(game.WaitFor(() => (bCombo |= game.Find(Anchor + "Panel_Bubble/BallParent/combo 2") != null) & (bNumber |= game.Find(Enemy + "0/Prefeb_Unit(Clone)/InGame_DamageNumber(Clone)") != null
+				|| game.Find(Enemy + "1/Prefeb_Unit(Clone)/InGame_DamageNumber(Clone)") != null || game.Find(Enemy + "2/Prefeb_Unit(Clone)/InGame_DamageNumber(Clone)") != null) & m.m_pBubbleManager.IsCanMouseInput(), 60));
+			Assert.True(bCombo && bNumber);
+			Assert.True(Enumerable.Range(0, 3).Sum(i => Life(m, i)) < iLife);
+			Assert.True(Enumerable.Range(0, 3).Sum(i => game.Find(Enemy + i + "/Prefeb_Unit(Clone)/Enemy/Life").GetComponent<UISprite>().width) < fBar);
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void EnemiesCountDownAttackAndTheNextWaveComes()
+		{
+			var game = Lobby();
+			Ingame_Manager m = Start(game);
+			string strAttackTime = game.Label(Enemy + "0/Prefeb_Unit(Clone)/Enemy/AttackTime");
+			int iMax = m.m_pHUDManager.m_pParty.GetMaxHP(), iLowest = iMax;
+			Assert.True(PlayUntil(game, m, () => { iLowest = System.Math.Min(iLowest, m.m_pHUDManager.m_pParty.GetNowHP()); return game.Label(Anchor + "Panel_HUD/BattleSet/Round") == "battle 2/3"; }));
+			Assert.True(iLowest < iMax, "no enemy attack hit the party");
+			Assert.Equal(Account().Play.Waves[1].Count, Enumerable.Range(0, 6).Count(i => game.Active(Enemy + i + "/Prefeb_Unit(Clone)/Enemy")));
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void ClearingTheLastWaveShowsTheTipAndTheResult()
+		{
+			var game = Lobby();
+			Ingame_Manager m = Start(game);
+			GameServer.Account a = Account();
+			GameServer.Play p = a.Play;
+			int iGold = a.Gold, iExp = a.Exp, iMark = m_Fixture.Server.Requests.Count;
+			Assert.True(PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
+			Assert.Equal("battle 3/3", game.Label(Anchor + "Panel_HUD/BattleSet/Round"));
+			string strTip = Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/";
+			Assert.NotEqual("", game.Label(strTip + "Panel_Text/MessageBase/Label_Context"));
+			game.Play("click " + strTip + "Panel_Back/ButtonBase/Sprite_Button");
+			Flows.WaitScene(game, "2_Lobby");
+			Assert.Contains(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/done/dungeon/"));
+			Assert.Null(a.Play);
+			Assert.Equal(2, a.Dungeons[11]);
+			Assert.Equal(iGold + p.Gold + p.BoxGold.Sum(), a.Gold);
+			Assert.Equal(iExp + p.Exp, a.Exp);
+			string strResult = "LobbyManager/Main/Camera/Anchor_Lobby/GameResult(Clone)/";
+			Assert.True(game.WaitFor(() => game.Label(strResult + "LvUpObject/Label_Contents") != null && game.Label(strResult + "LvUpObject/Label_Contents").StartsWith("Max Cost +1"), 30), "no level-up bonus");
+			Assert.Equal(p.Gold.ToString(), game.Label(strResult + "TitleObject/Label_Coin"));
+			Assert.Equal(2, InfoMyChar.Info_iLevel);
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void DefeatOffersAContinueForAGemAndGivingUpReturnsToTheLobby()
+		{
+			var game = Lobby();
+			Ingame_Manager m = Start(game);
+			GameServer.Account a = Account();
+			int iGem = a.Gem, iMark = m_Fixture.Server.Requests.Count;
+			string strContinue = Anchor + "Panel_Popup/Continue/";
+			Assert.True(Defeat(game, m, strContinue + "Text"), "no continue offer");
+			Assert.Equal("Continue?", game.Label(strContinue + "Text_Title"));
+			Assert.Equal("Spend 1 Gem to continue with full HP.\nGems: " + iGem, game.Label(strContinue + "Text"));
+			game.Play("click " + strContinue + "101");
+			Assert.True(game.WaitFor(() => m.m_pHUDManager.m_pParty.GetNowHP() == m.m_pHUDManager.m_pParty.GetMaxHP(), 20), "not healed");
+			Assert.Equal(iGem - 1, a.Gem);
+			Assert.Equal(iGem - 1, InfoMyChar.Info_iGem);
+			Assert.Contains(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/continue/dungeon/"));
+			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 30), "the board did not come back");
+
+			Assert.True(Defeat(game, m, strContinue + "Text"), "no second continue offer");
+			game.Play("click " + strContinue + "102");
+			Assert.True(game.WaitFor(() => game.Label(strContinue + "Text_Title") == "Quit Battle", 5));
+			game.Play("click " + strContinue + "101");
+			Flows.WaitScene(game, "2_Lobby");
+			Assert.Contains(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/cancel/dungeon/"));
+			Assert.Null(a.Play);
+			Assert.False(InfoMyChar.m_bShowResult);
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void AChargedRobotUsesItsSkillThroughItsPopup()
+		{
+			var game = Lobby();
+			PlayerPrefs.SetInt("Ingame_Show_Skill_Question", 1);   // the options' "Skill Help" on
+			Ingame_Manager m = Start(game);
+			Ingame_Party_ChildScript leader = m.m_pHUDManager.GetParty(0);
+			string strParty = Anchor + "Panel_HUD/Party/Party01", strBox = Anchor + "Panel_Popup/InGame_MessageBox/";
+			game.Play("click " + strParty);
+			Assert.False(game.Active(strBox + "Title"), "an uncharged skill opened its popup");
+			Assert.True(PlayUntil(game, m, () => leader.GetRemindTurn() == 0 && m.m_pBubbleManager.IsCanMouseInput()), "the skill never charged");
+			Assert.Equal(1f, game.Find(strParty + "/Sprite").GetComponent<UISprite>().alpha);
+			int[] life = Enumerable.Range(0, 6).Select(i => m.m_pScreenManager.m_pEnemyUnit.ContainsKey(i) && !m.m_pScreenManager.m_bMonsterDeath[i] ? Life(m, i) : 0).ToArray();
+			game.Play("click " + strParty);
+			Assert.Equal("Flame Shot", game.Label(strBox + "Title"));
+			Assert.Equal("Deals 100 damage as Red.", game.Label(strBox + "Notice"));
+			game.Play("click " + strBox + "Btn_OK");
+			Assert.False(game.Active(strBox + "Title"));
+			Assert.Equal(0, leader.GetNowTurn());
+			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 30));
+			for (int i = 0; i < 6; i++)
+				if (life[i] > 0)
+				{
+					InGame_Unit u = m.m_pScreenManager.m_pEnemyUnit[i];
+					Assert.Equal(System.Math.Max(1, Info.GetColorDamage(EBubble.eBubble_Red, u.GetColor(), 100) - u.GetDefance()), life[i] - Life(m, i));
+				}
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void ShipSkillsTakeTheirFuelAndAreDimmedWithout()
+		{
+			var game = Lobby();
+			Ingame_Manager m = Start(game);
+			Ingame_Order order = m.m_pHUDManager.m_pIngame_Order;
+			string strHud = Anchor + "Panel_HUD/", strButton = strHud + "BattleShip/Skill/Ship_Btn_1";
+			System.Action<string> tap = path => { game.Play("press " + path + " true"); game.Play("press " + path + " false"); game.Play("click " + path); };
+			int iCost = Info.GetSkillManager().GetSkill(Info.GetBattleShipSkillGroup(InfoMyChar.Info_Ship).m_iShipSkill[0]).m_iBaseTurn;
+			tap(strHud + "BattleShip/Order/ScaleBase/BattleShip");
+			Assert.True(m.m_pHUDManager.GetIsShipSkillMenuOpen());
+			Assert.Equal(0.5f, game.Find(strButton).GetComponent<UISprite>().alpha);
+			int iLife = Enumerable.Range(0, 3).Sum(i => Life(m, i));
+			tap(strButton);
+			game.Wait(3);
+			Assert.Equal(0, order.GetNowFuel());
+			Assert.Equal(iLife, Enumerable.Range(0, 3).Sum(i => Life(m, i)));
+
+			int[] line = null;
+			Assert.True(PlayUntil(game, m, () => (line = Line(m, 4)) != null), "no line of four");
+			Draw(game, line);
+			Assert.True(game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10));
+			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 60));
+			int iFuel = order.GetNowFuel();
+			Assert.True(iFuel >= iCost, "fuel " + iFuel);
+			if (!m.m_pHUDManager.GetIsShipSkillMenuOpen()) tap(strHud + "BattleShip/Order/ScaleBase/BattleShip");
+			game.Wait(1);
+			Assert.Equal(1f, game.Find(strButton).GetComponent<UISprite>().alpha);
+			tap(strButton);
+			Assert.True(m.m_pScreenManager.m_bIsShipSkill && !m.m_pBubbleManager.IsCanMouseInput(), "the ship skill did not start");
+			Assert.Equal(iFuel - iCost, order.GetNowFuel());
+			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 60), "the board did not come back");
 			Assert.Empty(Errors());
 		}
 	}

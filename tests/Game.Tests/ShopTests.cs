@@ -47,6 +47,35 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// P1 in battle: a defeat with no gem offers the gem list (IngameGemstoneBuy); a pack goes to the store: unpaid, no gem and no
+		// buy_gem/pay; once the store pays, buy_gem/pay adds the pack on the server and the continue offer shows it.
+		[Fact]
+		public void BuyGemsInBattle()
+		{
+			Game game = BattleTests.Lobby();
+			Ingame_Manager m = BattleTests.Start(game);
+			Account().Gem = InfoMyChar.Info_iGem = 0;
+			const string cont = BattleTests.Anchor + "Panel_Popup/Continue/", list = BattleTests.Anchor + "Panel_Popup/_GemBuy";
+			Assert.True(BattleTests.Defeat(game, m, cont + "Text"), "no continue offer");
+			System.Func<string, bool> Offer = str => game.Label(cont + "Text") == str && game.Find(cont).transform.localScale == Vector3.one;   // shown in full: it takes touches
+			const string gems = "Spend 1 Gem to continue with full HP.\nGems: ";
+			Assert.True(game.WaitFor(() => Offer(gems + 0), 5));
+			foreach (bool bPays in new[] { false, true })
+			{
+				InAppManager.m_bTestStorePays = bPays;
+				game.Play("click " + cont + "101");
+				Assert.True(game.WaitFor(() => Offer("You need Gems to continue."), 5));
+				game.Play("click " + cont + "101");
+				Assert.True(game.WaitFor(() => game.Label(list + "/List_Base/Prefeb_GemBar(Clone)/Title") == "1 Gems (+1 bonus)", 10));
+				game.Play("send " + list + " OnClick 1");
+				Assert.True(game.WaitFor(() => Offer(gems + (bPays ? 6 : 0)), 20), bPays + ": " + game.Label(cont + "Text"));
+				Assert.Equal(bPays ? 6 : 0, Account().Gem);
+				Assert.Equal(bPays, m_Fixture.Server.Requests.Exists(r => r.StartsWith("/buy_gem/pay/murodem/" + InfoMyChar.Info_UID)));
+				game.Find(list).name += " (spent)";	// the spent list stays behind, see-through and off screen, where no touch reaches it
+			}
+			Assert.Empty(BattleTests.Errors());
+		}
+
 		// P2: energy, storage and friend slots for a gem each, through Lobby_Use_Gem; the server takes the gems.
 		[Fact]
 		public void SpendGems()

@@ -1,0 +1,181 @@
+// Battle jobs of issue 16 beside the clear and defeat ones (notes E1 J7-J8, E2 J10, J13-J14): the pause menu, resuming a
+// battle the player quit, and the tutorial. A battle starts from the lobby with BattleTests' flows.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("Game")]
+	public class BattleEndTests
+	{
+		const string Menu = BattleTests.Anchor + "Panel_Popup/InGame_Menu/";
+		const string InGameTutorial = "InGame/TutorialBase/Camera/Tutorial_Anchor/Prefeb_Tutorial_Base(Clone)/Panel_Tutorial_MessageBox/";
+
+		readonly ServerFixture m_Fixture;
+		public BattleEndTests(ServerFixture fixture) { m_Fixture = fixture; }
+
+		GameServer.Account Account() { return m_Fixture.Server.Account(long.Parse(InfoMyChar.Info_UID)); }
+		string[] RequestsSince(int iMark) { return m_Fixture.Server.Requests.Skip(iMark).ToArray(); }
+		static string Round(Game game) { return game.Label(BattleTests.Anchor + "Panel_HUD/BattleSet/Round"); }
+
+		// What a save must bring back: the wave, the party's HP, the board's cores and the enemies' life (a dead one's as 0).
+		static string State(Game game, Ingame_Manager m)
+		{
+			return Round(game) + " hp " + m.m_pHUDManager.m_pParty.GetNowHP() + " board " + string.Concat(m.m_pBubbleManager.GetBubble().Take(24).Select(b => (int)b.m_pScript.m_eBubbleImage))
+				+ " life " + string.Join(",", Enumerable.Range(0, 6).Select(i => System.Math.Max(0, m.m_pScreenManager.GetMonsterLife(i))));
+		}
+
+		// The next start on the quit player's data folder: the title's Start goes straight into the battle.
+		static Ingame_Manager Restart(Game game)
+		{
+			Flows.WaitTitle(game.Start());
+			game.Play("click " + Flows.StartButton);
+			Flows.WaitScene(game, "3_InGame");
+			return BattleTests.Battle(game);
+		}
+
+		// The tutorial's message box at strBase shows this text; its OK closes it.
+		static void Message(Game game, string strBase, string strText)
+		{
+			Assert.True(game.WaitFor(() => game.Active(strBase + "Tutorial_MessageBox") && game.Label(strBase + "Tutorial_MessageBox/Label_Context") == strText, 60), "no message: " + strText);
+			game.Play("click " + strBase + "Tutorial_MessageBox/Sprite_Btn_OK");
+		}
+
+		[Fact]
+		public void PauseMenuSetsTheOptionsShowsTheLootAndGivesUp()
+		{
+			var game = BattleTests.Lobby();
+			Ingame_Manager m = BattleTests.Start(game);
+			GameServer.Play p = Account().Play;
+			Assert.True(BattleTests.PlayUntil(game, m, () => Round(game) == "battle 2/3" && m.m_pBubbleManager.IsCanMouseInput()));
+			game.Wait(1);
+			game.Play("click " + BattleTests.Anchor + "Panel_HUD/Menu");
+			Assert.True(game.WaitFor(() => game.Active(Menu + "Menu"), 5));
+			Assert.Equal("Battle 2/3", game.Label(Menu + "Menu/Battle"));
+
+			game.Play("click " + Menu + "Menu/1");
+			game.Wait(0.5f);
+			game.Play("click " + Menu + "Option/Group1/btn_BGM_cancel");
+			game.Play("click " + Menu + "Option/Group5/btn_Fast_on");
+			Assert.Equal(0, PlayerPrefs.GetInt("Sound_BGM"));
+			Assert.Equal(1, PlayerPrefs.GetInt("Ingame_Speed"));
+			game.Play("click " + Menu + "Option/11");
+			Assert.True(game.WaitFor(() => !game.Active(Menu + "Option"), 5));
+
+			var wave = p.Waves[0].Select(i => Info.GetInGameManager().GetDungeon_MonsterInfo(i)).ToArray();
+			game.Play("click " + Menu + "Menu/2");
+			Assert.Equal(wave.Sum(x => x.m_iExp) + "\n\n" + (wave.Sum(x => x.m_iGold) + p.BoxGold[0]), game.Label(Menu + "GetItem/GetItemText"));
+			Assert.Equal(p.Drop[0] != 0, game.Label(Menu + "GetItem/Item") != "");
+			game.Play("key ESC");   // back to the menu
+			Assert.True(game.WaitFor(() => !game.Active(Menu + "GetItem"), 5));
+
+			int iMark = m_Fixture.Server.Requests.Count;
+			game.Play("click " + Menu + "Menu/3");
+			Assert.True(game.WaitFor(() => game.Active(Menu + "Message"), 5));
+			Assert.Equal("Quit Battle", game.Label(Menu + "Message/MessageBoxTitle"));
+			game.Wait(0.5f);
+			game.Play("click " + Menu + "Message/31");
+			Flows.WaitScene(game, "2_Lobby");
+			Assert.Contains(RequestsSince(iMark), r => r.Contains("/cancel/dungeon/"));
+			Assert.Null(Account().Play);
+			Assert.Empty(BattleTests.Errors());
+		}
+
+		[Fact]
+		public void AQuitBattleComesBackAtItsSavedWaveHpAndBoard()
+		{
+			var game = BattleTests.Lobby();
+			Ingame_Manager m = BattleTests.Start(game);
+			Assert.True(BattleTests.PlayUntil(game, m, () => Round(game) == "battle 2/3" && m.m_pBubbleManager.IsCanMouseInput()));
+			BattleTests.Turn(game, m);   // a turn into the wave: the enemies' life and the party's HP move
+			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 30));
+			string strState = State(game, m);
+			game.Play("quit");
+
+			int iMark = m_Fixture.Server.Requests.Count;
+			game = new Game(game.DataPath);
+			m = Restart(game);
+			Assert.Equal(strState, State(game, m));
+			Assert.True(InfoMyChar.Info_IsDungeonPlaying);
+			Assert.DoesNotContain(RequestsSince(iMark), r => r.Contains("/restart/dungeon/") || r.Contains("/start/dungeon/"));
+			Assert.Empty(BattleTests.Errors());
+		}
+
+		[Fact]
+		public void ABattleWhoseSaveFailsItsCheckRestartsThroughTheServer()
+		{
+			var game = BattleTests.Lobby();
+			BattleTests.Start(game);
+			GameServer.Play p = Account().Play;
+			game.Play("quit");
+			foreach (string f in new[] { "IngameData", "IngameData_bak" }) File.WriteAllText(Path.Combine(game.DataPath, f), "damaged");
+
+			int iMark = m_Fixture.Server.Requests.Count;
+			game = new Game(game.DataPath);
+			Ingame_Manager m = Restart(game);
+			Assert.Contains(RequestsSince(iMark), r => r.Contains("/restart/dungeon/"));
+			Assert.Same(p, Account().Play);
+			Assert.Equal(p.Waves.Select(w => w.ToArray()), GameManager.m_listDungeonMonster.Where(l => l.Count > 0).Select(l => l.ToArray()));
+			Assert.Equal("battle 1/" + p.Waves.Count, Round(game));
+			Assert.Equal(m.m_pHUDManager.m_pParty.GetMaxHP(), m.m_pHUDManager.m_pParty.GetNowHP());
+			Assert.Empty(BattleTests.Errors());
+		}
+
+		[Fact]
+		public void TheTutorialLeadsANewAccountThroughItsDungeonAndBack()
+		{
+			const string Tutorial = BattleTests.Tutorial;
+			var game = Flows.NewAccountToLobby(new Game());
+			game.WaitShown(Tutorial + "Tutorial_Skip");
+			game.Wait(1);
+			game.Play("click " + Tutorial + "Tutorial_Skip/Sprite_Btn_Proceed");
+			Message(game, Tutorial, "Welcome, Commander! I am your operator.");
+			Assert.True(game.WaitFor(() => game.Active(Tutorial + "Tutorial_Indicator/Sprite_Indicator"), 10));
+			Assert.True(game.Active(Tutorial + "Tutorial_Blink_Arrow/Sprite_Blink_Arrow"));
+			Assert.Equal("Btn_light01", game.Find(Tutorial + "Tutorial_Indicator/Sprite_Indicator").GetComponent<UISprite>().spriteName);
+			Message(game, Tutorial, "Missions start here. Tap to begin your first sortie!");
+			game.WaitShown(Tutorial + "Tutorial_Click_Zone/Sprite_Click_Zone", 10);
+			int iMark = m_Fixture.Server.Requests.Count;
+			game.Play("click " + Tutorial + "Tutorial_Click_Zone/Sprite_Click_Zone");
+
+			Flows.WaitScene(game, "3_InGame");
+			Assert.Contains(RequestsSince(iMark), r => r.Contains("/start/dungeon/") && r.Contains("dungeon_id=9011"));
+			Message(game, InGameTutorial, "Connect bubbles of the same colour to attack the enemy!");
+			Ingame_Manager m = BattleTests.Battle(game);
+			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
+			game.Play("click " + BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Back/ButtonBase/Sprite_Button");
+			Flows.WaitScene(game, "2_Lobby");
+
+			// the result screen, tapped through, hands back to the tutorial
+			Assert.True(game.WaitFor(() => UI_LobbyManager.GetNowLobbyType() == ELobbyType.eLobbyType_Result, 30));
+			for (int i = 0; i < 60 && !game.Active(Tutorial + "Tutorial_MessageBox"); i++)
+			{
+				game.Do("click LobbyManager/Main/Camera/Anchor_Lobby/GameResult(Clone)/BackGround");
+				game.Wait(0.5f);
+			}
+			Message(game, Tutorial, "Well done! Now build your team and explore the colonies.");
+			Assert.True(game.WaitFor(() => InfoMyChar.m_iTutorialProcess == -1, 10), "the tutorial did not end");
+			Assert.True(game.Find("LobbyManager").GetComponent<UI_LobbyManager>().m_pLobbyMessageBox.gameObject.activeInHierarchy, "no notice after the tutorial");
+			Assert.Equal(2, Account().Dungeons[9011]);
+			Assert.Null(Account().Play);
+			Assert.Empty(BattleTests.Errors());
+		}
+
+		[Fact]
+		public void SkippingTheTutorialTellsTheServerAndEndsIt()
+		{
+			int iMark = m_Fixture.Server.Requests.Count;
+			var game = BattleTests.Lobby();   // a new account's lobby, the tutorial skipped
+			GameServer.Account a = Account();
+			Assert.Contains(RequestsSince(iMark), r => r.Contains("/skip/tutorial/"));
+			Assert.DoesNotContain(RequestsSince(iMark), r => r.Contains("/start/dungeon/"));
+			Assert.All(new[] { 9011, 9021, 9031, 9041, 9051 }, i => Assert.True(InfoMyChar.IsCompleteColony(i)));
+			Assert.Equal(a.Gem, InfoMyChar.Info_iGem);
+			Assert.Equal(20, InfoMyChar.Info_iEnergy);
+			Assert.Null(game.Find("LobbyManager/TutorialBase/Camera/Tutorial_Anchor/Prefeb_Tutorial_Base(Clone)"));
+			Assert.Empty(BattleTests.Errors());
+		}
+	}
+}
