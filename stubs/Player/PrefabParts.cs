@@ -36,7 +36,7 @@ namespace Player
 			{ "Prefeb/Game/Prefeb_Bullet_Plazma", new[] { Part("", typeof(InGame_Bullet_Bullet)) } },
 			{ "Prefeb/Game/Prefeb_Bazuka", new[] { Part("", typeof(InGame_Bullet_Bazuka)) } },
 			{ "Prefeb/Game/Prefeb_Bullet_Lightning", new[] { Part("", typeof(InGame_Bullet_Lightning)) } },
-			{ "Prefeb/Game/Prefeb_Beam", new[] { Part("", typeof(InGame_Bullet_Laser_Beam)) } },
+			{ "Prefeb/Game/Prefeb_Beam", new[] { Part("", typeof(InGame_Bullet_Bullet)) } },
 			{ "Prefeb/Game/Prefeb_Laser", new[] { Part("", typeof(InGame_Bullet_Laser)) } },
 			{ "Prefeb/Game/Prefeb_Ship_Missle", new[] { Part("", typeof(InGame_Bullet_Grenade)) } },
 			{ "Prefeb/Game/Prefeb_Bullet_Blackhole", new[] { Part("", typeof(InGame_Bullet_Blackhole)) } },

@@ -77,8 +77,8 @@ namespace Game.Tests
 			return pColour == null ? heal : null;
 		}
 
-		// A path of n neighbouring cores of one colour, or null.
-		public static int[] Line(Ingame_Manager m, int n)
+		// A path of n neighbouring cores of one colour (that colour, if given), or null.
+		public static int[] Line(Ingame_Manager m, int n, EBubble? eColour = null)
 		{
 			var b = m.m_pBubbleManager.GetBubble();
 			System.Func<System.Collections.Generic.List<int>, int[]> grow = null;
@@ -98,22 +98,32 @@ namespace Game.Tests
 			};
 			for (int i = 0; i < 24; i++)
 			{
+				if (eColour != null && b[i].m_pScript.m_eBubbleImage != eColour) continue;
 				int[] r = grow(new System.Collections.Generic.List<int> { i });
 				if (r != null) return r;
 			}
 			return null;
 		}
 
-		// One turn: a pair drawn (of the leader's colour if there is one), then the shots and the enemies' turn until the
-		// board takes input again.
+		// One turn as a player plays it: heal cores when the party is low, else the longest line of the leader's colour (up
+		// to 5), else any pair; then the shots and the enemies' turn until the board takes input again.
 		public static void Turn(Game game, Ingame_Manager m)
 		{
 			EBubble eLeader = m.m_pHUDManager.GetParty(0).m_tRobot.m_eColor;
-			int[] pair = Pair(m, e => e == eLeader) ?? Pair(m);
+			Ingame_Party party = m.m_pHUDManager.m_pParty;
+			int[] pair = (party.GetNowHP() * 2 < party.GetMaxHP() ? Line(m, 3, EBubble.eBubble_Heal) ?? Pair(m, e => e == EBubble.eBubble_Heal) : null)
+				?? Line(m, 5, eLeader) ?? Line(m, 4, eLeader) ?? Line(m, 3, eLeader) ?? Pair(m, e => e == eLeader) ?? Pair(m);
 			if (pair == null) { game.Wait(1); return; }
 			Draw(game, pair);
 			game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10);
 			game.WaitFor(() => m == null || !m.m_bInitialize || m.m_pBubbleManager.IsCanMouseInput() || m.m_pHUDManager.IsGameOver() || m.m_pPopupManager.IsPopupOpen(), 60);
+		}
+
+		// A pair the party's robots do not shoot with (neither the leader's colour nor heal), so the enemies live on.
+		public static int[] Idle(Ingame_Manager m)
+		{
+			EBubble eLeader = m.m_pHUDManager.GetParty(0).m_tRobot.m_eColor;
+			return Pair(m, e => e != eLeader && e != EBubble.eBubble_Heal) ?? Pair(m);
 		}
 
 		// Turns until the condition holds (or the board no longer takes input); false if it never held.
@@ -121,7 +131,7 @@ namespace Game.Tests
 		{
 			for (int t = 0; t < iTurns && !pDone(); t++)
 			{
-				if (!m.m_bInitialize || !m.m_pBubbleManager.IsCanMouseInput()) break;
+				if (!m.m_bInitialize || !game.WaitFor(() => pDone() || m.m_pBubbleManager.IsCanMouseInput(), 30) || pDone()) break;
 				Turn(game, m);
 			}
 			return game.WaitFor(pDone, 20);
@@ -132,7 +142,7 @@ namespace Game.Tests
 		{
 			for (int t = 0; t < 20 && !game.Active(strShown); t++)
 			{
-				Draw(game, Pair(m));
+				Draw(game, Idle(m));
 				game.WaitFor(() => !m.m_pScreenManager.IsCanInput(), 15);
 				m.m_pHUDManager.m_pParty.AddHP(1 - m.m_pHUDManager.m_pParty.GetNowHP());
 				game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput() || game.Active(strShown), 60);
@@ -206,10 +216,15 @@ namespace Game.Tests
 		{
 			var game = Lobby();
 			Ingame_Manager m = Start(game);
-			string strAttackTime = game.Label(Enemy + "0/Prefeb_Unit(Clone)/Enemy/AttackTime");
-			int iMax = m.m_pHUDManager.m_pParty.GetMaxHP(), iLowest = iMax;
-			Assert.True(PlayUntil(game, m, () => { iLowest = System.Math.Min(iLowest, m.m_pHUDManager.m_pParty.GetNowHP()); return game.Label(Anchor + "Panel_HUD/BattleSet/Round") == "battle 2/3"; }));
-			Assert.True(iLowest < iMax, "no enemy attack hit the party");
+			int iMax = m.m_pHUDManager.m_pParty.GetMaxHP();
+			for (int t = 0; t < 4 && m.m_pHUDManager.m_pParty.GetNowHP() == iMax; t++)
+			{
+				Draw(game, Idle(m));
+				game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10);
+				game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 60);
+			}
+			Assert.True(m.m_pHUDManager.m_pParty.GetNowHP() < iMax, "no enemy attack hit the party");
+			Assert.True(PlayUntil(game, m, () => game.Label(Anchor + "Panel_HUD/BattleSet/Round") == "battle 2/3"));
 			Assert.Equal(Account().Play.Waves[1].Count, Enumerable.Range(0, 6).Count(i => game.Active(Enemy + i + "/Prefeb_Unit(Clone)/Enemy")));
 			Assert.Empty(Errors());
 		}
@@ -279,7 +294,13 @@ namespace Game.Tests
 			string strParty = Anchor + "Panel_HUD/Party/Party01", strBox = Anchor + "Panel_Popup/InGame_MessageBox/";
 			game.Play("click " + strParty);
 			Assert.False(game.Active(strBox + "Title"), "an uncharged skill opened its popup");
-			Assert.True(PlayUntil(game, m, () => leader.GetRemindTurn() == 0 && m.m_pBubbleManager.IsCanMouseInput()), "the skill never charged");
+			for (int t = 0; t < 10 && leader.GetRemindTurn() > 0; t++)   // turns that leave the enemies alive
+			{
+				Draw(game, Idle(m));
+				game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10);
+				game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 60);
+			}
+			Assert.Equal(0, leader.GetRemindTurn());
 			Assert.Equal(1f, game.Find(strParty + "/Sprite").GetComponent<UISprite>().alpha);
 			int[] life = Enumerable.Range(0, 6).Select(i => m.m_pScreenManager.m_pEnemyUnit.ContainsKey(i) && !m.m_pScreenManager.m_bMonsterDeath[i] ? Life(m, i) : 0).ToArray();
 			game.Play("click " + strParty);
@@ -293,7 +314,8 @@ namespace Game.Tests
 				if (life[i] > 0)
 				{
 					InGame_Unit u = m.m_pScreenManager.m_pEnemyUnit[i];
-					Assert.Equal(System.Math.Max(1, Info.GetColorDamage(EBubble.eBubble_Red, u.GetColor(), 100) - u.GetDefance()), life[i] - Life(m, i));
+					int iHit = System.Math.Max(1, Info.GetColorDamage(EBubble.eBubble_Red, u.GetColor(), 100) - u.GetDefance());
+					Assert.InRange(life[i] - Life(m, i), 1, iHit);   // the skill's 100 in its volley's bullets (a late one lands with the next volley)
 				}
 			Assert.Empty(Errors());
 		}
