@@ -53,6 +53,8 @@ namespace Player
 			{ "Prefeb/Lobby/Prefab_RoboInfo", new[] { Part("Panel/Base/RoboInfo_TitleLeft_Base/Sprite_Back", typeof(Lobby_RoboInfo_BackButton)) } },
 			// the friend search: its root carries Lobby_Friend_Search beside Select_List_Context (both find "Label_ID"), which nothing adds (notes D J2)
 			{ "Prefeb/Lobby/Search_ID", new[] { Part("", typeof(Lobby_Friend_Search)) } },
+			// the ready screen: its root carries Lobby_GameReady, which the lobby asks for first as its base Lobby_Panel (notes E1 J4)
+			{ "Prefeb/Lobby/GameReady", new[] { Part("", typeof(Lobby_GameReady)) } },
 		};
 
 		static KeyValuePair<string, Type[]> Part(string path, params Type[] types) { return new KeyValuePair<string, Type[]>(path, types); }

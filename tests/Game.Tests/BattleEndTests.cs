@@ -47,7 +47,7 @@ namespace Game.Tests
 		public void PauseMenuSetsTheOptionsShowsTheLootAndGivesUp()
 		{
 			var game = BattleTests.Lobby();
-			Ingame_Manager m = BattleTests.Start(game);
+			Ingame_Manager m = BattleTests.Start(game, pSeed: m_Fixture.Server);
 			GameServer.Play p = Account().Play;
 			Assert.True(BattleTests.PlayUntil(game, m, () => Round(game) == "battle 2/3" && m.m_pBubbleManager.IsCanMouseInput()));
 			game.Wait(1);
@@ -87,7 +87,7 @@ namespace Game.Tests
 		public void AQuitBattleComesBackAtItsSavedWaveHpAndBoard()
 		{
 			var game = BattleTests.Lobby();
-			Ingame_Manager m = BattleTests.Start(game);
+			Ingame_Manager m = BattleTests.Start(game, pSeed: m_Fixture.Server);
 			Assert.True(BattleTests.PlayUntil(game, m, () => Round(game) == "battle 2/3" && m.m_pBubbleManager.IsCanMouseInput()));
 			BattleTests.Turn(game, m);   // a turn into the wave: the enemies' life and the party's HP move
 			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 30));

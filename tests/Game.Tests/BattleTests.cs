@@ -31,8 +31,11 @@ namespace Game.Tests
 		}
 
 		// The ready screen's OK on a stage whose cost the planet screen put in Info_PlayGameEnergy; waits for the board.
-		public static Ingame_Manager Start(Game game, int iDungeon = 11, int iCost = 3)
+		// The board's cores and the server's waves (given the server) come from fixed seeds: a test plays the same battle each run.
+		public static Ingame_Manager Start(Game game, int iDungeon = 11, int iCost = 3, GameServer.Server pSeed = null)
 		{
+			UnityEngine.Random.InitState(iDungeon);
+			if (pSeed != null) lock (pSeed.Game.Lock) pSeed.Game.Rnd = new System.Random(iDungeon);
 			InfoMyChar.SetSelectDungeonIndex(iDungeon);
 			InfoMyChar.Info_PlayGameEnergy[iDungeon] = iCost;
 			game.Find("LobbyManager").GetComponent<UI_LobbyManager>().OnStartClick();
@@ -160,7 +163,7 @@ namespace Game.Tests
 		{
 			var game = Lobby();
 			int iEnergy = InfoMyChar.Info_iEnergy;
-			Ingame_Manager m = Start(game);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			GameServer.Play p = Account().Play;
 			Assert.Equal(iEnergy - 3, Account().Energy);
 			Assert.Equal(iEnergy - 3, InfoMyChar.Info_iEnergy);
@@ -171,6 +174,60 @@ namespace Game.Tests
 				Assert.Equal(sprite.m_strIngameName, game.Find(Enemy + i + "/Prefeb_Unit(Clone)/Sprite").GetComponent<UISprite>().spriteName);
 			}
 			Assert.Equal("battle 1/" + p.Waves.Count, game.Label(Anchor + "Panel_HUD/BattleSet/Round"));
+			Assert.Empty(Errors());
+		}
+
+		// B1 from the lobby's screens: the dungeon tab's colonies, a colony's stages with their cost, a stage's helpers, a
+		// helper's popup, the ready screen with the party and the helper, and its Try starts that stage with that helper.
+		[Fact]
+		public void TheDungeonScreensStartAStageWithTheChosenHelper()
+		{
+			GameServer.Account ace = global::Game.Tests.Lobby.Other(m_Fixture.Server, "Ace");
+			var game = LobbyHome.Home(m_Fixture, me =>
+			{
+				global::Game.Tests.Lobby.Friends(me, ace);
+				for (int i = 0; i < 3; i++) { var r = new GameServer.Robot { Slot = me.NextSlot++, Index = 17 }; me.Robots[r.Slot] = r; me.Teams[1, i] = r.Slot; }   // team 2: three robots of cost 10
+			});
+			game.Tab("3Shop", ELobbyType.eLobbyType_Shop);
+			game.Tab("1Dungeon", ELobbyType.eLobbyType_Colony_Normal);
+			game.Row("Alpha Colony");
+			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_ColonySelect), 10));
+			string strPlanet = LobbyHome.Base + "SelectColony(Clone)/Planet0/";
+			Assert.Equal("Alpha-1", game.Label(strPlanet + "TextPos/Label_Title"));
+			Assert.Equal("Stamina 3 / Battles 3", game.Label(strPlanet + "TextPos/Label_Temp"));
+			game.Play("click " + strPlanet + "Sprite_Planet");
+			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_Friend_Select), 10));
+			Assert.True(game.WaitFor(() => game.Find(global::Game.Tests.Lobby.SubList).transform.childCount > 1, 10));
+			// the friend's row (below the no-helper row and the adventurers drawn), as its touch reports it once scrolled to
+			int iAce = 1 + Enumerable.Range(0, InfoMyChar.GetFriendCount()).First(i => { _TFriendList f; InfoMyChar.GetFriendData(i, out f); return f.m_lFriendIndex == ace.Uid; });
+			game.Play("send " + LobbyHome.Base + "Lobby_List_v2(Clone) OnClick " + iAce);
+			string strPopup = global::Game.Tests.Lobby.Popup + "Friend_Popup(Clone)/";
+			game.WaitShown(strPopup);
+			Assert.Equal("Ace", game.Label(strPopup + "Label_Nick"));
+			string strIcon = game.Find(strPopup + "Sprite").GetComponent<UISprite>().spriteName;
+			game.Play("click " + strPopup + "Btn1");
+			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_GameReady), 10));
+			string strReady = LobbyHome.Base + "GameReady(Clone)/";
+			Assert.Equal("- Alpha Colony", game.Label(strReady + "_Text_MainTitle"));
+			Assert.Equal("Alpha-1 -", game.Label(strReady + "_Text_SubTitle"));
+			Assert.Equal(strIcon, game.Find(strReady + "Select/GameReadySelect(Clone)/Sprite_Char5").GetComponent<UISprite>().spriteName);
+			int iEnergy = InfoMyChar.Info_iEnergy, iMark = m_Fixture.Server.Requests.Count;
+			string strCard = strReady + "Select/GameReadySelect(Clone)/Sprite_CharBackGround", strBox = strReady + "ConfirmBox/";
+			System.Action<int> swipe = dx => { game.Play("mouse 400 400"); game.Play("press " + strCard + " true"); game.Play("mouse " + (400 + dx) + " 400"); game.Wait(0.5f); game.Play("press " + strCard + " false"); game.Wait(1); };
+			swipe(-100);   // to team 2, over the cost level 1 allows: refused with its message
+			Assert.Equal(1, InfoMyChar.GetSelectParty());
+			game.Play("click " + strReady + "Btn_Try");
+			Assert.Equal("Cost Over", game.Label(strBox + "Label_Title"));
+			Assert.Equal("Over by 9", game.Label(strBox + "Label_Cause"));   // 30 + the ship 5 over level 1's 21 + the operator's 5
+			game.Play("click " + strBox + "Sprite_Cancel");
+			Assert.DoesNotContain(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/start/dungeon/"));
+			swipe(100);
+			Assert.Equal(0, InfoMyChar.GetSelectParty());
+			game.Play("click " + strReady + "Btn_Try");
+			Ingame_Manager m = Battle(Flows.WaitScene(game, "3_InGame"));
+			Assert.Contains(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/start/dungeon/") && r.Contains("dungeon_id=11") && r.Contains("friend_id=" + ace.Uid));
+			Assert.Equal(iEnergy - 3, Account().Energy);
+			Assert.Equal("battle 1/" + Account().Play.Waves.Count, game.Label(Anchor + "Panel_HUD/BattleSet/Round"));
 			Assert.Empty(Errors());
 		}
 
@@ -192,7 +249,7 @@ namespace Game.Tests
 		public void ALineResolvesWhenTheTimeRunsOutAndItsColourShoots()
 		{
 			var game = Lobby();
-			Ingame_Manager m = Start(game);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			EBubble eLeader = m.m_pHUDManager.GetParty(0).m_tRobot.m_eColor;
 			int[] pair;
 			while ((pair = Pair(m, e => e == eLeader)) == null) Turn(game, m);   // until the leader's colour has a pair
@@ -215,7 +272,7 @@ namespace Game.Tests
 		public void EnemiesCountDownAttackAndTheNextWaveComes()
 		{
 			var game = Lobby();
-			Ingame_Manager m = Start(game);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			int iMax = m.m_pHUDManager.m_pParty.GetMaxHP();
 			for (int t = 0; t < 4 && m.m_pHUDManager.m_pParty.GetNowHP() == iMax; t++)
 			{
@@ -233,7 +290,7 @@ namespace Game.Tests
 		public void ClearingTheLastWaveShowsTheTipAndTheResult()
 		{
 			var game = Lobby();
-			Ingame_Manager m = Start(game);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			GameServer.Account a = Account();
 			GameServer.Play p = a.Play;
 			int iGold = a.Gold, iExp = a.Exp, iMark = m_Fixture.Server.Requests.Count;
@@ -259,7 +316,7 @@ namespace Game.Tests
 		public void DefeatOffersAContinueForAGemAndGivingUpReturnsToTheLobby()
 		{
 			var game = Lobby();
-			Ingame_Manager m = Start(game);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			GameServer.Account a = Account();
 			int iGem = a.Gem, iMark = m_Fixture.Server.Requests.Count;
 			string strContinue = Anchor + "Panel_Popup/Continue/";
@@ -289,7 +346,7 @@ namespace Game.Tests
 		{
 			var game = Lobby();
 			PlayerPrefs.SetInt("Ingame_Show_Skill_Question", 1);   // the options' "Skill Help" on
-			Ingame_Manager m = Start(game);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			Ingame_Party_ChildScript leader = m.m_pHUDManager.GetParty(0);
 			string strParty = Anchor + "Panel_HUD/Party/Party01", strBox = Anchor + "Panel_Popup/InGame_MessageBox/";
 			game.Play("click " + strParty);
@@ -324,7 +381,7 @@ namespace Game.Tests
 		public void ShipSkillsTakeTheirFuelAndAreDimmedWithout()
 		{
 			var game = Lobby();
-			Ingame_Manager m = Start(game);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			Ingame_Order order = m.m_pHUDManager.m_pIngame_Order;
 			string strHud = Anchor + "Panel_HUD/", strButton = strHud + "BattleShip/Skill/Ship_Btn_1";
 			System.Action<string> tap = path => { game.Play("press " + path + " true"); game.Play("press " + path + " false"); game.Play("click " + path); };
@@ -352,6 +409,30 @@ namespace Game.Tests
 			Assert.True(m.m_pScreenManager.m_bIsShipSkill && !m.m_pBubbleManager.IsCanMouseInput(), "the ship skill did not start");
 			Assert.Equal(iFuel - iCost, order.GetNowFuel());
 			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 60), "the board did not come back");
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void EveryThirdTurnTheOperatorCutInAddsABonusTurnToAllSkills()
+		{
+			var game = Lobby();
+			GameServer.Account a = Account();
+			lock (m_Fixture.Server.Game.Lock) { a.Operators.Add(3); a.Pilot = 3; }   // operator 3's order: every 3 turns, 1 bonus turn (OperatorSkillData 7)
+			InfoMyChar.SetSelectCaptine(3);
+			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
+			Ingame_Party_ChildScript leader = m.m_pHUDManager.GetParty(0);
+			string strCutIn = Anchor + "Panel_HUD/Operator/Operator_Base/Operator";
+			var turns = new System.Collections.Generic.List<int> { leader.GetNowTurn() };
+			bool bShown = false;
+			for (int t = 0; t < 3; t++)
+			{
+				Draw(game, Idle(m));
+				game.WaitFor(() => !m.m_pBubbleManager.IsCanMouseInput(), 10);
+				game.WaitFor(() => (bShown |= game.Find(strCutIn) != null && game.Find(strCutIn).GetComponent<UISprite>().spriteName == "op_cutin_03") & m.m_pBubbleManager.IsCanMouseInput(), 60);
+				Assert.Equal(t == 2, bShown);
+				turns.Add(leader.GetNowTurn());
+			}
+			Assert.Equal(new[] { 1, 1, 2 }, turns.Skip(1).Select((n, i) => n - turns[i]));
 			Assert.Empty(Errors());
 		}
 	}
