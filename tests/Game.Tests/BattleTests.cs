@@ -210,6 +210,7 @@ namespace Game.Tests
 			string strReady = LobbyHome.Base + "GameReady(Clone)/";
 			Assert.Equal("- Alpha Colony", game.Label(strReady + "_Text_MainTitle"));
 			Assert.Equal("Alpha-1 -", game.Label(strReady + "_Text_SubTitle"));
+			Assert.Equal("Hermes", game.Find(strReady + "Sprite_BattleShip").GetComponent<UISprite>().spriteName);   // the account's ship (10000)
 			Assert.Equal(strIcon, game.Find(strReady + "Select/GameReadySelect(Clone)/Sprite_Char5").GetComponent<UISprite>().spriteName);
 			int iEnergy = InfoMyChar.Info_iEnergy, iMark = m_Fixture.Server.Requests.Count;
 			string strCard = strReady + "Select/GameReadySelect(Clone)/Sprite_CharBackGround", strBox = strReady + "ConfirmBox/";
