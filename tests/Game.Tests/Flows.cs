@@ -62,14 +62,21 @@ namespace Game.Tests
 
 		// First start up to the lobby: a new account with this nickname and starting unit (1, 5 or 9). A new account's lobby
 		// boots into the tutorial. Given the server, the account is made one that finished the tutorial (the rare capsule
-		// the tutorial ends with: RUtil.GetTutorial), and the game starts again on its data folder to the lobby's notice.
-		public static Game NewAccountToLobby(Game game, string strNick = "Pilot", int iUnit = 1, int iLanguage = 1, GameServer.Server pServer = null)
+		// the tutorial ends with: RUtil.GetTutorial), `pArrange` sets it up further, and the game starts again on its data
+		// folder to the lobby's notice (in the Kakao build of that settings copy, if given).
+		public static Game NewAccountToLobby(Game game, string strNick = "Pilot", int iUnit = 1, int iLanguage = 1, GameServer.Server pServer = null,
+			System.Action<GameServer.Account> pArrange = null, string strKakao = null)
 		{
-			NewAccount(game, strNick, iUnit, iLanguage);
+			NewAccount(game, strNick, iUnit, iLanguage, strKakao);
 			if (pServer == null) return WaitLobby(game);
 			game.Play("quit");
-			pServer.Account(long.Parse(InfoMyChar.Info_UID)).CapsuleRare = 1;
-			return LoginToLobby(new Game(game.DataPath));
+			lock (pServer.Game.Lock)
+			{
+				GameServer.Account a = pServer.Account(long.Parse(InfoMyChar.Info_UID));
+				a.CapsuleRare = 1;
+				if (pArrange != null) pArrange(a);
+			}
+			return WaitLobby(Login(new Game(game.DataPath), strKakao));
 		}
 
 		// The same up to the lobby scene's load, before the lobby boots (in the Kakao build of that settings copy, if given).

@@ -25,15 +25,7 @@ namespace Game.Tests
 		// first lobby visit of the run, with the notice up. `arrange` sets the account on the server before that start.
 		public static Game Enter(ServerFixture fixture, Action<GameServer.Account> arrange = null)
 		{
-			Game game = Flows.NewAccount(new Game());
-			lock (fixture.Server.Game.Lock)
-			{
-				GameServer.Account a = fixture.Server.Account(long.Parse(InfoMyChar.Info_UID));
-				a.CapsuleRare = 1;
-				if (arrange != null) arrange(a);
-			}
-			game.Do("quit");
-			return Flows.LoginToLobby(new Game(game.DataPath));
+			return Flows.NewAccountToLobby(new Game(), pServer: fixture.Server, pArrange: arrange);
 		}
 
 		// Past the notices and the login bonuses to the colony list.

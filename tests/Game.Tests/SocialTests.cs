@@ -31,12 +31,7 @@ namespace Game.Tests
 		// (In the Kakao build of that settings copy, if given.)
 		public static Game Enter(GameServer.Server s, string strNick, Action<GameServer.Account> pSetup = null, string strKakao = null)
 		{
-			Game game = Flows.NewAccount(new Game(), strNick, strKakao: strKakao);
-			GameServer.Account me = s.Account(long.Parse(InfoMyChar.Info_UID));
-			game.Play("quit");
-			me.CapsuleRare = 1;
-			if (pSetup != null) pSetup(me);
-			game = Flows.WaitLobby(Flows.Login(new Game(game.DataPath), strKakao));
+			Game game = Flows.NewAccountToLobby(new Game(), strNick, pServer: s, pArrange: pSetup, strKakao: strKakao);
 			// the notice, the beginner and the daily login bonus close with a touch each
 			foreach (string strButton in new[] { "MessageBox(Clone)/Base/Btn_OK/Btn_OK", "LogIn_Bonus_Beginer(Clone)/Panel_LogIn_Bonus/BackGround_Base/Button_OK/Sprite_OK",
 			                                     "LogIn_Bonus(Clone)/Panel_LogIn_Bonus/Background_Base/Button_OK/Sprite_OK" })

@@ -24,11 +24,6 @@ public struct _TPacket
 
     public void Set(string strCommand, bool bLoginServer, bool bUseUID, string strResultPacket, string strOption, bool bUsetoken)
     {
-        this.strCommand = strCommand;
-        this.bLoginServer = bLoginServer;
-        this.bUseUID = bUseUID;
-        this.strResultPacket = strResultPacket;
-        this.strOption = strOption;
-        this.bUsetoken = bUsetoken;
+        this = new _TPacket(strCommand, bLoginServer, bUseUID, strResultPacket, strOption, bUsetoken);
     }
 }
