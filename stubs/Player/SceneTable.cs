@@ -40,9 +40,10 @@ namespace Player
 		/// Prefab parts their prefab holds inactive, which the code shows only when it needs them (Host.InactiveParts):
 		/// InGame_Unit shows "Enemy" (life bar, attack time) and "EnemyBuff" only on enemies (SetActive(true) in its setup);
 		/// the battle's popups show the continue offer and the skill question when they are called (Ingame_PopupManager);
-		/// the title shows its start button once the version check, patch and sign-in are done (UI_WarmProject.RoboAnimation).
+		/// the title shows its start button once the version check, patch and sign-in are done (UI_WarmProject.RoboAnimation);
+		/// the lobby's Panel_GetItem shows itself for a new robot (Lobby_Egg_Main), and UI_LobbyManager.IsGetItemActive waits on it.
 		/// </summary>
-		public static readonly string[] InactiveParts = { "Prefeb_Unit(Clone)/Enemy", "Prefeb_Unit(Clone)/EnemyBuff", "Panel_Popup/Continue", "Panel_Popup/InGame_MessageBox", "Prefeb_Title(Clone)/Panel_Main/Button" };
+		public static readonly string[] InactiveParts = { "Prefeb_Unit(Clone)/Enemy", "Prefeb_Unit(Clone)/EnemyBuff", "Panel_Popup/Continue", "Panel_Popup/InGame_MessageBox", "Prefeb_Title(Clone)/Panel_Main/Button", "Anchor_Lobby/Panel_GetItem" };
 
 		static KeyValuePair<string, Type> Root(string name, Type script) { return new KeyValuePair<string, Type>(name, script); }
 

@@ -1,5 +1,6 @@
-// Battle jobs of issue 16 beside the clear and defeat ones (notes E1 J7-J8, E2 J10, J13-J14): the pause menu, resuming a
-// battle the player quit, and the tutorial. A battle starts from the lobby with BattleTests' flows.
+// Battle jobs of issue 16 beside the clear and defeat ones (notes E1 J6-J8, E2 J10, J13-J14): the result's drops, first
+// clear, helper and clear time, the pause menu, resuming a battle the player quit, and the tutorial. A battle starts from
+// the lobby with BattleTests' flows.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -41,6 +42,107 @@ namespace Game.Tests
 		{
 			Assert.True(game.WaitFor(() => game.Active(strBase + "Tutorial_MessageBox") && game.Label(strBase + "Tutorial_MessageBox/Label_Context") == strText, 60), "no message: " + strText);
 			game.Play("click " + strBase + "Tutorial_MessageBox/Sprite_Btn_OK");
+		}
+
+		const string Result = "LobbyManager/Main/Camera/Anchor_Lobby/GameResult(Clone)/";
+
+		// Taps on the result, once it is up, until `pDone`, as a player taps through its counters and level-ups.
+		static bool TapUntil(Game game, System.Func<bool> pDone)
+		{
+			Assert.True(game.WaitFor(() => UI_LobbyManager.GetNowLobbyType() == ELobbyType.eLobbyType_Result, 30));
+			for (int i = 0; i < 60 && !pDone(); i++)
+			{
+				game.Do("click " + Result + "BackGround");
+				game.Wait(0.5f);
+			}
+			return pDone();
+		}
+
+		// B8, the last stage of a colony with a helper who is not a friend: the first-clear gem, the dropped capsule opened by a
+		// tap (a new robot shown and its info), then the helper offered as a friend and the store review.
+		[Fact]
+		public void TheResultOpensTheDropGivesTheFirstClearGemAndOffersTheHelper()
+		{
+			// the ten who played last, alike: whichever the list draws as adventurers, the helper brings the same robot
+			for (int i = 0; i < 10; i++) Lobby.Other(m_Fixture.Server, "Ace" + i).LastTs = GameServer.Game.Now();
+			var game = LobbyHome.Home(m_Fixture, me => { me.Dungeons[11] = 2; me.Dungeons[12] = 2; });
+			game.Tab("1Dungeon", ELobbyType.eLobbyType_Colony_Normal);
+			game.Row("Alpha Colony");
+			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_ColonySelect), 10));
+			game.Play("click " + LobbyHome.Base + "SelectColony(Clone)/Planet2/Sprite_Planet");
+			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_Friend_Select) && game.Find(Lobby.SubList).transform.childCount > 1, 10));
+			_TFriendList h;
+			int iRow = Enumerable.Range(0, InfoMyChar.GetFriendCount()).First(i => { _TFriendList f; InfoMyChar.GetFriendData(i, out f); return !f.m_bIsFriend; });
+			InfoMyChar.GetFriendData(iRow, out h);
+			GameServer.Account helper = m_Fixture.Server.Account(h.m_lFriendIndex);
+			game.Play("send " + LobbyHome.Base + "Lobby_List_v2(Clone) OnClick " + (1 + iRow));
+			game.WaitShown(Lobby.Popup + "Friend_Popup(Clone)/");
+			game.Play("click " + Lobby.Popup + "Friend_Popup(Clone)/Btn1");
+			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_GameReady), 10));
+			UnityEngine.Random.InitState(13);
+			lock (m_Fixture.Server.Game.Lock) m_Fixture.Server.Game.Rnd = new System.Random(13);
+			game.Play("click " + LobbyHome.Base + "GameReady(Clone)/Btn_Try");
+			Ingame_Manager m = BattleTests.Battle(Flows.WaitScene(game, "3_InGame"));
+			GameServer.Account a = Account();
+			int k = a.Play.Drop.FindIndex(d => d != 0), iDrop = a.Play.DropIndex[k], iGem = a.Gem, iMark = m_Fixture.Server.Requests.Count;
+			Assert.Equal(0, a.Play.Box[k]);   // seed 13: a robot first (then a chest of gold)
+			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
+			game.Play("click " + BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Back/ButtonBase/Sprite_Button");
+			Flows.WaitScene(game, "2_Lobby");
+			Assert.Equal(iGem + 1, a.Gem);
+
+			string strDrop = Result + "MonsterObject/DropItem(Clone)/";
+			Assert.True(TapUntil(game, () => game.Active(strDrop + "Egg")), "no capsule");
+			Assert.Equal(iGem + 1, InfoMyChar.Info_iGem);
+			Assert.Equal(Info.GetRareImageName(Info.GetRobotManager().GetRobot(iDrop).m_iRare), game.Find(strDrop + "Egg").GetComponent<UISprite>().spriteName);
+			Assert.False(game.Active(strDrop + "Robo"));
+			Assert.True(Lobby_Result.m_bIsNewMonster[0]);
+			game.Play("click " + Result + "BackGround");
+			string GetItem = Units.Base + "Panel_GetItem/";
+			Assert.True(game.WaitFor(() => game.Active(GetItem + "SpriteBackGround") && !game.Find(GetItem + "Egg").GetComponent<Lobby_Egg_GetItem>().m_bAnimation, 20), "the new robot was not shown");
+			Assert.True(game.Active(strDrop + "Robo"));
+			game.Play("click " + GetItem + "SpriteBackGround");
+			Assert.True(game.WaitFor(() => Lobby_RoboInfo_v2.m_bIsShow, 10));
+			Assert.Equal(Info.GetRobotManager().GetRobot(iDrop).GetRobotName(), game.Label(Units.Info + "RoboInfo_Base/RoboInfo0/RoboInfo_Text_Base/Label_Robot_Name"));
+			Units.CloseInfo(game);
+
+			// the offer slides in from the right once the result is hidden
+			Assert.True(TapUntil(game, () => game.Label(Result + "AddFriend/Text_Question") == StringManager.GetGameString(728)), "no helper offer");
+			game.WaitFor(() => game.Find(Result + "AddFriend").transform.localPosition.x == 0, 5);
+			Assert.Equal(helper.Nick, game.Label(Result + "AddFriend/Text_Name"));
+			Assert.Equal(string.Format(StringManager.GetGameString(726), 5), game.Label(Result + "AddFriend/Text_GetHelper"));
+			game.Play("click " + Result + "AddFriend/OK");
+			game.WaitShown(LobbyHome.Dialog);
+			Assert.Equal("Review", game.Label(LobbyHome.Dialog + "Text_Title/Label_Title"));
+			Assert.Equal(DevelopInfo.GetProjectURL(), LobbyHome.OpenedUrl(() =>
+			{
+				game.Play("click " + LobbyHome.Dialog + "Button_OK/Sprite_OK");
+				Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_Colony_Normal), 10), "not back at the colonies: " + UI_LobbyManager.GetNowLobbyType());
+			}));
+			Assert.Contains(RequestsSince(iMark), r => r.EndsWith("/add_friend/mail/murodem/" + a.Uid + "?to_uid=" + helper.Uid));
+			Assert.Contains(helper.Mails, x => x.Type == 2 && x.From == a.Uid);
+			Assert.Empty(BattleTests.Errors());
+		}
+
+		// B8 for a time attack: the result shows the clear time the server measured, and no exp, then the time-attack menu.
+		[Fact]
+		public void ATimeAttackResultShowsTheServersClearTime()
+		{
+			var game = BattleTests.Lobby();
+			Ingame_Manager m = BattleTests.Start(game, 1000011, 5, m_Fixture.Server);
+			int iExp = InfoMyChar.GetEXP();
+			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 150), "no clear");
+			game.Play("click " + BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Back/ButtonBase/Sprite_Button");
+			Flows.WaitScene(game, "2_Lobby");
+			int iTime = Account().ClearTime[0];
+			Assert.True(iTime > 0);
+			string strTime = Result + "ClearTimeObject/Base/";
+			string strShown = (iTime / 6000).ToString("00") + (iTime / 100 % 60).ToString("00") + (iTime % 100).ToString("00");
+			Assert.True(TapUntil(game, () => string.Concat(Enumerable.Range(0, 3).Select(i => game.Label(strTime + "Timmer_Base/Label_Timmer_" + i))) == strShown), strShown);
+			Assert.Equal("Clear Time", game.Label(strTime + "Label_Title"));
+			Assert.True(TapUntil(game, () => LobbyHome.Now(ELobbyType.eLobbyType_BattleMenu_TimeAtk)));
+			Assert.Equal(iExp, InfoMyChar.GetEXP());
+			Assert.Empty(BattleTests.Errors());
 		}
 
 		[Fact]
