@@ -44,7 +44,15 @@ namespace Game.Tests
 			game.Play("click " + strBase + "Tutorial_MessageBox/Sprite_Btn_OK");
 		}
 
-		const string Result = "LobbyManager/Main/Camera/Anchor_Lobby/GameResult(Clone)/";
+		public const string Result = "LobbyManager/Main/Camera/Anchor_Lobby/GameResult(Clone)/";
+
+		// Turns until the clear's tip, which a touch closes, then the lobby's result screen loads.
+		static void Clear(Game game, Ingame_Manager m, int iTurns)
+		{
+			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), iTurns), "no clear");
+			game.Play("click " + BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Back/ButtonBase/Sprite_Button");
+			Flows.WaitScene(game, "2_Lobby");
+		}
 
 		// Taps on the result, once it is up, until `pDone`, as a player taps through its counters and level-ups.
 		static bool TapUntil(Game game, System.Func<bool> pDone)
@@ -86,9 +94,7 @@ namespace Game.Tests
 			GameServer.Account a = Account();
 			int k = a.Play.Drop.FindIndex(d => d != 0), iDrop = a.Play.DropIndex[k], iGem = a.Gem, iMark = m_Fixture.Server.Requests.Count;
 			Assert.Equal(0, a.Play.Box[k]);   // seed 13: a robot first (then a chest of gold)
-			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
-			game.Play("click " + BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Back/ButtonBase/Sprite_Button");
-			Flows.WaitScene(game, "2_Lobby");
+			Clear(game, m, 80);
 			Assert.Equal(iGem + 1, a.Gem);
 
 			string strDrop = Result + "MonsterObject/DropItem(Clone)/";
@@ -131,9 +137,7 @@ namespace Game.Tests
 			var game = BattleTests.Lobby();
 			Ingame_Manager m = BattleTests.Start(game, 1000011, 5, m_Fixture.Server);
 			int iExp = InfoMyChar.GetEXP();
-			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 150), "no clear");
-			game.Play("click " + BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Back/ButtonBase/Sprite_Button");
-			Flows.WaitScene(game, "2_Lobby");
+			Clear(game, m, 150);
 			int iTime = Account().ClearTime[0];
 			Assert.True(iTime > 0);
 			string strTime = Result + "ClearTimeObject/Base/";
@@ -246,17 +250,10 @@ namespace Game.Tests
 			Assert.Contains(RequestsSince(iMark), r => r.Contains("/start/dungeon/") && r.Contains("dungeon_id=9011"));
 			Message(game, InGameTutorial, "Connect bubbles of the same colour to attack the enemy!");
 			Ingame_Manager m = BattleTests.Battle(game);
-			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
-			game.Play("click " + BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Back/ButtonBase/Sprite_Button");
-			Flows.WaitScene(game, "2_Lobby");
+			Clear(game, m, 80);
 
 			// the result screen, tapped through, hands back to the tutorial
-			Assert.True(game.WaitFor(() => UI_LobbyManager.GetNowLobbyType() == ELobbyType.eLobbyType_Result, 30));
-			for (int i = 0; i < 60 && !game.Active(Tutorial + "Tutorial_MessageBox"); i++)
-			{
-				game.Do("click LobbyManager/Main/Camera/Anchor_Lobby/GameResult(Clone)/BackGround");
-				game.Wait(0.5f);
-			}
+			TapUntil(game, () => game.Active(Tutorial + "Tutorial_MessageBox"));
 			Message(game, Tutorial, "Well done! Now build your team and explore the colonies.");
 			Assert.True(game.WaitFor(() => InfoMyChar.m_iTutorialProcess == -1, 10), "the tutorial did not end");
 			Assert.True(game.Find("LobbyManager").GetComponent<UI_LobbyManager>().m_pLobbyMessageBox.gameObject.activeInHierarchy, "no notice after the tutorial");

@@ -306,7 +306,7 @@ namespace Game.Tests
 			Assert.Equal(2, a.Dungeons[11]);
 			Assert.Equal(iGold + p.Gold + p.BoxGold.Sum(), a.Gold);
 			Assert.Equal(iExp + p.Exp, a.Exp);
-			string strResult = "LobbyManager/Main/Camera/Anchor_Lobby/GameResult(Clone)/";
+			string strResult = BattleEndTests.Result;
 			Assert.True(game.WaitFor(() => game.Label(strResult + "LvUpObject/Label_Contents") != null && game.Label(strResult + "LvUpObject/Label_Contents").StartsWith("Max Cost +1"), 30), "no level-up bonus");
 			Assert.Equal(p.Gold.ToString(), game.Label(strResult + "TitleObject/Label_Coin"));
 			Assert.Equal(2, InfoMyChar.Info_iLevel);
