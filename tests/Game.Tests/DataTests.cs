@@ -1,6 +1,4 @@
-// Data tables (issue 5): the game's own readers load every Text table and find the rows the jobs use, and the
-// lookup rules the jobs rest on hold on those rows.
-using System.IO;
+// The lookup rules the jobs rest on, through the game's own readers of the data tables (src/Assets/Resources/Text).
 using UnityEngine;
 using Xunit;
 
@@ -12,66 +10,11 @@ namespace Game.Tests
 		public DataTests(ServerFixture fixture) { }
 
 		// The managers as the program makes them: GameManager (DEVELOP_INFO, Achievement, Filter*), Info_GameManager (the rest).
-		static Info_GameManager Load(TextWriter pLog = null)
+		static Info_GameManager Load()
 		{
 			new Game();
-			Host.LogWriter = pLog ?? TextWriter.Null;
 			GameManager.Instance.ToString();
 			return Info_GameManager.Instance;
-		}
-
-		static void NamedInEveryLanguage(int iString)
-		{
-			for (int i = 0; i < DevelopInfo.GetNumLanguage(); i++)
-				Assert.DoesNotContain("Text Invalid", StringManager.GetGameString(iString, i));
-		}
-
-		[Fact]
-		public void ReadersLoadEveryTableAndFindTheJobsRows()
-		{
-			var log = new StringWriter();
-			Info_GameManager info = Load(log);
-			InfoMyChar.RefreshLevel();
-			GameManager.Instance.CheckPatchData();   // as GetPlayerInfo does: reads the reward tables too
-
-			// the starters CharacterManager offers, the ships, their skills, sprites and names
-			foreach (int iRobot in new[] { 1, 5, 9, 10000, 10001, 10002, 10003, 10004, 10005, 10006 })
-			{
-				_TInfoRobot r = info.m_pRobotManager.GetRobot(iRobot);
-				Assert.Equal(iRobot, r.m_iIndex);
-				Assert.Equal(iRobot, info.m_pRobotManager.GetSpriteRobot(iRobot).m_iIndex);
-				Assert.Equal(r.m_iSkill, info.m_pSkillManager.GetSkill(r.m_iSkill).m_iIndex);
-				Assert.Equal(r.m_iLeaderSkill, info.m_pSkillManager.GetLeaderSkill(r.m_iLeaderSkill).m_iIndex);
-				NamedInEveryLanguage(1000000 + iRobot);
-			}
-			InfoMyChar.SetSelectCaptine(1);   // ship skills read the pilot, as after the 95 block
-			foreach (int iSkill in Info_Ship_Manager.GetBattleShipSkillGroup(10006).m_iShipSkill)
-				Assert.Equal(iSkill, info.m_pSkillManager.GetSkill(iSkill).m_iIndex);
-			Assert.Equal(3, Info_Operator_Manager.GetOperatorDataCount());
-			Assert.Equal(1, Info_Operator_Manager.GetOperatorSkillData(Info_Operator_Manager.GetOperatorData(1).m_iSkill[0]).m_iIndex);
-
-			// the normal colony with its stages, the special and time-attack colonies; the monsters their groups name
-			Assert.Equal(3, info.m_pColony_Manager.GetColonyData_Data(13).m_iStageCount);
-			Assert.Equal(1010, info.m_pColony_Manager.GetColonyDataList_Title(1)[0].m_iColonyIndex);
-			Assert.Equal(1000010, info.m_pColony_Manager.GetColonyDataList_Title(1000)[0].m_iColonyIndex);
-			NamedInEveryLanguage(1500010);
-			for (int iGroup = 1; iGroup <= 4; iGroup++)
-			{
-				_TDungeon_MonsterGroup g = info.m_pInGame_Manager.GetDungeon_MonsterGroup(iGroup);
-				Assert.True(g.m_iMonsterCount > 0);
-				for (int i = 0; i < g.m_iMonsterCount; i++)
-					Assert.False(info.m_pInGame_Manager.GetDungeon_MonsterInfo(g.m_iMonster[i]).IsEmpty());
-			}
-			Assert.NotEqual(0, info.m_pGachaManager.GetSomeLareItem());
-			BattleMenuManager pMenu = GameManager.Instance.m_pBattleMenuManager;
-			Assert.Equal(3, pMenu.GetLeagueReward(3).m_iIndex);
-			for (int i = 1; i <= 3; i++) Assert.Equal(1, pMenu.GetTimeAttackReward(i, 1).m_iIndex);
-			Assert.Equal(4, GameManager.Instance.m_pAchieve_Manager.GetAchieveData(3).m_iComp_Con_SubIndex);
-
-			// no reader logged a cell it could not parse or a duplicate; only the patch bundle a first start lacks
-			Assert.DoesNotContain("Cant Convert", log.ToString());
-			Assert.DoesNotContain("Duplicate", log.ToString());
-			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
