@@ -1,4 +1,4 @@
-// Battle jobs of issue 16 beside the clear and defeat ones (notes E1 J6-J8, E2 J10, J13-J14): the result's drops, first
+// Battle jobs beside the clear and defeat ones: the result's drops, first
 // clear, helper and clear time, the pause menu, resuming a battle the player quit, and the tutorial. A battle starts from
 // the lobby with BattleTests' flows.
 using System.IO;

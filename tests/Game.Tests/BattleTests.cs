@@ -1,4 +1,4 @@
-// Battle jobs (notes E1 J1-J8, E2): start, play a turn, skills, waves, end, resume, tutorial, GM panel.
+// Battle jobs: start, play a turn, skills, waves, end, resume, tutorial, GM panel.
 // The lobby's ready screen is entered through UI_LobbyManager.OnStartClick, what its OK button calls once a stage is chosen.
 using System.Linq;
 using UnityEngine;

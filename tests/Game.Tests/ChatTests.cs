@@ -1,4 +1,4 @@
-// Lobby chat (notes D J9, §2): the game's Chat_Manager and a second client on the chat stand-in's socket.
+// Lobby chat: the game's Chat_Manager and a second client on the chat stand-in's socket.
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Gacha jobs (notes C J12): the friend-point, rare, ticket and zeta-ticket capsules from the capsule menu (bottom
+// Gacha jobs: the friend-point, rare, ticket and zeta-ticket capsules from the capsule menu (bottom
 // button 4). The server stand-in draws from Text/gacha; the machine's lever is turned with the mouse as a player does.
 using System.Globalization;
 using System.Linq;

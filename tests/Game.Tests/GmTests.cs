@@ -1,4 +1,4 @@
-// The GM panel (SupportUsing, issue 16 X1), from the player started on its scene "GM": the title beside it sets the
+// The GM panel (SupportUsing), from the player started on its scene "GM": the title beside it sets the
 // server address, then the GM fills the panel's labels and sends the notice (set_notice 500) and a mail (reward_mail 501).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Lobby home jobs (notes B, issue 7): my info and the energy clock, the main menu and back, notices, login bonuses,
+// Lobby home jobs: my info and the energy clock, the main menu and back, notices, login bonuses,
 // options, nickname, transfer code and password, delete ID. Each from a second start of an account past the tutorial.
 using System;
 using System.IO;

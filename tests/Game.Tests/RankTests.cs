@@ -1,4 +1,4 @@
-// League and time-attack ranks, battle messages, achievements and recommendation (notes D J10-J14, B J16-J17), from the player.
+// League and time-attack ranks, battle messages, achievements and recommendation, from the player.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Shop jobs (notes B J7–J11, §3; issue 8): buy gems through the store, spend gems, VIP, coupons, social follow rewards.
+// Shop jobs: buy gems through the store, spend gems, VIP, coupons, social follow rewards.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Friends and mail jobs (notes D J1-J8), from the player: a second account on the server stand-in plays the other side.
+// Friends and mail jobs, from the player: a second account on the server stand-in plays the other side.
 using System;
 using System.Collections.Generic;
 using System.Linq;

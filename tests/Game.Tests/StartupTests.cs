@@ -1,4 +1,4 @@
-// Start-up and account jobs (notes A): language, terms, version check, patch, banner, new account, login, moving an
+// Start-up and account jobs: language, terms, version check, patch, banner, new account, login, moving an
 // account, Kakao login; each from a fresh data folder (or a stored one), as the player starts it.
 using System.Collections.Generic;
 using System.IO;

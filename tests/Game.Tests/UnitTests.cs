@@ -1,4 +1,4 @@
-// Robot (unit) jobs (notes C): storage and sort, the robot popup and info, favorites, sell, power up, evolve, teams,
+// Robot (unit) jobs: storage and sort, the robot popup and info, favorites, sell, power up, evolve, teams,
 // operators, battleships and the robot book, from the robot menu (bottom button 2) and the shop and ETC menus.
 using System;
 using System.IO;
