@@ -1,4 +1,4 @@
-// The rules a battle turn rests on , on the party and enemies of a started battle: line power, combo and
+// The rules a battle turn rests on, on the party and enemies of a started battle: line power, combo and
 // leader multipliers, colour advantage, defence and the minimum of 1.
 using System.Reflection;
 using Xunit;
