@@ -1,7 +1,8 @@
 // The player's typed commands (DESIGN.md, "The player"): one a line, answered on the output.
 //   wait S                 run frames for S seconds of the player's clock (HTTP the game waits on is real)
-//   click PATH             OnClick to the object at PATH (from a root), as NGUI's touch does, then one frame
-//   press PATH true|false  OnPress(bool), then one frame
+//   click PATH             OnClick to the object at PATH (from a root), as NGUI's touch does, then one frame; refused
+//                          when the part's collider is switched off (NGUI's touch does not reach it)
+//   press PATH true|false  OnPress(bool), then one frame; refused as click is
 //   send PATH METHOD [ARG] SendMessage(METHOD, ARG) to that object, then one frame
 //   mouse X Y              Input.mousePosition
 //   mousedown / mouseup    the left button goes down / up (one frame)
@@ -9,8 +10,10 @@
 //   type TEXT              the open on-screen keyboard gets TEXT and is done, then one frame
 //   attach PATH SCRIPT     adds SCRIPT (a class name) to the prefab part at PATH, as its prefab would carry it
 //   show [PATH]            the active objects under PATH (all roots if none), indented, with scripts, label texts,
-//                          sprite names, and the alpha of NGUI panels and widgets that are not fully shown
+//                          sprite names and each sprite's point on the screen (at=X,Y, what `mouse X Y` takes), and the
+//                          alpha of NGUI panels and widgets that are not fully shown
 //   scene / prefs / quit   the loaded scene; the PlayerPrefs; OnApplicationQuit and stop
+// A PATH step NAME[N] is the N-th (from 1) of the siblings named NAME; show names such siblings so.
 // Blank lines and lines starting with '#' are skipped.
 using System;
 using System.Collections.Generic;
@@ -44,13 +47,13 @@ namespace Player
 							output.WriteLine("waited " + s.ToString(CultureInfo.InvariantCulture) + " s (time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + ", frame " + Time.frameCount + ")");
 							break;
 						}
-					case "click": Message(output, rest, "OnClick", null, false, "clicked"); break;
+					case "click": Message(output, rest, "OnClick", null, false, "clicked", true); break;
 					case "press":
 						{
 							int sp = rest.LastIndexOf(' ');
 							bool down;
 							if (sp < 0 || !bool.TryParse(rest.Substring(sp + 1), out down)) { output.WriteLine("error: press PATH true|false"); break; }
-							Message(output, rest.Substring(0, sp).Trim(), "OnPress", down, true, "pressed " + (down ? "true" : "false"));
+							Message(output, rest.Substring(0, sp).Trim(), "OnPress", down, true, "pressed " + (down ? "true" : "false"), true);
 							break;
 						}
 					case "send":
@@ -58,7 +61,7 @@ namespace Player
 							if (words.Length < 3) { output.WriteLine("error: send PATH METHOD [ARG]"); break; }
 							string[] four = text.Split(new[] { ' ', '\t' }, 4, StringSplitOptions.RemoveEmptyEntries);
 							string arg = four.Length > 3 ? four[3].Trim() : null;
-							Message(output, words[1], words[2], arg, arg != null, "sent " + words[2]);
+							Message(output, words[1], words[2], arg, arg != null, "sent " + words[2], false);
 							break;
 						}
 					case "mouse":
@@ -132,19 +135,22 @@ namespace Player
 			return true;
 		}
 
-		static void Message(TextWriter output, string path, string method, object arg, bool hasArg, string done)
+		static void Message(TextWriter output, string path, string method, object arg, bool hasArg, string done, bool touch)
 		{
 			if (path.Length == 0) { output.WriteLine("error: no PATH"); return; }
 			GameObject go = Host.FindPath(path, true);
 			if (go == null) { output.WriteLine("error: no object at " + path); return; }
 			if (!go.activeInHierarchy) { output.WriteLine("error: " + path + " is not active"); return; }
+			// a touch hits a part's collider; a part with no collider (a blank scene object) stands for one that is on
+			Collider[] colliders = go.GetComponents<Collider>();
+			if (touch && colliders.Length > 0 && !colliders.Any(c => c.enabled)) { output.WriteLine("error: " + path + " is switched off (its collider is off)"); return; }
 			PrefabButtons.Ensure(go, method);
 			bool received = Host.SendMessageTo(go, method, arg, hasArg);
 			Host.Frame();
 			output.WriteLine(done + " " + path + (received ? "" : " (no script has " + method + ")"));
 		}
 
-		/// <summary>One line per active object: name [scripts] and, for labels and sprites, their text / sprite name.</summary>
+		/// <summary>One line per active object: name (NAME[N] among same-named siblings) [scripts] and, for labels and sprites, their text / sprite name and point.</summary>
 		public static void Show(GameObject go, int depth, TextWriter output)
 		{
 			string indent = new string(' ', depth * 2);
@@ -157,15 +163,25 @@ namespace Player
 				string label = Property(c, "UILabel", "text");
 				if (label != null) parts.Add("text=\"" + label.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\"", "\\\"") + "\"");
 				string sprite = Property(c, "UISprite", "spriteName");
-				if (sprite != null) parts.Add("sprite=\"" + sprite + "\"");
+				if (sprite != null) parts.Add("sprite=\"" + sprite + "\" at=" + ScreenPoint(go.transform.position));
 				string alpha = Property(c, "UIPanel", "alpha") ?? Property(c, "UIWidget", "alpha");
 				float a;
 				if (alpha != null && float.TryParse(alpha, NumberStyles.Float, CultureInfo.InvariantCulture, out a) && a < 0.995f)
 					parts.Add(c.GetType().Name + ".alpha=" + a.ToString("0.00", CultureInfo.InvariantCulture));
 			}
-			output.WriteLine(indent + go.name + (scripts.Count > 0 ? " [" + string.Join(", ", scripts) + "]" : "") + (parts.Count > 0 ? " " + string.Join(" ", parts) : "") + (go.activeInHierarchy ? "" : " (inactive)"));
+			List<GameObject> named = (go.transform.parent == null ? Host.Roots : go.transform.parent.Cast<Transform>().Select(t => t.gameObject)).Where(g => g != null && g.name == go.name).ToList();
+			output.WriteLine(indent + go.name + (named.Count > 1 ? "[" + (named.IndexOf(go) + 1) + "]" : "") + (scripts.Count > 0 ? " [" + string.Join(", ", scripts) + "]" : "") + (parts.Count > 0 ? " " + string.Join(" ", parts) : "") + (go.activeInHierarchy ? "" : " (inactive)"));
 			foreach (Transform child in go.transform)
 				if (child.gameObject.activeInHierarchy) Show(child.gameObject, depth + 1, output);
+		}
+
+		/// <summary>
+		/// The screen point of a UI position, as the game reads the mouse (Ingame_Manager.GetScreenMousePos): the UI's origin
+		/// at the screen's centre, Info.fScaleRate pixels a unit.
+		/// </summary>
+		static string ScreenPoint(Vector3 p)
+		{
+			return (Screen.width / 2f + p.x * Info.fScaleRate).ToString("0.##", CultureInfo.InvariantCulture) + "," + (Screen.height / 2f + p.y * Info.fScaleRate).ToString("0.##", CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>The string property of a component whose class is (or derives from) the named NGUI type, read by reflection.</summary>

@@ -13,7 +13,8 @@
 //                         FrameStep and runs FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate,
 //                         WaitForEndOfFrame, destroys, pending scene loads.
 //   Host.Run(seconds)     frames until `seconds` of game time (Time.time) have passed (at least one frame).
-//   Host.Roots            the scene's root objects; Host.FindPath("A/B/C"[, makeMissing]) finds an object by path.
+//   Host.Roots            the scene's root objects; Host.FindPath("A/B/C"[, makeMissing]) finds an object by path
+//                         ("B[2]": the second of the siblings named B).
 //   Host.IsSceneObject(go) whether go stands for part of a scene or prefab (so Find/GetComponent hand out its parts).
 //   Host.SendMessageTo(go, method, arg, hasArg)  SendMessage that tells whether some script received it.
 //   Host.Quit()           OnApplicationQuit, then every object is destroyed. Host.QuitRequested: Application.Quit was called.
@@ -437,21 +438,35 @@ namespace UnityEngine
 		/// <summary>
 		/// The object at "Root/Child/...". With <paramref name="makeMissing"/>, a missing part under a scene object is made
 		/// as Transform.Find makes it (the part a scene or prefab would hold); the root must exist.
+		/// A step "NAME[N]" is the N-th (from 1) of the siblings named NAME; it is never made.
 		/// </summary>
 		public static GameObject FindPath(string path, bool makeMissing)
 		{
 			string[] parts = path.Trim('/').Split('/');
 			GameObject first = null;
-			foreach (GameObject root in RootsSnapshot())
+			foreach (Transform root in Named(RootsSnapshot().Select(g => g.transform), parts[0]))
 			{
-				if (root.name != parts[0]) continue;
-				if (first == null) first = root;
-				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1), false);
+				if (first == null) first = root.gameObject;
+				Transform t = Walk(root, parts, false);
 				if (t != null) return t.gameObject;
 			}
 			if (first == null || !makeMissing || parts.Length == 1) return null;
-			Transform made = first.transform.Find(string.Join("/", parts, 1, parts.Length - 1), true);
+			Transform made = Walk(first.transform, parts, true);
 			return made == null ? null : made.gameObject;
+		}
+		static Transform Walk(Transform t, string[] parts, bool makeMissing)
+		{
+			for (int i = 1; i < parts.Length && t != null; i++)
+				t = parts[i].EndsWith("]") ? Named(t.m_listChildren, parts[i]).FirstOrDefault() : t.Find(parts[i], makeMissing);
+			return t;
+		}
+		static IEnumerable<Transform> Named(IEnumerable<Transform> among, string step)
+		{
+			int open = step.LastIndexOf('['), n = 0;
+			if (open < 1 || !step.EndsWith("]") || !int.TryParse(step.Substring(open + 1, step.Length - open - 2), out n) || n < 1) { open = step.Length; n = 0; }
+			string name = step.Substring(0, open);
+			IEnumerable<Transform> named = among.Where(t => !t.m_bDestroyed && t.m_pGameObject.name == name);
+			return n > 0 ? named.Skip(n - 1).Take(1) : named;
 		}
 		/// <summary>Whether the object stands for part of a scene or prefab (DESIGN "Scenes and prefabs are not in the project").</summary>
 		public static bool IsSceneObject(GameObject go) { return go != null && go.m_bSceneObject; }

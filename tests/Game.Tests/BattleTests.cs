@@ -55,9 +55,15 @@ namespace Game.Tests
 		{
 			Ingame_BubbleManager bm = game.Find(Anchor + "Panel_Bubble").GetComponent<Ingame_BubbleManager>();
 			float w = bm.m_fPosX[1] - bm.m_fPosX[0], h = bm.m_fPosY[0] - bm.m_fPosY[1];
-			for (int i = 0; i < cells.Length; i++)
+			Draw(game, cells.Select(c => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", Screen.width / 2f + c % 6 * w, Screen.height / 2f - c / 6 * h)).ToArray());
+		}
+
+		// The same through the mouse's points ("X Y").
+		public static void Draw(Game game, params string[] points)
+		{
+			for (int i = 0; i < points.Length; i++)
 			{
-				game.Play(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", Screen.width / 2f + cells[i] % 6 * w, Screen.height / 2f - cells[i] / 6 * h));
+				game.Play("mouse " + points[i]);
 				if (i == 0) game.Play("press " + Board + " true");
 				game.Wait(0.1f);
 			}
@@ -266,6 +272,13 @@ namespace Game.Tests
 			Assert.True(bCombo && bNumber);
 			Assert.True(Enumerable.Range(0, 3).Sum(i => Life(m, i)) < iLife);
 			Assert.True(Enumerable.Range(0, 3).Sum(i => game.Find(Enemy + i + "/Prefeb_Unit(Clone)/Enemy/Life").GetComponent<UISprite>().width) < fBar);
+			// the cores fell into other cells than their names tell: a line drawn on the points `show` gives three of one colour is taken
+			var b = m.m_pBubbleManager.GetBubble();
+			int[] three = Line(m, 3);
+			Assert.Contains(three, c => b[c].m_pScript.name != "BackBall " + c);
+			string strShown = game.Play("show " + Anchor + "Panel_Bubble/BallParent");
+			Draw(game, three.Select(c => System.Text.RegularExpressions.Regex.Match(strShown, b[c].m_pScript.name + @" \[.*\n.* at=(\S+),(\S+)")).Select(p => p.Groups[1] + " " + p.Groups[2]).ToArray());
+			Assert.All(three, c => Assert.True(b[c].m_pScript.GetSelect() > 0));
 			Assert.Empty(Errors());
 		}
 

@@ -100,7 +100,10 @@ namespace Game.Tests
 		[Fact]
 		public void MyInfoShowsTheAccountAndEnergyComesBack()
 		{
-			var game = LobbyHome.Home(m_Fixture, a => { a.Gem = 1234; a.Energy = 10; a.EnergyTs = GameServer.Game.Now() - 5 * 60000L + 3000; });
+			var game = LobbyHome.Enter(m_Fixture, a => { a.Gem = 1234; a.Energy = 10; a.EnergyTs = GameServer.Game.Now() - 5 * 60000L + 3000; });
+			// under the first visit's notices the lobby has switched MyInfo's buttons off: a touch does not reach them
+			Assert.Contains("switched off", game.Do("click " + LobbyHome.MyInfo + "Chatting_Open_Button"));
+			LobbyHome.Close(game);
 			Assert.Equal("Pilot", game.Label(LobbyHome.MyInfo + "Text_Nickname"));
 			Assert.Equal("1", game.Label(LobbyHome.MyInfo + "Text_Level"));
 			Assert.Equal("1,234", game.Label(LobbyHome.MyInfo + "Text_Gem"));

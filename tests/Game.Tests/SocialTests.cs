@@ -1,6 +1,5 @@
 // Friends and mail jobs (notes D J1-J8), from the player: a second account on the server stand-in plays the other side.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -238,9 +237,9 @@ namespace Game.Tests
 		static string Hash(int i) { return RUtil.MD5HashCrypt("2000000000000000" + i); }
 
 		// A row's button, the dialog it opens (its text), then its OK.
-		static string Confirm(Game game, string strButton)
+		static string Confirm(Game game, string strButton, string strRow = KakaoRow)
 		{
-			game.Play("click " + KakaoRow + strButton);
+			game.Play("click " + strRow + strButton);
 			game.WaitShown(Dialog + "Button_OK", 10);
 			string strText = game.Label(Dialog + "Text_Context/Label_Context");
 			game.Play("click " + Dialog + "Button_OK/Sprite_OK");
@@ -253,38 +252,26 @@ namespace Game.Tests
 		{
 			GameServer.Account bob = Lobby.Other(Server, "Bob");
 			bob.KakaoId = Hash(1);   // Kakao Friend 1 plays the game as Bob
-			List<KakaoFriends.Friend> friends = new List<KakaoFriends.Friend>(KakaoNativeExtension.Instance.m_listFriend);
-			List<bool> players = new List<bool>(KakaoNativeExtension.Instance.m_listFriendIsAppUser);
-			try
-			{
-				Game game = Lobby.Enter(Server, "Alice", null, Flows.KakaoSettings());
-				Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbuType_KakaoFriend);
-				Transform rows = game.Find(Lobby.SubList).transform;
-				Assert.Equal(new[] { "Kakao Friend 1", "Kakao Friend 2", "Kakao Friend 3", "Kakao Friend 4" },
-					Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Base/Label_KakaoNickName").GetComponent<UILabel>().text));
-				Assert.Equal("Gift (3)", game.Label(KakaoRow + "Label_Present"));
+			Game game = Lobby.Enter(Server, "Alice", null, Flows.KakaoSettings());
+			Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbuType_KakaoFriend);
+			Transform rows = game.Find(Lobby.SubList).transform;
+			Assert.Equal(new[] { "Kakao Friend 1", "Kakao Friend 2", "Kakao Friend 3", "Kakao Friend 4" },
+				Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Base/Label_KakaoNickName").GetComponent<UILabel>().text));
+			Assert.Equal("Gift (3)", game.Label(KakaoRow + "Label_Present"));
 
-				Assert.Equal("Send a gift?", Confirm(game, "Btn_Present"));
-				GameServer.Account me = Server.Account(long.Parse(InfoMyChar.Info_UID));
-				Assert.Equal(new[] { Hash(1) }, me.KakaoGifts.Keys);
-				Assert.Equal(10, bob.Mails.Single(m => m.Type == 7).Attach.Single().Number);
-				Assert.Equal("Gift", game.Label(KakaoRow + "Label_Present"));
-				Assert.Equal("btn_addfriend_02", game.Find(KakaoRow + "Btn_Present").GetComponent<UISprite>().spriteName);
+			Assert.Equal("Send a gift?", Confirm(game, "Btn_Present"));
+			GameServer.Account me = Server.Account(long.Parse(InfoMyChar.Info_UID));
+			Assert.Equal(new[] { Hash(1) }, me.KakaoGifts.Keys);
+			Assert.Equal(10, bob.Mails.Single(m => m.Type == 7).Attach.Single().Number);
+			Assert.Equal("Gift", game.Label(KakaoRow + "Label_Present"));
+			Assert.Equal("btn_addfriend_02", game.Find(KakaoRow + "Btn_Present").GetComponent<UISprite>().spriteName);
 
-				// the screen asks Kakao again when it opens: now only the friends who do not play
-				KakaoNativeExtension.Instance.m_listFriend.RemoveRange(0, 2);
-				KakaoNativeExtension.Instance.m_listFriendIsAppUser.RemoveRange(0, 2);
-				Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbuType_KakaoFriend);
-				Assert.Equal("Invite Kakao Friend 3?", Confirm(game, "Btn_InviteGame"));
-				Assert.Equal(new[] { Hash(3) }, me.KakaoInvites);
-				Assert.Equal("btn_addfriend_02", game.Find(KakaoRow + "Btn_InviteGame").GetComponent<UISprite>().spriteName);
-				Assert.Empty(Host.Exceptions);
-			}
-			finally
-			{
-				KakaoNativeExtension.Instance.m_listFriend.Clear(); KakaoNativeExtension.Instance.m_listFriend.AddRange(friends);
-				KakaoNativeExtension.Instance.m_listFriendIsAppUser.Clear(); KakaoNativeExtension.Instance.m_listFriendIsAppUser.AddRange(players);
-			}
+			// the fourth row, a friend who does not play
+			string strFourth = Lobby.SubList + "Lobby_List_ItemKakaoFriend(Clone)[4]/Base/";
+			Assert.Equal("Invite Kakao Friend 4?", Confirm(game, "Btn_InviteGame", strFourth));
+			Assert.Equal(new[] { Hash(4) }, me.KakaoInvites);
+			Assert.Equal("btn_addfriend_02", game.Find(strFourth + "Btn_InviteGame").GetComponent<UISprite>().spriteName);
+			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]
