@@ -1,4 +1,4 @@
-// The player's typed commands (DESIGN.md, "The player"): one a line, answered on the output.
+// The player's typed commands (README.md, "Start"): one a line, answered on the output.
 //   wait S                 run frames for S seconds of the player's clock (HTTP the game waits on is real)
 //   click PATH             OnClick to the object at PATH (from a root), as NGUI's touch does, then one frame; refused
 //                          when the part's collider is switched off (NGUI's touch does not reach it)

@@ -1,5 +1,5 @@
 // Stand-in for the game's scenes (not in the project): which root objects each scene holds and their root script,
-// as the code shows (DESIGN.md, "The player"). The roots are "scene objects": the parts the scripts look up under them
+// as the code shows (README.md, "Start"). The roots are "scene objects": the parts the scripts look up under them
 // (Find) and the components those parts carry (GetComponent) are handed out by the engine stand-in.
 using System;
 using System.Collections.Generic;
@@ -80,7 +80,7 @@ namespace Player
 	/// A touch on a blank prefab part that no script receives gets, before the message is sent:
 	///  1. the script this table names for its path (the path ends with the key), else
 	///  2. OnClick_Child when an ancestor holds an OnClick_Parent: every popup of the game is built so
-	///     (notes A: "Each clickable child has an OnClick_Child, which walks up to the first OnClick_Parent").
+	///     (each clickable child has an OnClick_Child, which walks up to the first OnClick_Parent).
 	/// The player's `attach PATH SCRIPT` adds any other script a prefab part would carry.
 	/// </summary>
 	public static class PrefabButtons
