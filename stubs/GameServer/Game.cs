@@ -274,7 +274,9 @@ namespace GameServer
             {
                 long uid;
                 long.TryParse(strUid, out uid);
-                var r = new Req { A = Get(uid), Uid = strUid, Q = q };
+                var r = new Req { Uid = strUid, Q = q };
+                // the login server names the account by the uid in the path, the game server by the token of its log-in (block 3)
+                r.A = bLogin ? Get(uid) : Accounts.Values.FirstOrDefault(x => x.Token != "" && x.Token == r.S("token"));
                 if (e.Token && (r.A == null || r.S("token") != r.A.Token)) return D("syserr", 4);
                 if (e.Account && r.A == null) return D("syserr", 3);
                 if (r.A != null && r.A.Initialized) r.A.LastTs = Now();
@@ -301,7 +303,7 @@ namespace GameServer
             Add("G:event_ts_all/united", "602", r => EventTimes(), false);
             Add("G:server_time/common", "200", r => Ok("timestamp", Now()), false);
             Add("G:skillup_event_ts/common", "208", r => Ok("timestamp", ListTs), false);
-            Add("G:ping/common", "203", r => Ok());   // TimeCounter sends it with the uid but no token
+            Add("G:ping/common", "203", r => Ok());
             Add("G:login", "103", Login);
             Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "45", "51", "56", "95", "15", "240", "91", "300", "309", "811", "820" }));   // 45: a first log-in never calls GetFriendInfo
             Add("G:init/user", "10", InitUser);
@@ -506,11 +508,11 @@ namespace GameServer
             return Ok("set", r.A.DataTransfer);
         }
 
-        // A new device takes over the account whose password is the transfer code and whose transfer is switched on.
+        // A new device takes over the account of the uid in the path if its password is the transfer code and its transfer is switched on.
         Dictionary<string, object> Relocate(Req r)
         {
-            var a = Accounts.Values.FirstOrDefault(x => x.Password == r.S("password") && x.Password != "");
-            if (a == null) throw new Fail(NotFound);
+            var a = r.A;
+            if (a == null || a.Password != r.S("password")) throw new Fail(NotFound);
             if (!a.DataTransfer) throw new Fail(Already);
             if (r.S("new_password") == "") throw new Fail(WrongPassword);
             a.Password = r.S("new_password");

@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: HTTP on 127.0.0.1 (login :8181, game :8182, patch files :8111) and the chat
-// socket (:6060). A command's path is <verb>/<noun>/murodel|murodem/<uid>?<options>; its answer is the JSON
-// envelope PacketParser reads. Started by the program or in-process by tests.
+// socket (:6060). A command's path is <verb>/<noun>/murodel|murodem/[<uid>]?[token=<token>&]<options>; its answer is
+// the JSON envelope PacketParser reads. Started by the program or in-process by tests.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -125,7 +125,7 @@ namespace Game.Tests
 				game.Play("click " + LobbyHome.Dialog + "Button_OK/Sprite_OK");
 				Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_Colony_Normal), 10), "not back at the colonies: " + UI_LobbyManager.GetNowLobbyType());
 			}));
-			Assert.Contains(RequestsSince(iMark), r => r.EndsWith("/add_friend/mail/murodem/" + a.Uid + "?to_uid=" + helper.Uid));
+			Assert.Contains(RequestsSince(iMark), r => r.EndsWith("/add_friend/mail/murodem/?token=" + a.Token + "&to_uid=" + helper.Uid));
 			Assert.Contains(helper.Mails, x => x.Type == 2 && x.From == a.Uid);
 			Assert.Empty(BattleTests.Errors());
 		}

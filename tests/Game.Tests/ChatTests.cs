@@ -67,7 +67,7 @@ namespace Game.Tests
 				Assert.True(Until(game, () => game.Label(Window + "Panel_Text/MessageBase/Label_Context").EndsWith("Alice : Hello all")));
 				Assert.Equal("Alice : Hello all", Line(pBob));
 
-				Server.Game.Handle(false, "send_chat/chat", bob.Uid.ToString(), GameServer.Server.Query("msg=Hi+Alice"));
+				Server.Game.Handle(false, "send_chat/chat", "", GameServer.Server.Query("token=" + bob.Token + "&msg=Hi+Alice"));
 				Assert.Equal("Bob : Hi Alice", Line(pBob));
 				Assert.True(Until(game, () => game.Label(Window + "Panel_Text/MessageBase/Label_Context").EndsWith("\nBob : Hi Alice")));
 
@@ -78,7 +78,7 @@ namespace Game.Tests
 				Assert.True(Until(game, () => game.Label(Window + "Panel_Back/Label_MyChannel") == "Channel 7"));
 				Assert.True(Until(game, () => game.Label(Window + "Panel_Text/MessageBase/Label_Context").EndsWith("\nSystem : Joined channel 7.")));
 				Assert.Equal(7, Server.Chat.Connections.Single(c => c.Uid == lMe).Channel);
-				Server.Game.Handle(false, "send_chat/chat", bob.Uid.ToString(), GameServer.Server.Query("msg=Anyone"));
+				Server.Game.Handle(false, "send_chat/chat", "", GameServer.Server.Query("token=" + bob.Token + "&msg=Anyone"));
 				Assert.Equal("Bob : Anyone", Line(pBob));
 				game.Wait(2);
 				Assert.DoesNotContain("Anyone", game.Label(Window + "Panel_Text/MessageBase/Label_Context"));

@@ -53,7 +53,7 @@ namespace Game.Tests
 			Assert.Equal("Friend Points: 300", game.Label(Box + "Label_Get"));
 			game.Play("click " + Box + "OK_Normal");
 			game.Wait(2);
-			Assert.EndsWith("?&gacha_num=1", Units.LastRequest(m_Fixture.Server, "gacha/helper"));
+			Assert.EndsWith("&&gacha_num=1", Units.LastRequest(m_Fixture.Server, "gacha/helper"));
 			GameServer.Robot r = Account.Robots.Values.Last();
 			Assert.Equal(100, Account.FriendPoint);
 			Assert.Equal(100, InfoMyChar.Info_iFriendPoint);
@@ -79,7 +79,7 @@ namespace Game.Tests
 			game.Menu("4Egg", ELobbyType.eLobbyType_Capsule, "Rare Capsule");
 			game.Play("click " + Box + "OK");
 			game.Wait(2);
-			Assert.EndsWith("?gacha_type=2&gacha_num=1", Units.LastRequest(m_Fixture.Server, "consume_gem/gacha"));
+			Assert.EndsWith("&gacha_type=2&gacha_num=1", Units.LastRequest(m_Fixture.Server, "consume_gem/gacha"));
 			Assert.Equal(55, Account.Gem);
 			TurnLever(game);
 			Assert.Equal("robo_" + Account.Robots.Values.Last().Index.ToString("0000"), Drawn(game));
@@ -88,7 +88,7 @@ namespace Game.Tests
 			game.Play("click " + Box + "OK2");
 			game.Play("click " + Box + "NoticeGacha/Sprite_Btn_OK");
 			game.Wait(2);
-			Assert.EndsWith("?gacha_type=2&gacha_num=10", Units.LastRequest(m_Fixture.Server, "consume_gem/gacha"));
+			Assert.EndsWith("&gacha_type=2&gacha_num=10", Units.LastRequest(m_Fixture.Server, "consume_gem/gacha"));
 			Assert.Equal(5, Account.Gem);
 			Assert.Equal(13, Account.Robots.Count);   // the starter, one, then eleven
 			var drawn = Account.Robots.Values.Skip(2).Select(x => "robo_" + x.Index.ToString("0000")).ToList();
@@ -196,7 +196,7 @@ namespace Game.Tests
 				game.Wait(1);
 				Assert.Equal("Draw a robot from the special lineup.", game.Label(Box1 + "Label_Text"));
 				DrawFromBox1(game, "OK_Special", "consume_gem/gacha");
-				Assert.EndsWith("?gacha_type=3&gacha_num=1", Units.LastRequest(m_Fixture.Server, "consume_gem/gacha"));
+				Assert.EndsWith("&gacha_type=3&gacha_num=1", Units.LastRequest(m_Fixture.Server, "consume_gem/gacha"));
 				Assert.Equal(0, Account.Gem);
 				Assert.Equal(1, Account.CapsuleSpecial);
 				Assert.Empty(Host.Exceptions);

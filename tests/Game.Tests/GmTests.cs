@@ -36,7 +36,7 @@ namespace Game.Tests
 			Assert.True(game.WaitFor(() => game.Label(Gm + "MainButton/Log").EndsWith("메시지 전송완료 - ID :" + to.Uid), 10));
 			GameServer.Mail m = Assert.Single(to.Mails);
 			Assert.Equal((10, "GM", "Sorry for the wait", 3, 50), (m.Type, m.FromName, m.Content, m.Attach[0].Type, m.Attach[0].Number));
-			string str81 = JsonSerializer.Serialize(m_Server.Game.Handle(false, "receive/mail", to.Uid.ToString(), GameServer.Server.Query("token=" + to.Token)));
+			string str81 = JsonSerializer.Serialize(m_Server.Game.Handle(false, "receive/mail", "", GameServer.Server.Query("token=" + to.Token)));
 			Assert.Contains("\"content\":\"Sorry for the wait\"", str81);
 			Assert.Empty(UnityEngine.Host.Exceptions);
 		}

@@ -118,7 +118,7 @@ namespace Game.Tests
 			Rows(game, 0, 1);
 			Assert.Equal("Closed", game.Label(Message + "Label_Title"));
 			Assert.Equal(ELobbyType.eLobbyType_BattleMenu_League, UI_LobbyManager.GetNowLobbyType());
-			Assert.DoesNotContain(Server.Requests, r => r.StartsWith("/get_rank/league/murodem/" + InfoMyChar.Info_UID));
+			Assert.DoesNotContain(Server.Requests, r => r.StartsWith("/get_rank/league/murodem/?token=" + PacketParser.m_strToken));
 		}
 
 		[Fact]
@@ -155,7 +155,7 @@ namespace Game.Tests
 			GameServer.Account bob = Lobby.Other(Server, "Bob");
 			Game game = Lobby.Enter(Server, "Alice");
 			GameServer.Account a = Server.Account(long.Parse(InfoMyChar.Info_UID));
-			Server.Game.Handle(false, "recommend_user/recommend", bob.Uid.ToString(), GameServer.Server.Query("to_uid=" + a.Uid));
+			Server.Game.Handle(false, "recommend_user/recommend", "", GameServer.Server.Query("token=" + bob.Token + "&to_uid=" + a.Uid));
 			Lobby.Menu(game, "6Etc", 13, ELobbyType.eLobbyType_Recommend);   // "Recommend", the More menu's last entry
 			string strBase = Lobby.Popup + "Lobby_Recommendation(Clone)/Base/", strTop = strBase + "Main/Panel_Main/Main_Base/Gap/Top/";
 			game.WaitShown(strTop + "Top_Text/Label_Top_Text_Context");

@@ -38,7 +38,7 @@ namespace Game.Tests
 			game.Play("click " + first + "ButtonBase/Sprite_Button");
 			Assert.True(LobbyHome.Now(ELobbyType.eLobbyType_GemMarket));
 			Assert.Equal("0", Gem(game));
-			Assert.DoesNotContain(m_Fixture.Server.Requests, r => r.StartsWith("/buy_gem/pay/murodem/" + InfoMyChar.Info_UID));
+			Assert.DoesNotContain(m_Fixture.Server.Requests, r => r.StartsWith("/buy_gem/pay/murodem/?token=" + PacketParser.m_strToken));
 			InAppManager.m_bTestStorePays = true;
 			game.Row("6 Gems (+3 bonus)");
 			Assert.True(game.WaitFor(() => Gem(game) == "6", 10));
@@ -70,7 +70,7 @@ namespace Game.Tests
 				game.Play("send " + list + " OnClick 1");
 				Assert.True(game.WaitFor(() => Offer(gems + (bPays ? 6 : 0)), 20), bPays + ": " + game.Label(cont + "Text"));
 				Assert.Equal(bPays ? 6 : 0, Account().Gem);
-				Assert.Equal(bPays, m_Fixture.Server.Requests.Exists(r => r.StartsWith("/buy_gem/pay/murodem/" + InfoMyChar.Info_UID)));
+				Assert.Equal(bPays, m_Fixture.Server.Requests.Exists(r => r.StartsWith("/buy_gem/pay/murodem/?token=" + PacketParser.m_strToken)));
 				game.Find(list).name += " (spent)";	// the spent list stays behind, see-through and off screen, where no touch reaches it
 			}
 			Assert.Empty(BattleTests.Errors());
@@ -113,7 +113,7 @@ namespace Game.Tests
 			game.Play("click " + UseGem + "Sprite_Btn_OK");
 			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_GemMarket), 10));
 			Assert.Equal(0, Account().InvenMax);
-			Assert.DoesNotContain(m_Fixture.Server.Requests, r => r.StartsWith("/consume_gem/inven_max/murodem/" + InfoMyChar.Info_UID));
+			Assert.DoesNotContain(m_Fixture.Server.Requests, r => r.StartsWith("/consume_gem/inven_max/murodem/?token=" + PacketParser.m_strToken));
 			Assert.Empty(Host.Exceptions);
 		}
 

@@ -22,7 +22,8 @@ namespace Game.Tests
 			GameServer.Game g = s.Game;
 			g.Handle(true, "new", "", GameServer.Server.Query("password=pw&udid=other"));
 			GameServer.Account a = g.Accounts.Values.Last();
-			g.Handle(false, "init/user", a.Uid.ToString(), GameServer.Server.Query("nick=" + strNick + "&base_type=5"));
+			g.Handle(true, "login", a.Uid.ToString(), GameServer.Server.Query("password=pw&udid=other"));
+			g.Handle(false, "init/user", "", GameServer.Server.Query("token=" + a.Token + "&nick=" + strNick + "&base_type=5"));
 			a.Exp = iExp;
 			return a;
 		}
@@ -145,7 +146,7 @@ namespace Game.Tests
 		{
 			GameServer.Account bob = Lobby.Other(Server, "Bob"), carol = Lobby.Other(Server, "Carol");
 			Game game = Lobby.Enter(Server, "Alice");
-			foreach (GameServer.Account a in new[] { bob, carol }) Server.Game.Handle(false, "add_friend/mail", a.Uid.ToString(), GameServer.Server.Query("to_uid=" + InfoMyChar.Info_UID));
+			foreach (GameServer.Account a in new[] { bob, carol }) Server.Game.Handle(false, "add_friend/mail", "", GameServer.Server.Query("token=" + a.Token + "&to_uid=" + InfoMyChar.Info_UID));
 			string strRow = Lobby.SubList + "Lobby_List_ItemMail(Clone)/Base/", strShow = Lobby.List + "/Item_Base/Show_Friend_Reception(Clone)/";
 			Lobby.Menu(game, "5Friend", 2, ELobbyType.eLobbyType_Check_Mail);
 			Assert.Equal("Bob", game.Label(strRow + "Label_ID"));
@@ -215,7 +216,7 @@ namespace Game.Tests
 			GameServer.Account me2 = Server.Account(long.Parse(InfoMyChar.Info_UID));
 			Server.Game.Handle(false, "reward_mail/gm", "", GameServer.Server.Query("gm_id=" + Server.Game.GmId + "&gm_password=" + Server.Game.GmPassword +
 				"&to_uid=" + me2.Uid + "&content=Welcome&attach_type=3&attach_num=500"));
-			Server.Game.Handle(false, "send/mail", bob.Uid.ToString(), GameServer.Server.Query("subject=A&content=Hi&fid=" + me2.Uid));
+			Server.Game.Handle(false, "send/mail", "", GameServer.Server.Query("token=" + bob.Token + "&subject=A&content=Hi&fid=" + me2.Uid));
 			int iGold = me2.Gold;
 			Lobby.Menu(game, "5Friend", 2, ELobbyType.eLobbyType_Check_Mail);
 			string strRow = Lobby.SubList + "Lobby_List_ItemMail(Clone)/Base/";

@@ -215,18 +215,20 @@ namespace Game.Tests
 			game.Wait(0.5f);
 			game.Play("click " + Flows.NewChar + "Panel/NickName/Main/Continue");
 			game.WaitShown(Flows.NewChar + "Panel/Continue/Main");
-			game.Play("click " + Flows.NewChar + "Panel/Continue/Main/UID");
-			game.Play("type " + a.Uid);
-			string[][] tries = { new[] { strPassword, "828" }, new[] { "WRONG1234", "826" }, new[] { strPassword.ToLower(), "824" } };
+			// the right code under another account's UID is refused like a wrong code
+			string[][] tries = { new[] { (a.Uid + 1).ToString(), strPassword, "826" }, new[] { a.Uid.ToString(), strPassword, "828" },
+				new[] { a.Uid.ToString(), "WRONG1234", "826" }, new[] { a.Uid.ToString(), strPassword.ToLower(), "824" } };
 			foreach (string[] t in tries)
 			{
-				a.DataTransfer = t[1] != "828";
-				game.Play("click " + Flows.NewChar + "Panel/Continue/Main/Passwd");
+				a.DataTransfer = t[2] != "828";
+				game.Play("click " + Flows.NewChar + "Panel/Continue/Main/UID");
 				game.Play("type " + t[0]);
+				game.Play("click " + Flows.NewChar + "Panel/Continue/Main/Passwd");
+				game.Play("type " + t[1]);
 				game.Play("click " + Flows.NewChar + "Panel/Continue/Main/Button_OK");
 				game.WaitShown(Dialog + "Button_OK");
-				Assert.Equal(StringManager.GetGameString(int.Parse(t[1])), game.Label(Dialog + "Text_Title/Label_Title"));
-				Assert.Equal(t[1] == "824", PlayerPrefs.HasKey("PlayerUserID"));
+				Assert.Equal(StringManager.GetGameString(int.Parse(t[2])), game.Label(Dialog + "Text_Title/Label_Title"));
+				Assert.Equal(t[2] == "824", PlayerPrefs.HasKey("PlayerUserID"));
 				game.Play("click " + Dialog + "Button_OK/Sprite_OK");
 				game.Wait(1);
 			}

@@ -147,7 +147,7 @@ namespace Game.Tests
 
 			long lSlot = Units.Slot(2);
 			game.PopupButton(2, 4);
-			Assert.Equal("/set/leader/murodem/" + InfoMyChar.Info_UID + "?slot_index=" + lSlot, Units.LastRequest(m_Server, "set/leader"));
+			Assert.Equal("/set/leader/murodem/?token=" + PacketParser.m_strToken + "&slot_index=" + lSlot, Units.LastRequest(m_Server, "set/leader"));
 			Assert.Equal(lSlot, Account.Leader);
 			Assert.Equal("robo_icon_0016", game.Icon(0));
 			Assert.Empty(Host.Exceptions);
@@ -189,7 +189,7 @@ namespace Game.Tests
 			int iGold = Account.Gold;
 			game.Play("click " + Confirm + "Btn_OK");
 			game.Wait(2);
-			Assert.EndsWith("?slot_index=2;3&gold=800", Units.LastRequest(m_Server, "sell/user_monster"));
+			Assert.EndsWith("&slot_index=2;3&gold=800", Units.LastRequest(m_Server, "sell/user_monster"));
 			Assert.Equal(iGold + 800, Account.Gold);
 			Assert.Equal(new long[] { 1, 4 }, Account.Robots.Keys);
 			Assert.Equal(new[] { "robo_icon_0001", "robo_icon_0016" }, Enumerable.Range(0, 2).Select(game.Icon));
@@ -216,7 +216,7 @@ namespace Game.Tests
 			int iExp = Account.Robots[4].Exp, iGold = Account.Gold;
 			game.Play("click " + LevelUp + "Btn_Start");
 			game.Wait(5);
-			Assert.EndsWith("?base_monster=4&used_monster=2;3&gold=2000&exp=95&skill_max=8&leader=0", Units.LastRequest(m_Server, "reinforce/user_monster"));
+			Assert.EndsWith("&base_monster=4&used_monster=2;3&gold=2000&exp=95&skill_max=8&leader=0", Units.LastRequest(m_Server, "reinforce/user_monster"));
 			Assert.Equal(new long[] { 1, 4 }, Account.Robots.Keys);
 			Assert.Equal(iGold - 2000, Account.Gold);
 			Assert.True(Account.Robots[4].Exp >= iExp + 95);
@@ -238,7 +238,7 @@ namespace Game.Tests
 			Assert.Equal("2000", game.Label(Upgrade + "Resource/Label_Price"));
 			game.Play("click " + Units.Base + "Inventory_Upgrade(Clone)/Btn_Start");
 			game.Wait(8);
-			Assert.EndsWith("?base_monster=2&used_monster=3&evolved_monster=2&gold=2000&leader=0", Units.LastRequest(m_Server, "evolve/user_monster"));
+			Assert.EndsWith("&base_monster=2&used_monster=3&evolved_monster=2&gold=2000&leader=0", Units.LastRequest(m_Server, "evolve/user_monster"));
 			Assert.Equal(2, Account.Robots[2].Index);
 			Assert.False(Account.Robots.ContainsKey(3));
 			Assert.Equal(3000, Account.Gold);
@@ -304,7 +304,7 @@ namespace Game.Tests
 			Pick(1);   // owned: select it as captain, saved when the page closes
 			game.Play("click " + Units.Base + "Panel_MainButton/MainButton/MainButton/2Monster");
 			game.Wait(2);
-			Assert.EndsWith("?index=1", Units.LastRequest(m_Server, "set_pilot/pilot"));
+			Assert.EndsWith("&index=1", Units.LastRequest(m_Server, "set_pilot/pilot"));
 			Assert.Equal(1, Account.Pilot);
 
 			game.Menu("3Shop", ELobbyType.eLobbyType_Shop, "Operator");
@@ -321,6 +321,7 @@ namespace Game.Tests
 			var game = Units.Start(m_Fixture, a => a.Exp = 100);   // rank 5
 			game.Menu("2Monster", ELobbyType.eLobbyType_Robot, "Battleship");
 			string Ship = Units.Base + "Panel_MessageBox/BattleShip_Popup(Clone)/";
+			int iMark = m_Server.Requests.Count;
 			game.Play("send " + Units.List + " OnClick 4");   // the third ship: rank 10
 			game.Wait(1);
 			Assert.Equal("Unlocks at rank 10", game.Label(Ship + "Menu1"));
@@ -330,8 +331,8 @@ namespace Game.Tests
 			Assert.Equal("Seres", game.Label(Ship + "Label_Title"));
 			game.Play("click " + Ship + "Btn1");
 			game.Wait(2);
-			string strShip = "/set_ship/pilot/murodem/" + InfoMyChar.Info_UID + "?index=";
-			Assert.Equal(new[] { strShip + "10000", strShip + "10001" }, m_Server.Requests.Where(r => r.StartsWith(strShip)));   // the first at the account's making
+			string strShip = "/set_ship/pilot/murodem/?token=" + PacketParser.m_strToken + "&index=";
+			Assert.Equal(new[] { strShip + "10001" }, m_Server.Requests.Skip(iMark).Where(r => r.StartsWith(strShip)));
 			Assert.Equal(10001, Account.Ship);
 			Assert.Equal(10001, InfoMyChar.Info_Ship);
 		}

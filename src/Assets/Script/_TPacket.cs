@@ -12,7 +12,7 @@ public struct _TPacket
 
     public static _TPacket empty = new _TPacket(string.Empty, false, false, string.Empty, string.Empty, false);
 
-    public _TPacket(string strCommand, bool bLoginServer, bool bUseUID, string strResultPacket, string strOption, bool bUsetoken)
+    public _TPacket(string strCommand, bool bLoginServer, bool bUsetoken, string strResultPacket, string strOption, bool bUseUID)
     {
         this.strCommand = strCommand;
         this.bLoginServer = bLoginServer;
@@ -22,8 +22,8 @@ public struct _TPacket
         this.bUsetoken = bUsetoken;
     }
 
-    public void Set(string strCommand, bool bLoginServer, bool bUseUID, string strResultPacket, string strOption, bool bUsetoken)
+    public void Set(string strCommand, bool bLoginServer, bool bUsetoken, string strResultPacket, string strOption, bool bUseUID)
     {
-        this = new _TPacket(strCommand, bLoginServer, bUseUID, strResultPacket, strOption, bUsetoken);
+        this = new _TPacket(strCommand, bLoginServer, bUsetoken, strResultPacket, strOption, bUseUID);
     }
 }
