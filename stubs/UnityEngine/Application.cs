@@ -9,16 +9,9 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum ScreenOrientation { Portrait = 1 }
+	public enum TouchScreenKeyboardType { Default = 0, NumbersAndPunctuation = 2, NumberPad = 4 }
 
 	/// <summary>The simulated clock: each Host.Frame advances it by Host.FrameStep (Time.time and deltaTime scaled by timeScale).</summary>
 	public static class Time
@@ -30,15 +23,10 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_fDeltaTime; } }
 		public static float unscaledTime { get { return s_fUnscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_fUnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_fDeltaTime; } }
 		public static float realtimeSinceStartup { get { return s_fRealtime; } }
 		public static float timeSinceLevelLoad { get { return s_fTime - s_fLevelLoadTime; } }
-		public static float fixedTime { get { return s_fFixedTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get { return s_iFrameCount; } }
-		public static int renderedFrameCount { get { return s_iFrameCount; } }
-		public static int captureFramerate { get; set; }
 		public static float timeScale { get { return s_fTimeScale; } set { if (value < 0) throw new ArgumentException("Time.timeScale is out of range"); s_fTimeScale = value; } }
 		internal static void Advance(float step)
 		{
@@ -75,45 +63,17 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string temporaryCachePath { get { string p = persistentDataPath + "/Cache"; Directory.CreateDirectory(p); return p; } }
-		public static string dataPath { get { return (Resources.ResourcesFolder() ?? AppContext.BaseDirectory).Replace('\\', '/'); } }
-		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static bool isWebPlayer { get { return false; } }
-		public static bool isLoadingLevel { get { return false; } }
-		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
-		public static string unityVersion { get { return "4.6.9f1"; } }
-		public static string version { get { return "1.0"; } }
-		public static string bundleIdentifier { get { return "com.standin.game"; } }
-		public static string identifier { get { return bundleIdentifier; } }
-		public static string productName { get { return "Game"; } }
-		public static string companyName { get { return "Company"; } }
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Korean;
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static ThreadPriority backgroundLoadingPriority { get; set; }
-		public static int levelCount { get { return Levels.Count; } }
-		public static int loadedLevel { get { return s_iLoadedLevel; } }
 		public static string loadedLevelName { get { return s_strLoadedLevelName; } }
 
 		/// <summary>Loads at the end of the current frame (at once when called outside a frame).</summary>
 		public static void LoadLevel(string name) { Load(name, false); }
-		public static void LoadLevel(int index) { Load(Levels[index], false); }
 		public static void LoadLevelAdditive(string name) { Load(name, true); }
-		public static void LoadLevelAdditive(int index) { Load(Levels[index], true); }
-		public static AsyncOperation LoadLevelAsync(string name) { Load(name, false); return AsyncOperation.Done(); }
-		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Levels[index]); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { Load(name, true); return AsyncOperation.Done(); }
 		static void Load(string name, bool additive)
 		{
 			if (Host.InFrame) Host.RequestLoad(name, additive);
 			else if (additive) Host.LoadSceneAdditive(name); else Host.LoadScene(name);
 		}
-		public static bool CanStreamedLevelBeLoaded(string name) { return Levels.Contains(name); }
-		public static bool CanStreamedLevelBeLoaded(int index) { return index >= 0 && index < Levels.Count; }
 
 		/// <summary>No browser here: the address is logged (and told to listeners, for tests).</summary>
 		public static void OpenURL(string url)
@@ -122,15 +82,10 @@ namespace UnityEngine
 			if (OpenedURL != null) OpenedURL(url);
 		}
 		public static void Quit() { Debug.Log("Application.Quit"); Host.RequestQuit(); }
-		public static void CaptureScreenshot(string filename) { }
-		public static void CaptureScreenshot(string filename, int superSize) { }
-		public static void ExternalCall(string functionName, params object[] args) { }
 
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		static LogCallback s_pLegacyCallback;
-		public static void RegisterLogCallback(LogCallback handler) { s_pLegacyCallback = handler; }
-		public static void RegisterLogCallbackThreaded(LogCallback handler) { s_pLegacyCallback = handler; }
 		internal static void RaiseLog(string condition, string stack, LogType type)
 		{
 			if (logMessageReceived != null) logMessageReceived(condition, stack, type);
@@ -141,8 +96,6 @@ namespace UnityEngine
 	/// <summary>Log output to standard error (Host.LogWriter) with its level: "[Log] ...", "[Warning] ...", "[Error] ...".</summary>
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-		public static bool developerConsoleVisible { get; set; }
 		static void Write(LogType type, object message, string stack = "")
 		{
 			string text = message == null ? "Null" : message.ToString();
@@ -152,28 +105,12 @@ namespace UnityEngine
 			Application.RaiseLog(text, stack ?? "", type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void LogException(Exception exception) { LogException(exception, null); }
 		public static void LogException(Exception exception, Object context)
 		{
 			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (ReferenceEquals(context, null) ? "" : " (in " + context.GetType().Name + ")"), exception.StackTrace);
 		}
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
-		public static void ClearDeveloperConsole() { }
 	}
 
 	public enum KeyCode
@@ -193,13 +130,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	/// <summary>
@@ -213,36 +143,12 @@ namespace UnityEngine
 		static readonly List<Touch> s_touches = new List<Touch>();
 		public static Vector3 mousePosition { get; set; }
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool imeIsSelected { get { return false; } }
 		public static string inputString { get; set; } = "";
-		public static Vector3 acceleration { get; set; }
-		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.Portrait;
-		public static bool touchSupported { get { return true; } }
-		public static bool mousePresent { get { return true; } }
-		public static Vector2 mouseScrollDelta { get; set; }
-		public static bool compensateSensors { get; set; }
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
-		public static bool GetButtonUp(string name) { return false; }
-		public static float GetAxis(string name) { return name == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
-		public static bool anyKey { get { return s_held.Count > 0; } }
 		public static bool anyKeyDown { get { return s_down.Count > 0; } }
-		public static int touchCount { get { return s_touches.Count; } }
-		public static Touch[] touches { get { return s_touches.ToArray(); } }
-		public static Touch GetTouch(int index) { return s_touches[index]; }
-		public static void ResetInputAxes() { s_held.Clear(); s_down.Clear(); s_up.Clear(); }
 
 		/// <summary>Name as Unity's string key API and the player's `key` command take it ("escape", "ESC", "a", "return").</summary>
 		public static KeyCode KeyFromName(string name)
@@ -275,7 +181,6 @@ namespace UnityEngine
 		public static void Release(KeyCode key) { s_releaseQueue.Add(key); }
 		/// <summary>Down for one frame, up in the frame after.</summary>
 		public static void Tap(KeyCode key) { s_tapQueue.Add(key); }
-		public static void SetTouches(IEnumerable<Touch> touches) { s_touches.Clear(); s_touches.AddRange(touches); }
 		internal static void BeginFrame()
 		{
 			s_down.Clear(); s_up.Clear();
@@ -349,12 +254,9 @@ namespace UnityEngine
 			File.Move(tmp, s_strFile, true);
 		}
 		public static void SetInt(string key, int value) { Map[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Map[key] = value; Save(); }
 		public static void SetString(string key, string value) { Map[key] = value ?? ""; Save(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Map.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Map.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Map.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return Map.ContainsKey(key); }
@@ -365,32 +267,16 @@ namespace UnityEngine
 		internal static void ResetCache() { s_map = null; s_strFile = null; }
 	}
 
-	public struct Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-	}
-
 	/// <summary>A portrait phone screen, 720 x 1280, unless SetResolution changes it.</summary>
 	public static class Screen
 	{
 		static int s_iWidth = 720, s_iHeight = 1280;
 		public static int width { get { return s_iWidth; } }
 		public static int height { get { return s_iHeight; } }
-		public static float dpi { get { return 320f; } }
 		public static bool fullScreen { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool autorotateToPortrait { get; set; } = true;
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		public static bool showCursor { get; set; } = true;
-		public static Resolution currentResolution { get { return new Resolution { width = s_iWidth, height = s_iHeight, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		public static void SetResolution(int width, int height, bool fullscreen) { s_iWidth = width; s_iHeight = height; fullScreen = fullscreen; }
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
 		internal static void Reset() { s_iWidth = 720; s_iHeight = 1280; fullScreen = true; orientation = ScreenOrientation.Portrait; sleepTimeout = SleepTimeout.SystemSetting; }
 	}
 
@@ -414,38 +300,14 @@ namespace UnityEngine
 				}
 			}
 		}
-		public static string deviceModel { get { return "StandIn Phone"; } }
-		public static string deviceName { get { return "standin"; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
-		public static int systemMemorySize { get { return 2048; } }
-		public static int graphicsMemorySize { get { return 512; } }
 		public static int maxTextureSize { get { return 4096; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
-		public static string processorType { get { return "ARMv7"; } }
-		public static string graphicsDeviceName { get { return "StandIn GPU"; } }
-		public static string graphicsDeviceVendor { get { return "StandIn"; } }
-		public static string graphicsDeviceVersion { get { return "OpenGL ES 2.0"; } }
-		public static int graphicsShaderLevel { get { return 30; } }
-		public static bool supportsImageEffects { get { return true; } }
-		public static bool supportsRenderTextures { get { return true; } }
-		public static bool supportsVibration { get { return true; } }
-		public static bool supportsAccelerometer { get { return true; } }
-		public static bool supportsGyroscope { get { return false; } }
-		public static bool supportsLocationService { get { return false; } }
 	}
 
 	/// <summary>The asset-bundle cache of WWW.LoadFromCacheOrDownload. Nothing is cached here (bundles are read each time).</summary>
 	public static class Caching
 	{
 		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
-		public static long spaceFree { get { return maximumAvailableDiskSpace - spaceOccupied; } }
-		public static long spaceOccupied { get { return 0; } }
-		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-		public static bool enabled { get; set; } = true;
-		public static bool ready { get { return true; } }
 		public static bool CleanCache() { return true; }
-		public static bool IsVersionCached(string url, int version) { return false; }
 	}
 
 	/// <summary>
@@ -463,18 +325,7 @@ namespace UnityEngine
 		public bool secure { get; private set; }
 		public bool multiline { get; private set; }
 		public string placeholder { get; private set; }
-		public static bool hideInput { get; set; }
-		public static bool isSupported { get { return true; } }
-		public static bool visible { get { return s_pCurrent != null && s_pCurrent.active && !s_pCurrent.done; } }
-		public static Rect area { get { return visible ? new Rect(0, 0, Screen.width, Screen.height * 0.4f) : new Rect(0, 0, 0, 0); } }
-		/// <summary>Host side: the keyboard most recently opened (null if none).</summary>
-		public static TouchScreenKeyboard Current { get { return s_pCurrent; } }
 
-		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default, true, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return Open(text, keyboardType, true, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection) { return Open(text, keyboardType, autocorrection, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline) { return Open(text, keyboardType, autocorrection, multiline, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure) { return Open(text, keyboardType, autocorrection, multiline, secure, false, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert) { return Open(text, keyboardType, autocorrection, multiline, secure, alert, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
 		{
@@ -489,22 +340,6 @@ namespace UnityEngine
 			k.text = typed; k.done = true; k.active = false;
 			return true;
 		}
-		/// <summary>Host side: the user cancels the open keyboard.</summary>
-		public static bool Cancel()
-		{
-			TouchScreenKeyboard k = s_pCurrent;
-			if (k == null || k.done || k.wasCanceled) return false;
-			k.wasCanceled = true; k.active = false;
-			return true;
-		}
 		internal static void Reset() { s_pCurrent = null; }
-	}
-
-	public static class Handheld
-	{
-		public static void Vibrate() { }
-		public static void PlayFullScreenMovie(string path) { }
-		public static void StartActivityIndicator() { }
-		public static void StopActivityIndicator() { }
 	}
 }

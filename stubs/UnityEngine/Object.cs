@@ -12,9 +12,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public enum SendMessageOptions { RequireReceiver = 0 }
 	public enum Space { World = 0, Self = 1 }
 
 	/// <summary>Base of everything the engine holds. A destroyed object compares equal to null, as in Unity.</summary>
@@ -26,9 +24,7 @@ namespace UnityEngine
 		string m_strName = "";
 
 		public virtual string name { get { return m_strName; } set { m_strName = value ?? ""; } }
-		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return m_iInstanceID; }
 		public override int GetHashCode() { return m_iInstanceID; }
 		public override bool Equals(object other)
 		{
@@ -55,7 +51,6 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNullOrDestroyed(obj)) Host.DestroyNow(obj); }
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -64,11 +59,7 @@ namespace UnityEngine
 
 		// ---- copies ----
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, position, rotation); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, position, rotation); }
 
 		// ---- lookups over the loaded scene ----
@@ -77,7 +68,6 @@ namespace UnityEngine
 			foreach (Object o in Host.AllSceneObjectsOfType(type, false)) return o;
 			return null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		/// <summary>Returns an array whose element type is <paramref name="type"/>, so `as T[]` works as in Unity.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -86,26 +76,12 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
-		public static Object[] FindObjectsOfTypeAll(Type type) { return FindObjectsOfType(type); }
 	}
 
 	/// <summary>Engine attribute stand-ins (only markers here).</summary>
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string t) { tooltip = t; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string h) { header = h; } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float h) { height = h; } }
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	public abstract class PropertyAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0, m_Type1, m_Type2; public RequireComponent(Type t) { m_Type0 = t; } public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; } public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0, m_Type1, m_Type2; }
 
 	/// <summary>A node of the scene: name, tag, layer, active flag, a Transform and components.</summary>
 	public sealed class GameObject : Object
@@ -155,19 +131,12 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		/// <summary>Unity 4's obsolete flag: reads activeInHierarchy, writes SetActive.</summary>
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		internal bool IsAsset { get { return m_pTransform.root.m_pGameObject.m_bAsset; } }
 
 		public void SetActive(bool value)
 		{
 			if (m_bActiveSelf == value) return;
 			m_bActiveSelf = value;
-			Host.RefreshActivation(this);
-		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in m_pTransform.SubtreeList()) t.m_pGameObject.m_bActiveSelf = state;
 			Host.RefreshActivation(this);
 		}
 
@@ -218,11 +187,8 @@ namespace UnityEngine
 			Type t = Host.FindComponentType(type);
 			return t == null ? null : GetComponent(t);
 		}
-		public Component[] GetComponents(Type type) { return ToArray<Component>(type, Collect(type, false, true, false)); }
 		public T[] GetComponents<T>() { return ToArray<T>(typeof(T), Collect(typeof(T), false, true, false)); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (Component c in Collect(typeof(T), false, true, false)) results.Add((T)(object)c); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		/// <summary>Depth-first over active children; on a scene object with none anywhere, the object itself gets one (rule 2).</summary>
 		public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -233,13 +199,6 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return ToArray<T>(typeof(T), Collect(typeof(T), true, includeInactive, false)); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); foreach (Component c in Collect(typeof(T), true, includeInactive, false)) results.Add((T)(object)c); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return ToArray<Component>(type, Collect(type, true, includeInactive, false)); }
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component GetComponentInParent(Type type) { foreach (Component c in Collect(type, false, false, true)) return c; return null; }
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return ToArray<T>(typeof(T), Collect(typeof(T), false, includeInactive, true)); }
 
 		IEnumerable<Component> Collect(Type type, bool children, bool includeInactive, bool parents)
 		{
@@ -276,28 +235,10 @@ namespace UnityEngine
 		// ---- Unity 4 shortcuts ----
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
 		// ---- messages ----
 		public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
-		public void BroadcastMessage(string methodName) { Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, false, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Broadcast(this, methodName, parameter, true, options); }
-		public void SendMessageUpwards(string methodName) { Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Upwards(this, methodName, null, false, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Upwards(this, methodName, value, true, options); }
 
 		// ---- lookups ----
 		/// <summary>
@@ -332,22 +273,6 @@ namespace UnityEngine
 			Transform found = first.transform.Find(string.Join("/", parts, 1, parts.Length - 1), make);
 			return found == null ? null : found.gameObject;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] all = FindGameObjectsWithTag(tag); return all.Length > 0 ? all[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject root in Host.RootsSnapshot())
-				foreach (Transform t in root.transform.SubtreeList())
-					if (t.m_pGameObject.activeInHierarchy && t.m_pGameObject.CompareTag(tag)) list.Add(t.m_pGameObject);
-			return list.ToArray();
-		}
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>(); go.AddComponent<MeshRenderer>(); go.AddComponent<BoxCollider>();
-			return go;
-		}
 	}
 
 	/// <summary>Something attached to a GameObject.</summary>
@@ -358,51 +283,19 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_pGameObject; } }
 		public Transform transform { get { return m_pGameObject == null ? null : m_pGameObject.m_pTransform; } }
 		public override string name { get { return m_pGameObject == null ? "" : m_pGameObject.name; } set { if (m_pGameObject != null) m_pGameObject.name = value; } }
-		public string tag { get { return m_pGameObject.tag; } set { m_pGameObject.tag = value; } }
 		public bool CompareTag(string t) { return m_pGameObject.CompareTag(t); }
 
 		public T GetComponent<T>() { return m_pGameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_pGameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return m_pGameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_pGameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_pGameObject.GetComponents(type); }
-		public void GetComponents<T>(List<T> results) { m_pGameObject.GetComponents(results); }
 		public T GetComponentInChildren<T>() { return m_pGameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_pGameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type t) { return m_pGameObject.GetComponentInChildren(t); }
 		public T[] GetComponentsInChildren<T>() { return m_pGameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_pGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_pGameObject.GetComponentsInChildren(includeInactive, results); }
-		public Component[] GetComponentsInChildren(Type t) { return m_pGameObject.GetComponentsInChildren(t); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return m_pGameObject.GetComponentsInChildren(t, includeInactive); }
-		public T GetComponentInParent<T>() { return m_pGameObject.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type t) { return m_pGameObject.GetComponentInParent(t); }
-		public T[] GetComponentsInParent<T>() { return m_pGameObject.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return m_pGameObject.GetComponentsInParent<T>(includeInactive); }
 
 		public Collider collider { get { return m_pGameObject.collider; } }
 		public AudioSource audio { get { return m_pGameObject.audio; } }
-		public Renderer renderer { get { return m_pGameObject.renderer; } }
-		public Rigidbody rigidbody { get { return m_pGameObject.rigidbody; } }
-		public Camera camera { get { return m_pGameObject.camera; } }
-		public Animation animation { get { return m_pGameObject.animation; } }
-		public Light light { get { return m_pGameObject.light; } }
-		public ParticleSystem particleSystem { get { return m_pGameObject.particleSystem; } }
-		public GUIText guiText { get { return m_pGameObject.guiText; } }
-		public GUITexture guiTexture { get { return m_pGameObject.guiTexture; } }
 
 		public void SendMessage(string methodName) { m_pGameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_pGameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_pGameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_pGameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_pGameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_pGameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_pGameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_pGameObject.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName) { m_pGameObject.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { m_pGameObject.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_pGameObject.SendMessageUpwards(methodName, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_pGameObject.SendMessageUpwards(methodName, value, options); }
 	}
 
 	/// <summary>A component that can be enabled and disabled.</summary>
@@ -433,7 +326,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_vLocalPosition; } set { m_vLocalPosition = value; hasChanged = true; } }
 		public Quaternion localRotation { get { return m_qLocalRotation; } set { m_qLocalRotation = value; hasChanged = true; } }
 		public Vector3 localScale { get { return m_vLocalScale; } set { m_vLocalScale = value; hasChanged = true; } }
-		public Vector3 localEulerAngles { get { return m_qLocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public bool hasChanged { get; set; }
 
 		public Vector3 position
@@ -446,14 +338,10 @@ namespace UnityEngine
 			get { return m_pParent == null ? m_qLocalRotation : m_pParent.rotation * m_qLocalRotation; }
 			set { localRotation = m_pParent == null ? value : Quaternion.Inverse(m_pParent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
 		{
 			get { Vector3 s = m_vLocalScale; return m_pParent == null ? s : Vector3.Scale(m_pParent.lossyScale, s); }
 		}
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Matrix4x4 localToWorldMatrix
 		{
 			get { Matrix4x4 m = Matrix4x4.TRS(m_vLocalPosition, m_qLocalRotation, m_vLocalScale); return m_pParent == null ? m : m_pParent.localToWorldMatrix * m; }
@@ -461,19 +349,11 @@ namespace UnityEngine
 		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint(p); }
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint(p); }
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return localToWorldMatrix.MultiplyVector(v); }
-		public Vector3 InverseTransformVector(Vector3 v) { return worldToLocalMatrix.MultiplyVector(v); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Transform relativeTo) { position += relativeTo == null ? translation : relativeTo.TransformDirection(translation); }
 		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
@@ -482,32 +362,10 @@ namespace UnityEngine
 			else rotation = rotation * (Quaternion.Inverse(rotation) * q * rotation);
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
-		}
 
 		// ---- tree ----
 		/// <summary>Setting the parent keeps the world position, rotation and scale, as Unity does.</summary>
 		public Transform parent { get { return m_pParent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, m_pParent)) return;
@@ -540,17 +398,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.m_pParent != null) t = t.m_pParent; return t; } }
 		public int childCount { get { return m_listChildren.Count; } }
 		public Transform GetChild(int index) { return m_listChildren[index]; }
-		public int GetSiblingIndex() { return m_pParent == null ? 0 : m_pParent.m_listChildren.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (m_pParent == null) return;
-			List<Transform> l = m_pParent.m_listChildren; l.Remove(this);
-			l.Insert(Mathf.Clamp(index, 0, l.Count), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform c in m_listChildren.ToArray()) c.parent = null; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_pParent) if (ReferenceEquals(t, p)) return true; return false; }
 		public IEnumerator GetEnumerator() { return m_listChildren.ToArray().GetEnumerator(); }
 
 		/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's asset loading: Resources, TextAsset, AssetBundle, WWW, WWWForm, AsyncOperation.
+// Stand-in for the Unity engine's asset loading: Resources, TextAsset, AssetBundle, WWW, AsyncOperation.
 //  - Resources.Load: text assets are the files under src/Assets/Resources (matched by path without extension);
 //    anything else (prefabs, atlases, sounds, textures) is art that is not in the project: a blank placeholder of the
 //    asked type ("missing art is a blank placeholder", DESIGN.md). The same path gives the same asset each time.
@@ -24,9 +24,7 @@ namespace UnityEngine
 	{
 		byte[] m_bytes = new byte[0];
 		public TextAsset() { }
-		public TextAsset(string text) { m_bytes = new UTF8Encoding(false).GetBytes(text ?? ""); }
 		internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes ?? new byte[0]; }
-		public byte[] bytes { get { return m_bytes; } }
 		/// <summary>The bytes as UTF-8 (a leading byte-order mark is dropped).</summary>
 		public string text
 		{
@@ -43,17 +41,7 @@ namespace UnityEngine
 	{
 		internal bool m_bDone = true;
 		public bool isDone { get { return m_bDone; } }
-		public float progress { get { return m_bDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 		internal static AsyncOperation Done() { return new AsyncOperation(); }
-	}
-	public class ResourceRequest : AsyncOperation { internal Object m_pAsset; public Object asset { get { return m_pAsset; } } }
-	public class AssetBundleRequest : AsyncOperation
-	{
-		internal Object m_pAsset;
-		public Object asset { get { return m_pAsset; } }
-		public Object[] allAssets { get { return m_pAsset == null ? new Object[0] : new[] { m_pAsset }; } }
 	}
 	public class AssetBundleCreateRequest : AsyncOperation { internal AssetBundle m_pBundle; public AssetBundle assetBundle { get { return m_pBundle; } } }
 
@@ -142,7 +130,6 @@ namespace UnityEngine
 		public static Action<string, GameObject> PrefabMade;
 
 		public static Object Load(string path) { return Load(path, null); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		/// <summary>
 		/// A text asset when one is asked for (or nothing is) and the file exists; otherwise a placeholder of the asked type
 		/// (untyped: by UntypedKinds, else GameObject). One asset per path: a component type gives that component of the
@@ -187,25 +174,6 @@ namespace UnityEngine
 			if (o != null) s_cache[key] = o;
 			return o;
 		}
-		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { m_pAsset = Load(path) }; }
-		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_pAsset = Load(path, type) }; }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-		/// <summary>The text assets in a Resources folder (other art is not in the project).</summary>
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(TextAsset)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string root = ResourcesFolder();
-			string dir = root == null ? null : System.IO.Path.Combine(root, path ?? "");
-			if (dir == null || !Directory.Exists(dir) || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return (Object[])Array.CreateInstance(systemTypeInstance, 0);
-			List<Object> list = new List<Object>();
-			foreach (string f in Directory.GetFiles(dir).OrderBy(x => x, StringComparer.Ordinal))
-				if (s_textExtensions.Contains(System.IO.Path.GetExtension(f).ToLowerInvariant()))
-					list.Add(Load((path.TrimEnd('/') + "/" + System.IO.Path.GetFileNameWithoutExtension(f)).TrimStart('/'), typeof(TextAsset)));
-			Array arr = Array.CreateInstance(systemTypeInstance, list.Count);
-			for (int i = 0; i < list.Count; i++) arr.SetValue(list[i], i);
-			return (Object[])arr;
-		}
-		public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
 		public static AsyncOperation UnloadUnusedAssets() { return AsyncOperation.Done(); }
 		public static void UnloadAsset(Object assetToUnload) { }
 		internal static void ResetCache() { s_cache.Clear(); s_strFolder = null; }
@@ -239,18 +207,9 @@ namespace UnityEngine
 			if (path == null || !File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
 			return new AssetBundle(System.IO.Path.GetFileNameWithoutExtension(path), File.ReadAllBytes(path));
 		}
-		public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { m_pBundle = CreateFromMemoryImmediate(binary) }; }
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null ? null : new AssetBundle("memory", binary); }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
-		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return CreateFromMemory(binary); }
 
-		public Object mainAsset { get { return null; } }
-		public bool Contains(string name) { return m_entries.ContainsKey(name); }
-		/// <summary>Names of the text assets it holds.</summary>
-		public string[] GetAllAssetNames() { return m_entries.Keys.OrderBy(k => k, StringComparer.Ordinal).ToArray(); }
-		public Object Load(string name) { return Load(name, null); }
-		public T Load<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
 		/// <summary>A zip entry of that name as a TextAsset; other asked types a placeholder, one per name (see Resources.Load).</summary>
 		public Object Load(string name, Type type)
 		{
@@ -273,67 +232,11 @@ namespace UnityEngine
 			if (o != null) m_loaded[key] = o;
 			return o;
 		}
-		public Object LoadAsset(string name) { return Load(name); }
-		public Object LoadAsset(string name, Type type) { return Load(name, type); }
-		public T LoadAsset<T>(string name) where T : Object { return Load<T>(name); }
-		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { m_pAsset = Load(name, type) }; }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return LoadAsync(name, type); }
-		public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAsync(name, typeof(T)); }
-		public Object[] LoadAll() { return LoadAll(typeof(TextAsset)); }
-		public Object[] LoadAll(Type type)
-		{
-			if (!type.IsAssignableFrom(typeof(TextAsset))) return (Object[])Array.CreateInstance(type, 0);
-			string[] names = GetAllAssetNames();
-			Array arr = Array.CreateInstance(type, names.Length);
-			for (int i = 0; i < names.Length; i++) arr.SetValue(Load(names[i], typeof(TextAsset)), i);
-			return (Object[])arr;
-		}
-		public Object[] LoadAllAssets() { return LoadAll(); }
-		public Object[] LoadAllAssets(Type type) { return LoadAll(type); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			m_bUnloaded = true;
 			if (unloadAllLoadedObjects) foreach (Object o in m_loaded.Values) if (!(o is GameObject)) o.m_bDestroyed = true;
 			m_loaded.Clear();
-		}
-	}
-
-	public sealed class WWWForm
-	{
-		readonly List<KeyValuePair<string, byte[]>> m_fields = new List<KeyValuePair<string, byte[]>>();
-		readonly List<string[]> m_files = new List<string[]>();
-		readonly List<byte[]> m_fileData = new List<byte[]>();
-		readonly string m_strBoundary = "----StandInBoundary" + Guid.NewGuid().ToString("N").Substring(0, 16);
-		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-		public void AddField(string fieldName, string value, Encoding e) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, e.GetBytes(value ?? ""))); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-		{
-			m_files.Add(new[] { fieldName, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream" });
-			m_fileData.Add(contents ?? new byte[0]);
-		}
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				return new Dictionary<string, string> { { "Content-Type", m_files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + m_strBoundary + "\"" } };
-			}
-		}
-		public byte[] data
-		{
-			get
-			{
-				if (m_files.Count == 0)
-					return Encoding.ASCII.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(f.Value)))));
-				MemoryStream ms = new MemoryStream();
-				Action<string> w = s => { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
-				foreach (KeyValuePair<string, byte[]> f in m_fields) { w("--" + m_strBoundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n"); ms.Write(f.Value, 0, f.Value.Length); w("\r\n"); }
-				for (int i = 0; i < m_files.Count; i++) { w("--" + m_strBoundary + "\r\nContent-Disposition: form-data; name=\"" + m_files[i][0] + "\"; filename=\"" + m_files[i][1] + "\"\r\nContent-Type: " + m_files[i][2] + "\r\n\r\n"); ms.Write(m_fileData[i], 0, m_fileData[i].Length); w("\r\n"); }
-				w("--" + m_strBoundary + "--\r\n");
-				return ms.ToArray();
-			}
 		}
 	}
 
@@ -351,9 +254,6 @@ namespace UnityEngine
 		AssetBundle m_pBundle;
 
 		public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
-		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, headers == null ? null : headers.Cast<DictionaryEntry>().ToDictionary(e => e.Key.ToString(), e => e.Value == null ? "" : e.Value.ToString())) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_strUrl = url ?? "";
@@ -469,8 +369,6 @@ namespace UnityEngine
 		public string url { get { return m_strUrl; } }
 		public bool isDone { get { return m_bDone; } }
 		public float progress { get { return m_bDone ? 1f : 0f; } }
-		public float uploadProgress { get { return m_bDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_bDone ? m_bytes.Length : 0; } }
 		public int size { get { return m_bDone ? m_bytes.Length : 0; } }
 		public string error { get { return m_bDone ? m_strError : null; } }
 		public byte[] bytes { get { return m_bDone ? m_bytes : new byte[0]; } }
@@ -483,8 +381,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
 			}
 		}
-		public Dictionary<string, string> responseHeaders { get { return m_bDone ? m_headers : new Dictionary<string, string>(); } }
-		public ThreadPriority threadPriority { get; set; }
 		/// <summary>The answer as an asset bundle (any file is a bundle), null on error or before it is done.</summary>
 		public AssetBundle assetBundle
 		{
@@ -496,18 +392,12 @@ namespace UnityEngine
 			}
 		}
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); if (m_bDone) t.LoadImage(m_bytes); return t; } }
-		public Texture2D textureNonReadable { get { return texture; } }
-		public AudioClip audioClip { get { return GetAudioClip(true); } }
 		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
 		public AudioClip GetAudioClip(bool threeD, bool stream) { AudioClip c = new AudioClip(); c.name = System.IO.Path.GetFileNameWithoutExtension(m_strUrl); return c; }
-		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return GetAudioClip(threeD, stream); }
-		public AudioClip GetAudioClipCompressed() { return GetAudioClip(false); }
-		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null && m_bDone) tex.LoadImage(m_bytes); }
 		public void Dispose() { }
 
 		/// <summary>As WWW but for a bundle: the answer's assetBundle (cache and version are not kept here).</summary>
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return LoadFromCacheOrDownload(url, version); }
 
 		/// <summary>Unity's URL escaping: '+' for space, %xx (lower-case hex) for bytes outside letters, digits and -_.*</summary>
 		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
@@ -524,7 +414,6 @@ namespace UnityEngine
 			}
 			return b.ToString();
 		}
-		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
 		public static string UnEscapeURL(string s, Encoding e)
 		{
 			if (s == null) return null;

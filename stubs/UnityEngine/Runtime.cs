@@ -41,16 +41,8 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float m_fSeconds; public WaitForSeconds(float seconds) { m_fSeconds = seconds; } }
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_fUntil;
-		public WaitForSecondsRealtime(float time) { m_fUntil = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_fUntil; } }
-	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> m_f; public WaitUntil(Func<bool> p) { m_f = p; } public override bool keepWaiting { get { return !m_f(); } } }
-	public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> m_f; public WaitWhile(Func<bool> p) { m_f = p; } public override bool keepWaiting { get { return m_f(); } } }
 
 	/// <summary>A running coroutine: an IEnumerator stepped by the frame loop, waiting on what it yielded.</summary>
 	public sealed class Coroutine : YieldInstruction
@@ -69,7 +61,6 @@ namespace UnityEngine
 	/// <summary>The base of every game script: coroutines, Invoke, and the lifecycle messages (Runtime.cs, Host).</summary>
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -82,18 +73,8 @@ namespace UnityEngine
 			if (e == null) return null;
 			return Host.StartCoroutine(this, e, methodName, null);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.m_strMethod == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => ReferenceEquals(c.m_pRoutine, routine)); }
-		public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => ReferenceEquals(c, routine)); }
-		public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Host.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -101,9 +82,6 @@ namespace UnityEngine
 	/// <summary>A data asset made by code (ScriptableObject.CreateInstance).</summary>
 	public class ScriptableObject : Object
 	{
-		public static ScriptableObject CreateInstance(string className) { Type t = Host.FindComponentType(className); return t == null ? null : CreateInstance(t); }
-		public static ScriptableObject CreateInstance(Type type) { ScriptableObject o = (ScriptableObject)Activator.CreateInstance(type, true); Messages.Call(o, "Awake"); Messages.Call(o, "OnEnable"); return o; }
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 	}
 
 	/// <summary>SendMessage and friends, by reflection: private methods and base classes too, one argument converted.</summary>
@@ -181,20 +159,6 @@ namespace UnityEngine
 		internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
 		{
 			Require(SendTo(go, name, value, hasValue), name, options, go);
-		}
-		internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (Transform t in go.transform.SubtreeList())
-				if (t.gameObject.activeInHierarchy && SendTo(t.gameObject, name, value, hasValue)) any = true;
-			Require(any, name, options, go);
-		}
-		internal static void Upwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			bool any = false;
-			for (Transform t = go.transform; t != null; t = t.parent)
-				if (SendTo(t.gameObject, name, value, hasValue)) any = true;
-			Require(any, name, options, go);
 		}
 	}
 
@@ -680,19 +644,11 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_listInvokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.s_fTime + time, repeat = repeat });
-		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			if (owner == null) return;
 			foreach (InvokeEntry e in s_listInvokes) if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method)) e.cancelled = true;
 			s_listInvokes.RemoveAll(e => e.cancelled);
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_listInvokes.Any(e => !e.cancelled && ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
 		}
 		static void RunInvokes()
 		{
