@@ -16,7 +16,7 @@ namespace UnityEngine
 	/// <summary>The simulated clock: each Host.Frame advances it by Host.FrameStep (Time.time and deltaTime scaled by timeScale).</summary>
 	public static class Time
 	{
-		internal static float s_fTime, s_fUnscaledTime, s_fDeltaTime, s_fUnscaledDeltaTime, s_fRealtime, s_fLevelLoadTime, s_fFixedTime;
+		internal static float s_fTime, s_fUnscaledTime, s_fDeltaTime, s_fUnscaledDeltaTime, s_fRealtime, s_fLevelLoadTime;
 		internal static int s_iFrameCount;
 		static float s_fTimeScale = 1f;
 		public static float time { get { return s_fTime; } }
@@ -33,11 +33,10 @@ namespace UnityEngine
 			s_iFrameCount++;
 			s_fUnscaledDeltaTime = step; s_fUnscaledTime += step; s_fRealtime += step;
 			s_fDeltaTime = step * s_fTimeScale; s_fTime += s_fDeltaTime;
-			s_fFixedTime = s_fTime;
 		}
 		internal static void Reset()
 		{
-			s_fTime = s_fUnscaledTime = s_fDeltaTime = s_fUnscaledDeltaTime = s_fRealtime = s_fLevelLoadTime = s_fFixedTime = 0f;
+			s_fTime = s_fUnscaledTime = s_fDeltaTime = s_fUnscaledDeltaTime = s_fRealtime = s_fLevelLoadTime = 0f;
 			s_iFrameCount = 0; s_fTimeScale = 1f; fixedDeltaTime = 0.02f;
 		}
 	}
@@ -82,15 +81,6 @@ namespace UnityEngine
 			if (OpenedURL != null) OpenedURL(url);
 		}
 		public static void Quit() { Debug.Log("Application.Quit"); Host.RequestQuit(); }
-
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-		public static event LogCallback logMessageReceived;
-		static LogCallback s_pLegacyCallback;
-		internal static void RaiseLog(string condition, string stack, LogType type)
-		{
-			if (logMessageReceived != null) logMessageReceived(condition, stack, type);
-			if (s_pLegacyCallback != null) s_pLegacyCallback(condition, stack, type);
-		}
 	}
 
 	/// <summary>Log output to standard error (Host.LogWriter) with its level: "[Log] ...", "[Warning] ...", "[Error] ...".</summary>
@@ -102,7 +92,6 @@ namespace UnityEngine
 			string level = type == LogType.Log ? "Log" : type == LogType.Warning ? "Warning" : type == LogType.Exception ? "Exception" : type == LogType.Assert ? "Assert" : "Error";
 			TextWriter w = Host.LogWriter;
 			if (w != null) lock (w) { w.WriteLine("[" + level + "] " + text); if (!string.IsNullOrEmpty(stack)) w.WriteLine(stack); w.Flush(); }
-			Application.RaiseLog(text, stack ?? "", type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
@@ -128,10 +117,6 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
 	}
 
-	public struct Touch
-	{
-	}
-
 	/// <summary>
 	/// Input as the player sets it between frames. A key or button pressed by the host is down for the next frame
 	/// (GetKeyDown/GetKey true) and comes up in the frame after (GetKeyUp true).
@@ -140,10 +125,8 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_pressQueue = new HashSet<KeyCode>(), s_releaseQueue = new HashSet<KeyCode>(), s_tapQueue = new HashSet<KeyCode>();
-		static readonly List<Touch> s_touches = new List<Touch>();
 		public static Vector3 mousePosition { get; set; }
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static string inputString { get; set; } = "";
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
@@ -193,8 +176,8 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_tapHeld = new HashSet<KeyCode>();
 		internal static void Reset()
 		{
-			s_held.Clear(); s_down.Clear(); s_up.Clear(); s_pressQueue.Clear(); s_releaseQueue.Clear(); s_tapQueue.Clear(); s_tapHeld.Clear(); s_touches.Clear();
-			mousePosition = Vector3.zero; inputString = "";
+			s_held.Clear(); s_down.Clear(); s_up.Clear(); s_pressQueue.Clear(); s_releaseQueue.Clear(); s_tapQueue.Clear(); s_tapHeld.Clear();
+			mousePosition = Vector3.zero;
 		}
 	}
 
@@ -273,11 +256,10 @@ namespace UnityEngine
 		static int s_iWidth = 720, s_iHeight = 1280;
 		public static int width { get { return s_iWidth; } }
 		public static int height { get { return s_iHeight; } }
-		public static bool fullScreen { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static void SetResolution(int width, int height, bool fullscreen) { s_iWidth = width; s_iHeight = height; fullScreen = fullscreen; }
-		internal static void Reset() { s_iWidth = 720; s_iHeight = 1280; fullScreen = true; orientation = ScreenOrientation.Portrait; sleepTimeout = SleepTimeout.SystemSetting; }
+		public static void SetResolution(int width, int height, bool fullscreen) { s_iWidth = width; s_iHeight = height; }
+		internal static void Reset() { s_iWidth = 720; s_iHeight = 1280; orientation = ScreenOrientation.Portrait; sleepTimeout = SleepTimeout.SystemSetting; }
 	}
 
 	public static class SleepTimeout
@@ -321,15 +303,11 @@ namespace UnityEngine
 		public bool active { get; set; }
 		public bool done { get; set; }
 		public bool wasCanceled { get; set; }
-		public TouchScreenKeyboardType type { get; private set; }
-		public bool secure { get; private set; }
-		public bool multiline { get; private set; }
-		public string placeholder { get; private set; }
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert) { return Open(text, keyboardType, autocorrection, multiline, secure, alert, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
 		{
-			s_pCurrent = new TouchScreenKeyboard { text = text ?? "", active = true, type = keyboardType, multiline = multiline, secure = secure, placeholder = textPlaceholder };
+			s_pCurrent = new TouchScreenKeyboard { text = text ?? "", active = true };
 			return s_pCurrent;
 		}
 		/// <summary>Host side: the user types <paramref name="typed"/> and presses done. False if no keyboard is open.</summary>

@@ -1,16 +1,11 @@
 // Stand-in for the Unity engine's built-in components and assets: audio, colliders, textures, fonts, meshes, renderers
 // and cameras. Nothing is drawn or heard; each keeps the state scripts set and read (an AudioSource "plays" its clip for
-// the clip's length on the game clock, a Camera maps world points to the screen with its real projection, a Texture2D
-// keeps its pixels).
+// the clip's length on the game clock, a Camera maps world points to the screen with its real projection).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { RGBA32 = 4 }
-
 	// ---------------- audio ----------------
 	/// <summary>A sound. A placeholder clip (art not in the project) lasts PlaceholderLength seconds.</summary>
 	public class AudioClip : Object
@@ -23,27 +18,24 @@ namespace UnityEngine
 	/// <summary>Plays nothing aloud: isPlaying is true while the clip would be heard (its length on the unscaled clock, or until Stop when looping).</summary>
 	public class AudioSource : Behaviour
 	{
-		float m_fStart, m_fPausedAt = -1f;
+		float m_fStart;
 		bool m_bPlaying;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		/// <summary>The last clip started with PlayOneShot (for tests).</summary>
-		public AudioClip lastOneShot { get; private set; }
-		float Length { get { return clip == null ? 0f : clip.length / Mathf.Max(0.01f, Mathf.Abs(pitch)); } }
+		float Length { get { return clip == null ? 0f : clip.length; } }
 		public bool isPlaying
 		{
 			get
 			{
-				if (!m_bPlaying || m_fPausedAt >= 0f || clip == null) return false;
+				if (!m_bPlaying || clip == null) return false;
 				if (loop) return true;
 				return Time.unscaledTime - m_fStart < Length;
 			}
 		}
-		public void Play() { m_bPlaying = true; m_fPausedAt = -1f; m_fStart = Time.unscaledTime; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
-		public void Stop() { m_bPlaying = false; m_fPausedAt = -1f; }
+		public void Play() { m_bPlaying = true; m_fStart = Time.unscaledTime; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void Stop() { m_bPlaying = false; }
 	}
 
 	// ---------------- physics ----------------
@@ -59,23 +51,19 @@ namespace UnityEngine
 	}
 
 	// ---------------- rendering ----------------
-
 	public class Texture : Object
 	{
 		internal int m_iWidth = 2, m_iHeight = 2;
-		public virtual int width { get { return m_iWidth; } set { m_iWidth = value; } }
-		public virtual int height { get { return m_iHeight; } set { m_iHeight = value; } }
+		public virtual int width { get { return m_iWidth; } }
+		public virtual int height { get { return m_iHeight; } }
 	}
 
-	/// <summary>Keeps its pixels; LoadImage reads the size from a PNG or JPEG header (the pixels stay blank).</summary>
+	/// <summary>A size and no pixels; LoadImage reads the size from a PNG or JPEG header.</summary>
 	public class Texture2D : Texture
 	{
-		Color[] m_pixels;
 		public Texture2D() : this(2, 2) { }
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { m_iWidth = Math.Max(1, width); m_iHeight = Math.Max(1, height); this.format = format; m_pixels = new Color[m_iWidth * m_iHeight]; }
-		public TextureFormat format { get; private set; }
-		public bool Resize(int width, int height) { m_iWidth = Math.Max(1, width); m_iHeight = Math.Max(1, height); m_pixels = new Color[m_iWidth * m_iHeight]; return true; }
+		public Texture2D(int width, int height) { Resize(width, height); }
+		public bool Resize(int width, int height) { m_iWidth = Math.Max(1, width); m_iHeight = Math.Max(1, height); return true; }
 		public bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length < 24) return false;
@@ -100,11 +88,7 @@ namespace UnityEngine
 		static int BigEndian(byte[] d, int o) { return (d[o] << 24) | (d[o + 1] << 16) | (d[o + 2] << 8) | d[o + 3]; }
 	}
 
-	/// <summary>A font: every character is as wide as half its size (nothing is measured from glyphs here).</summary>
-	public class Font : Object
-	{
-		public Font() { }
-	}
+	public class Font : Object { }
 
 	public class Mesh : Object
 	{
@@ -113,10 +97,7 @@ namespace UnityEngine
 		public Color[] colors { get; set; } = new Color[0];
 		public Color32[] colors32 { get; set; } = new Color32[0];
 	}
-	public class Renderer : Component
-	{
-	}
-	public class MeshRenderer : Renderer { }
+	public class Renderer : Component { }
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh { get; set; }
@@ -135,8 +116,8 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public float depth { get; set; }
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); } }
-		public float aspect { get { Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 1f; } set { } }
+		public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } }
+		public float aspect { get { Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 1f; } }
 
 		Vector3 ToLocal(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
 		public Vector3 WorldToViewportPoint(Vector3 position)

@@ -8,7 +8,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -79,9 +78,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Engine attribute stand-ins (only markers here).</summary>
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0, m_Type1, m_Type2; }
 
 	/// <summary>A node of the scene: name, tag, layer, active flag, a Transform and components.</summary>
 	public sealed class GameObject : Object
@@ -118,7 +115,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_pTransform; } }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public string tag { get { return m_strTag; } set { m_strTag = value ?? "Untagged"; } }
 		public bool CompareTag(string t) { return m_strTag == t; }
 		public bool activeSelf { get { return m_bActiveSelf; } }
@@ -155,9 +151,6 @@ namespace UnityEngine
 			if (componentType == typeof(Transform)) return m_pTransform;
 			Type real = Host.ConcreteTypeFor(componentType);
 			if (real == null) { Debug.LogError("Cannot add component of abstract type " + componentType.Name); return null; }
-			foreach (RequireComponent rc in real.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (need != null && GetComponentNoAdd(need) == null) AddComponent(need);
 			Component c = (Component)Activator.CreateInstance(real, true);
 			c.m_pGameObject = this;
 			m_listComponents.Add(c);
@@ -323,10 +316,9 @@ namespace UnityEngine
 
 		internal Transform() { }
 
-		public Vector3 localPosition { get { return m_vLocalPosition; } set { m_vLocalPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return m_qLocalRotation; } set { m_qLocalRotation = value; hasChanged = true; } }
-		public Vector3 localScale { get { return m_vLocalScale; } set { m_vLocalScale = value; hasChanged = true; } }
-		public bool hasChanged { get; set; }
+		public Vector3 localPosition { get { return m_vLocalPosition; } set { m_vLocalPosition = value; } }
+		public Quaternion localRotation { get { return m_qLocalRotation; } set { m_qLocalRotation = value; } }
+		public Vector3 localScale { get { return m_vLocalScale; } set { m_vLocalScale = value; } }
 
 		public Vector3 position
 		{

@@ -8,7 +8,6 @@
 //    error and nothing is sent. file:// reads the local file. A request is finished at a frame boundary: Host.Frame
 //    first waits (bounded) for pending requests, so a WWW started in one frame is done in the next.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;

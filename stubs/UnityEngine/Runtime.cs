@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop: MonoBehaviour, coroutines, Invoke, SendMessage, Instantiate's copy,
+// Stand-in for the Unity engine's player loop: MonoBehaviour, coroutines, SendMessage, Instantiate's copy,
 // the scene-object rules and the host API that the player (stubs/Player) and the tests drive.
 //
 // Host API (stand-in only; everything else in this assembly mirrors Unity's names):
@@ -10,7 +10,7 @@
 //   Host.InactiveParts    prefab parts ("Prefab(Clone)/Part" path endings) that their prefab holds inactive: rule 1 makes them so.
 //   Host.LoadScene(name)  loads a scene now, as Application.LoadLevel does at the end of a frame.
 //   Host.Frame()          one frame: waits (bounded, real time) for pending WWW requests, then advances the clock by
-//                         FrameStep and runs FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate,
+//                         FrameStep and runs FixedUpdate, Start, Update, coroutines, LateUpdate,
 //                         WaitForEndOfFrame, destroys, pending scene loads.
 //   Host.Run(seconds)     frames until `seconds` of game time (Time.time) have passed (at least one frame).
 //   Host.Roots            the scene's root objects; Host.FindPath("A/B/C"[, makeMissing]) finds an object by path.
@@ -33,16 +33,8 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public class YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float m_fSeconds; public WaitForSeconds(float seconds) { m_fSeconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	/// <summary>A running coroutine: an IEnumerator stepped by the frame loop, waiting on what it yielded.</summary>
 	public sealed class Coroutine : YieldInstruction
@@ -58,10 +50,9 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
-	/// <summary>The base of every game script: coroutines, Invoke, and the lifecycle messages (Runtime.cs, Host).</summary>
+	/// <summary>The base of every game script: coroutines and the lifecycle messages (Runtime.cs, Host).</summary>
 	public class MonoBehaviour : Behaviour
 	{
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -75,13 +66,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.m_strMethod == methodName); }
 
-
 		public static void print(object message) { Debug.Log(message); }
-	}
-
-	/// <summary>A data asset made by code (ScriptableObject.CreateInstance).</summary>
-	public class ScriptableObject : Object
-	{
 	}
 
 	/// <summary>SendMessage and friends, by reflection: private methods and base classes too, one argument converted.</summary>
@@ -173,7 +158,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Rule 2: on a scene object lacking a T, GetComponent adds one when T is an engine or NGUI type, or a game script
 		/// that neither the object nor an ancestor holds (so `parent.GetComponent&lt;Manager&gt;()` walking up finds the real one).
-		/// Abstract types and interfaces are never made up (Collider becomes a BoxCollider, Renderer a MeshRenderer).
+		/// Abstract types and interfaces are never made up (Collider becomes a BoxCollider).
 		/// </summary>
 		public static bool ShouldAdd(GameObject go, Type t)
 		{
@@ -271,7 +256,7 @@ namespace UnityEngine
 			GameObject s = src.gameObject;
 			GameObject d = new GameObject(s.name, s.m_bSceneObject, parent != null);
 			if (parent != null) { d.m_bAsset = false; d.transform.AttachRaw(parent); }
-			d.m_bActiveSelf = s.m_bActiveSelf; d.tag = s.tag; d.layer = s.layer; d.isStatic = s.isStatic;
+			d.m_bActiveSelf = s.m_bActiveSelf; d.tag = s.tag; d.layer = s.layer;
 			d.transform.localPosition = src.localPosition; d.transform.localRotation = src.localRotation; d.transform.localScale = src.localScale;
 			map[s] = d; map[src] = d.transform;
 			foreach (Component c in s.m_listComponents)
@@ -304,8 +289,8 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
 					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					// Unity serializes public and [SerializeField] fields; engine and NGUI components keep their whole state.
-					if (!engine && !f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) continue;
+					// Unity serializes public fields (the game marks none [SerializeField]); engine and NGUI components keep their whole state.
+					if (!engine && !f.IsPublic) continue;
 					if (!IsSerializable(f.FieldType, engine)) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, depth));
 				}
@@ -381,8 +366,6 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> s_listBehaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_listCoroutines = new List<Coroutine>();
 		internal static readonly HashSet<string> s_setNotedNames = new HashSet<string>();
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; public float repeat; public bool cancelled; }
-		static readonly List<InvokeEntry> s_listInvokes = new List<InvokeEntry>();
 		class DestroyEntry { public Object obj; public float due; }
 		static readonly List<DestroyEntry> s_listDestroy = new List<DestroyEntry>();
 		static readonly List<KeyValuePair<string, bool>> s_listPendingLoads = new List<KeyValuePair<string, bool>>();
@@ -435,7 +418,7 @@ namespace UnityEngine
 
 		// ---- types ----
 		static readonly Dictionary<string, Type> s_typeCache = new Dictionary<string, Type>();
-		/// <summary>A component or ScriptableObject class by (full) name, in every loaded assembly (the game's first).</summary>
+		/// <summary>A component class by (full) name, in every loaded assembly (the game's first).</summary>
 		public static Type FindComponentType(string name)
 		{
 			Type found;
@@ -446,7 +429,7 @@ namespace UnityEngine
 				Type[] types;
 				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
 				foreach (Type t in types)
-					if ((t.Name == name || t.FullName == name) && (typeof(Component).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t))) { found = t; break; }
+					if ((t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t)) { found = t; break; }
 				if (found != null) break;
 			}
 			s_typeCache[name] = found;
@@ -457,10 +440,7 @@ namespace UnityEngine
 		{
 			if (t.IsInterface || t.ContainsGenericParameters) return null;
 			if (t == typeof(Collider)) return typeof(BoxCollider);
-			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (!t.IsAbstract) return t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) ? null : t;
-			if (t == typeof(Collider)) return typeof(BoxCollider);
-			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			return null;
 		}
 
@@ -538,7 +518,7 @@ namespace UnityEngine
 				foreach (Transform t in all)
 				{
 					t.gameObject.m_bDestroyed = true;
-					foreach (Component c in t.gameObject.m_listComponents) { c.m_bDestroyed = true; CancelInvoke(c as MonoBehaviour, null); }
+					foreach (Component c in t.gameObject.m_listComponents) c.m_bDestroyed = true;
 				}
 				s_listBehaviours.RemoveAll(b => b.m_bDestroyed);
 				return;
@@ -550,7 +530,6 @@ namespace UnityEngine
 				if (b != null)
 				{
 					StopCoroutines(b, x => true);
-					CancelInvoke(b, null);
 					if (b.m_bCallbacksOn) { b.m_bCallbacksOn = false; Messages.Call(b, "OnDisable"); }
 					if (b.m_bAwoken) Messages.Call(b, "OnDestroy");
 					s_listBehaviours.Remove(b);
@@ -616,50 +595,29 @@ namespace UnityEngine
 			c.m_iWaitFrame = Time.s_iFrameCount;
 			c.m_pWait = y;
 			if (y is WaitForSeconds) c.m_fWaitUntil = Time.s_fTime + ((WaitForSeconds)y).m_fSeconds;
-			else if (y is IEnumerator && !(y is CustomYieldInstruction))
+			else if (y is IEnumerator)
 			{
 				Coroutine child = StartCoroutine(c.m_pOwner, (IEnumerator)y, null, c);
 				c.m_pWait = child;
 			}
 		}
-		enum Phase { Update, FixedUpdate, EndOfFrame }
+		enum Phase { Update, EndOfFrame }
 		static bool Ready(Coroutine c, Phase phase)
 		{
 			object w = c.m_pWait;
 			if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
-			if (w is WaitForFixedUpdate) return phase == Phase.FixedUpdate;
 			if (phase != Phase.Update) return false;
 			if (w == null) return Time.s_iFrameCount > c.m_iWaitFrame;
 			if (w is WaitForSeconds) return Time.s_fTime >= c.m_fWaitUntil && Time.s_iFrameCount > c.m_iWaitFrame;
 			if (w is Coroutine) return ((Coroutine)w).m_bDone && Time.s_iFrameCount > c.m_iWaitFrame;
 			if (w is WWW) return ((WWW)w).isDone;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 			return Time.s_iFrameCount > c.m_iWaitFrame;
 		}
 		static void RunCoroutines(Phase phase)
 		{
 			foreach (Coroutine c in s_listCoroutines.ToArray())
 				if (!c.m_bDone && Ready(c, phase)) Step(c);
-		}
-
-		// ---- Invoke ----
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			if (owner == null) return;
-			foreach (InvokeEntry e in s_listInvokes) if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method)) e.cancelled = true;
-			s_listInvokes.RemoveAll(e => e.cancelled);
-		}
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_listInvokes.ToArray())
-			{
-				if (e.cancelled || e.due > Time.s_fTime) continue;
-				if (e.owner == null) { e.cancelled = true; continue; }
-				if (e.repeat > 0) e.due += e.repeat; else e.cancelled = true;
-				if (!Messages.Call(e.owner, e.method)) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-			}
-			s_listInvokes.RemoveAll(e => e.cancelled);
 		}
 
 		// ---- errors ----
@@ -692,7 +650,6 @@ namespace UnityEngine
 				{
 					s_fFixedAccumulator -= Time.fixedDeltaTime; fixedSteps++;
 					CallAll("FixedUpdate", b => b.m_bStarted && b.isActiveAndEnabled);
-					RunCoroutines(Phase.FixedUpdate);
 				}
 				for (int pass = 0; pass < 10; pass++)
 				{
@@ -702,7 +659,6 @@ namespace UnityEngine
 						if (!b.m_bStarted && !b.m_bDestroyed && b.isActiveAndEnabled) { b.m_bStarted = true; Messages.Call(b, "Start"); }
 				}
 				CallAll("Update", b => b.m_bStarted && b.isActiveAndEnabled);
-				RunInvokes();
 				RunCoroutines(Phase.Update);
 				CallAll("LateUpdate", b => b.m_bStarted && b.isActiveAndEnabled);
 				RunCoroutines(Phase.EndOfFrame);
@@ -748,7 +704,6 @@ namespace UnityEngine
 					if (!b.m_bDestroyed && b.isActiveAndEnabled && Messages.FindMethod(b.GetType(), "OnLevelWasLoaded", true) != null)
 						Messages.Call(b, "OnLevelWasLoaded", Application.s_iLoadedLevel, true);
 			}
-			SceneManagement.SceneManager.NotifyLoaded(name, additive);
 		}
 
 		// ---- quit and reset ----
@@ -770,14 +725,13 @@ namespace UnityEngine
 					t.gameObject.m_bDestroyed = true;
 					foreach (Component c in t.gameObject.m_listComponents) c.m_bDestroyed = true;
 				}
-			s_listRoots.Clear(); s_listBehaviours.Clear(); s_listCoroutines.Clear(); s_listInvokes.Clear();
+			s_listRoots.Clear(); s_listBehaviours.Clear(); s_listCoroutines.Clear();
 			s_listDestroy.Clear(); s_listPendingLoads.Clear(); s_setNotedNames.Clear();
 			lock (s_listPendingWWW) s_listPendingWWW.Clear();
 			Exceptions.Clear();
 			s_fFixedAccumulator = 0; QuitRequested = false; s_bInFrame = false;
 			Time.Reset(); Input.Reset(); PlayerPrefs.ResetCache(); Resources.ResetCache(); TouchScreenKeyboard.Reset(); Screen.Reset();
 			Application.s_strLoadedLevelName = ""; Application.s_iLoadedLevel = -1;
-			SceneManagement.SceneManager.Reset();
 		}
 
 		/// <summary>Objects of a type in the loaded scene (GameObjects, or components on active objects).</summary>
