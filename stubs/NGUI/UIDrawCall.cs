@@ -4,6 +4,5 @@ public class UIDrawCall
 	public enum Clipping
 	{
 		None,
-		SoftClip,
 	}
 }

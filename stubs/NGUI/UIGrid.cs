@@ -1,17 +1,10 @@
 // Stand-in for NGUI's UIGrid: Reposition lays the children out in cells, in their order under the
-// grid, row by row (or column by column), starting at the grid's origin and going right and down.
+// grid, row by row, starting at the grid's origin and going right and down.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -31,9 +24,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in listChild)
 		{
 			float z = t.localPosition.z;
-			t.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, cellHeight * -y, z) :
-				new Vector3(cellWidth * y, cellHeight * -x, z);
+			t.localPosition = new Vector3(cellWidth * x, cellHeight * -y, z);
 
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{

@@ -31,7 +31,6 @@ public class UIPanel : MonoBehaviour
 	public Vector4 baseClipRegion
 	{
 		get { return mClipRange; }
-		set { mClipRange = value; }
 	}
 
 	public Vector4 clipRange

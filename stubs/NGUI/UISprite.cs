@@ -8,9 +8,7 @@ public class UISprite : UIWidget
 	{
 		Simple,
 		Sliced,
-		Tiled,
-		Filled,
-		Advanced,
+		Filled = 3,
 	}
 
 	UIAtlas mAtlas;

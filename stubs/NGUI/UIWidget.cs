@@ -4,17 +4,12 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
+	// The middle row of NGUI's 3 x 3 pivots (0 top-left .. 8 bottom-right; see pivotOffset).
 	public enum Pivot
 	{
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
+		Left = 3,
 		Center,
 		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
 	}
 
 	public bool autoResizeBoxCollider = false;
@@ -24,12 +19,11 @@ public class UIWidget : MonoBehaviour
 	protected int mWidth = 100;
 	protected int mHeight = 100;
 	protected int mDepth = 0;
-	protected bool mChanged = true;
 
 	public Color color
 	{
 		get { return mColor; }
-		set { if (mColor != value) { mColor = value; mChanged = true; } }
+		set { mColor = value; }
 	}
 
 	public float alpha
@@ -41,7 +35,7 @@ public class UIWidget : MonoBehaviour
 	public int depth
 	{
 		get { return mDepth; }
-		set { if (mDepth != value) { mDepth = value; mChanged = true; } }
+		set { mDepth = value; }
 	}
 
 	public int width
@@ -73,7 +67,6 @@ public class UIWidget : MonoBehaviour
 			vPos.x += (vAfter.x - vBefore.x) * mWidth * vScale.x;
 			vPos.y += (vAfter.y - vBefore.y) * mHeight * vScale.y;
 			transform.localPosition = vPos;
-			mChanged = true;
 		}
 	}
 
@@ -87,9 +80,9 @@ public class UIWidget : MonoBehaviour
 		}
 	}
 
+	// Nothing is drawn, so there is nothing to redraw.
 	public void MarkAsChanged()
 	{
-		mChanged = true;
 	}
 
 	// Snaps the transform to whole pixels with unit scale, as NGUI does.
@@ -119,7 +112,6 @@ public class UIWidget : MonoBehaviour
 		if (iWidth == mWidth && iHeight == mHeight) return;
 		mWidth = iWidth;
 		mHeight = iHeight;
-		mChanged = true;
 		if (autoResizeBoxCollider) ResizeCollider();
 	}
 
