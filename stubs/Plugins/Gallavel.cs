@@ -1,6 +1,6 @@
 // Stand-in for the publisher's SDK (Gallavel): its web pages (customer service, events, friend
-// invitation) open through Application.OpenURL, which only logs the address; the login and the
-// nickname it is told are kept here; its boosting check and its news banner would ask the
+// invitation) open through Application.OpenURL, which only logs the address; the login it is told
+// is kept here for them; its boosting check and its news banner would ask the
 // publisher's server, which is outside, so there is no boosting bar and no news to show.
 using UnityEngine;
 
@@ -9,18 +9,15 @@ public class GallavelManager : MonoBehaviour
 	const string PAGE_URL = "http://mobileweb.publisher.example/";
 
 	public static string m_strUID = string.Empty;
-	public static string m_strNickName = string.Empty;
 
 	public static void OnLogin(string strUID, string strNickName)
 	{
 		m_strUID = strUID;
-		m_strNickName = strNickName;
 		Debug.Log("Gallavel login: " + strUID + " " + strNickName);
 	}
 
 	public static void SetNickName(string strNickName)
 	{
-		m_strNickName = strNickName;
 	}
 
 	public static void CheckBoosting(string strUID)
@@ -48,11 +45,8 @@ public class GallavelManager : MonoBehaviour
 // gone. With no news to show it closes at once.
 public class GallavelPopupNews : MonoBehaviour
 {
-	public Font m_pFont;
-
 	public void StartBanner(Font pFont)
 	{
-		m_pFont = pFont;
 		Debug.Log("Gallavel news banner: no news.");
 		Destroy(gameObject);
 	}

@@ -15,7 +15,6 @@ public class InAppManager : MonoBehaviour
 	public static bool m_bTestStorePays = false;
 
 	public bool m_bWaittingMessage = false;
-	public bool m_bDirectTapShown = false;
 
 	List<string[]> m_listMessage = new List<string[]>();
 
@@ -83,7 +82,6 @@ public class InAppManager : MonoBehaviour
 
 	public void ShowDirectTap(bool bShow)
 	{
-		m_bDirectTapShown = bShow;
 	}
 
 	// The store's product list is asked for; the answer clears m_bWaittingMessage.
