@@ -262,6 +262,7 @@ namespace Game.Tests
 			Assert.Empty(BattleTests.Errors());
 		}
 
+		// The skip's stage ends with the rare capsule its gems pay for; the lobby's bar then works, and on a later start too.
 		[Fact]
 		public void SkippingTheTutorialTellsTheServerAndEndsIt()
 		{
@@ -271,9 +272,30 @@ namespace Game.Tests
 			Assert.Contains(RequestsSince(iMark), r => r.Contains("/skip/tutorial/"));
 			Assert.DoesNotContain(RequestsSince(iMark), r => r.Contains("/start/dungeon/"));
 			Assert.All(new[] { 9011, 9021, 9031, 9041, 9051 }, i => Assert.True(InfoMyChar.IsCompleteColony(i)));
+			Assert.Equal(new[] { 0, 1, 2 }, new[] { a.Gem, a.CapsuleRare, a.Robots.Count });
 			Assert.Equal(a.Gem, InfoMyChar.Info_iGem);
 			Assert.Equal(20, InfoMyChar.Info_iEnergy);
 			Assert.Null(game.Find("LobbyManager/TutorialBase/Camera/Tutorial_Anchor/Prefeb_Tutorial_Base(Clone)"));
+			game.Tab("1Dungeon", ELobbyType.eLobbyType_Colony_Normal);
+			Assert.True(game.WaitFor(() => game.HasRow("Alpha Colony"), 10));
+			game.Tab("2Monster", ELobbyType.eLobbyType_Robot);
+
+			game = Units.Again(game);
+			Assert.Null(game.Find("LobbyManager/TutorialBase"));
+			game.Tab("2Monster", ELobbyType.eLobbyType_Robot);
+			Assert.Empty(BattleTests.Errors());
+		}
+
+		// A start between the skip and its capsule: the log-in's tutorial stage (the last of the cleared tutorial dungeons)
+		// leads into the skip's stage again.
+		[Fact]
+		public void AStartBeforeTheSkipsCapsuleTakesItsStageUpAgain()
+		{
+			var game = BattleTests.Skip(Flows.NewAccountToLobby(new Game()));
+			game.WaitShown(BattleTests.Tutorial + "Tutorial_MessageBox", 10);
+			game.Play("quit");
+			BattleTests.SkippedStage(Flows.LoginToLobby(new Game(game.DataPath)));
+			Assert.Equal(1, Account().CapsuleRare);
 			Assert.Empty(BattleTests.Errors());
 		}
 	}

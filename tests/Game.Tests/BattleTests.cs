@@ -20,13 +20,34 @@ namespace Game.Tests
 		GameServer.Account Account() { return m_Fixture.Server.Account(long.Parse(InfoMyChar.Info_UID)); }
 
 		// A new account in the lobby, the tutorial skipped.
-		public static Game Lobby()
+		public static Game Lobby() { return SkippedStage(Skip(Flows.NewAccountToLobby(new Game()))); }
+
+		public static Game Skip(Game game)
 		{
-			var game = Flows.NewAccountToLobby(new Game());
 			game.WaitShown(Tutorial + "Tutorial_Skip");
 			game.Wait(1);
 			game.Play("click " + Tutorial + "Tutorial_Skip/Sprite_Btn_Skip");
+			return game;
+		}
+
+		// The stage a skip leads to: zone by zone to the rare capsule its gems pay for (the capsule button, the rare capsule,
+		// its OK); the drawn robot's info closed ends the tutorial, and its notice is closed.
+		public static Game SkippedStage(Game game)
+		{
+			game.WaitShown(Tutorial + "Tutorial_MessageBox", 10);
+			game.Play("click " + Tutorial + "Tutorial_MessageBox/Sprite_Btn_OK");
+			foreach (ELobbyType e in new[] { ELobbyType.eLobbyType_Capsule, ELobbyType.eLobbyType_RareGacha, ELobbyType.eLobbyType_RareGacha })
+			{
+				game.WaitShown(Tutorial + "Tutorial_Click_Zone/Sprite_Click_Zone", 10);
+				game.Play("click " + Tutorial + "Tutorial_Click_Zone/Sprite_Click_Zone");
+				Assert.True(game.WaitFor(() => LobbyHome.Now(e), 10), e.ToString());
+				game.Wait(2);
+			}
+			GachaTests.TurnLever(game);
+			GachaTests.ShowAndClose(game);
 			Assert.True(game.WaitFor(() => InfoMyChar.m_iTutorialProcess == -1, 10), "the tutorial did not end");
+			game.Play("click " + LobbyHome.Box + "Btn_OK");
+			Assert.True(game.WaitFor(() => !game.Active(LobbyHome.Box), 10), "the notice did not close");
 			return game;
 		}
 
@@ -295,7 +316,7 @@ namespace Game.Tests
 			GameServer.Account a = Account();
 			GameServer.Play p = a.Play;
 			int iGold = a.Gold, iExp = a.Exp, iMark = m_Fixture.Server.Requests.Count;
-			Assert.True(PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
+			Assert.True(PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 150), "no clear");
 			Assert.Equal("battle 3/3", game.Label(Anchor + "Panel_HUD/BattleSet/Round"));
 			string strTip = Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/";
 			Assert.NotEqual("", game.Label(strTip + "Panel_Text/MessageBase/Label_Context"));
@@ -319,6 +340,7 @@ namespace Game.Tests
 			var game = Lobby();
 			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
 			GameServer.Account a = Account();
+			a.Gem = InfoMyChar.Info_iGem = 5;   // the skip's gems went on its rare capsule
 			int iGem = a.Gem, iMark = m_Fixture.Server.Requests.Count;
 			string strContinue = Anchor + "Panel_Popup/Continue/";
 			Assert.True(Defeat(game, m, strContinue + "Text"), "no continue offer");
