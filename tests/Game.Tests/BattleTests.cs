@@ -255,7 +255,7 @@ namespace Game.Tests
 			int[] pair;
 			while ((pair = Pair(m, e => e == eLeader)) == null) Turn(game, m);   // until the leader's colour has a pair
 			int[] other = Pair(m, e => true, pair);
-			int iLife = Enumerable.Range(0, 3).Sum(i => Life(m, i));
+			int[] life = Enumerable.Range(0, 3).Select(i => Life(m, i)).ToArray();
 			float fBar = Enumerable.Range(0, 3).Sum(i => game.Find(Enemy + i + "/Prefeb_Unit(Clone)/Enemy/Life").GetComponent<UISprite>().width);
 			Draw(game, pair);
 			Assert.NotNull(game.Find(Anchor + "Panel_Bubble/BallParent/BubbleLink(Clone)"));
@@ -264,7 +264,7 @@ namespace Game.Tests
 			Assert.True(game.WaitFor(() => (bCombo |= game.Find(Anchor + "Panel_Bubble/BallParent/combo 2") != null) & (bNumber |= game.Find(Enemy + "0/Prefeb_Unit(Clone)/InGame_DamageNumber(Clone)") != null
 				|| game.Find(Enemy + "1/Prefeb_Unit(Clone)/InGame_DamageNumber(Clone)") != null || game.Find(Enemy + "2/Prefeb_Unit(Clone)/InGame_DamageNumber(Clone)") != null) & m.m_pBubbleManager.IsCanMouseInput(), 60));
 			Assert.True(bCombo && bNumber);
-			Assert.True(Enumerable.Range(0, 3).Sum(i => Life(m, i)) < iLife);
+			Assert.Equal(1, Enumerable.Range(0, 3).Count(i => Life(m, i) < life[i]));   // the leader's aimed shot: its target only
 			Assert.True(Enumerable.Range(0, 3).Sum(i => game.Find(Enemy + i + "/Prefeb_Unit(Clone)/Enemy/Life").GetComponent<UISprite>().width) < fBar);
 			Assert.Empty(Errors());
 		}
@@ -406,10 +406,14 @@ namespace Game.Tests
 			if (!m.m_pHUDManager.GetIsShipSkillMenuOpen()) tap(strHud + "BattleShip/Order/ScaleBase/BattleShip");
 			game.Wait(1);
 			Assert.Equal(1f, game.Find(strButton).GetComponent<UISprite>().alpha);
+			int[] life = Enumerable.Range(0, 3).Select(i => Life(m, i)).ToArray();
 			tap(strButton);
 			Assert.True(m.m_pScreenManager.m_bIsShipSkill && !m.m_pBubbleManager.IsCanMouseInput(), "the ship skill did not start");
 			Assert.Equal(iFuel - iCost, order.GetNowFuel());
 			Assert.True(game.WaitFor(() => m.m_pBubbleManager.IsCanMouseInput(), 60), "the board did not come back");
+			int iPower = m.m_pHUDManager.m_pParty.GetBattleShip().m_iAttackBase * Info.GetSkillManager().GetSkill(Info.GetBattleShipSkillGroup(InfoMyChar.Info_Ship).m_iShipSkill[0]).m_iSubIndex2 / 100;
+			for (int i = 0; i < 3; i++)   // the plasma volley's power on every enemy, less its defence
+				Assert.Equal(System.Math.Max(1, iPower - m.m_pScreenManager.m_pEnemyUnit[i].GetDefance()), life[i] - Life(m, i));
 			Assert.Empty(Errors());
 		}
 

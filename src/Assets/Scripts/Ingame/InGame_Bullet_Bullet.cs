@@ -5,10 +5,18 @@ public class InGame_Bullet_Bullet : InGame_Bullet
 {
     public bool m_bRedEffect;
     public bool m_bIsUseShip;
+    int[] m_iDamage = new int[6];
 
     public InGame_Bullet_Bullet()
     {
     
+    }
+
+    public override void SetPower(int[] iPower)
+    {
+        m_bIsUseShip = true;
+        for (int i = 0; i < 6; i++)
+            m_iDamage[i] = iPower[i];
     }
 
     public override IEnumerator AnimateMove()
@@ -58,6 +66,11 @@ public class InGame_Bullet_Bullet : InGame_Bullet
             transform.localPosition = m_vTargetPos;
         }
         CreateBombEffect();
+        if (m_bIsUseShip)
+        {
+            m_pScreenManager.ShakeAllUnit(m_iDamage);
+            m_pScreenManager.DamageAllUnit(m_eBulletColor, m_iDamage);
+        }
         DestroyBullet();
     }
     public override void CreateBombEffect()
