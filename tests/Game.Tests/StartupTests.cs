@@ -1,4 +1,4 @@
-// Start-up and account jobs (notes A): language, terms, version check, patch, banner, new account, login, moving an
+// Start-up and account jobs (notes A): language, terms, the back key, version check, patch, banner, new account, login, moving an
 // account, Kakao login; each from a fresh data folder (or a stored one), as the player starts it.
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +58,20 @@ namespace Game.Tests
 			Assert.Equal("LZ_mainilogo_02", game.Find(Flows.Title + "Prefeb_Title(Clone)/Panel_Main/Title/Title_Text").GetComponent<UISprite>().spriteName);
 			Assert.Equal("banner03_jp", game.Find(Flows.Banner).GetComponent<UISprite>().spriteName);
 			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void BackKeyOnTheTitleAsksToQuitAndCancelKeepsTheTitle()
+		{
+			var game = Flows.FirstStartToTitle(new Game());
+			game.Play("key ESC");
+			game.WaitShown(Dialog + "Button_Cancel/Sprite_Cancel");
+			Assert.Equal(StringManager.GetGameString(2115), game.Label(Dialog + "Text_Context/Label_Context"));
+			game.Play("click " + Dialog + "Button_Cancel/Sprite_Cancel");
+			game.Wait(1);
+			Assert.Null(game.Find("GameManager/Prefeb_Dialog(Clone)"));
+			Assert.False(Host.QuitRequested);
+			Assert.True(Flows.TitleReady(game));
 		}
 
 		[Fact]
