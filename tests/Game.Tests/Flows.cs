@@ -121,16 +121,14 @@ namespace Game.Tests
 			return WaitScene(game, "2_Lobby");
 		}
 
-		// A Kakao build: a settings copy for the caller's own use (the shipped settings stay the free build) with the Kakao
-		// build flag, its server list and its language pack (99). A start uses it by Host.ResourcesPath (see KakaoStart).
+		// A Kakao build: a settings copy for the caller's own use (the shipped settings stay the free build) with only the
+		// Kakao build flag changed. A start uses it by Host.ResourcesPath (see KakaoStart).
 		public static string KakaoSettings()
 		{
 			string strResources = Directory.CreateTempSubdirectory("kakao").FullName, strText = Path.Combine(strResources, "Text");
 			Directory.CreateDirectory(strText);
 			foreach (string f in Directory.GetFiles(Path.Combine(Game.Resources, "Text"))) File.Copy(f, Path.Combine(strText, Path.GetFileName(f)));
 			File.WriteAllText(Path.Combine(strText, "DEVELOP_INFO.txt"), "0\t1.0.0\t0\t1\t0\n");
-			File.Copy(Path.Combine(strText, "ServerList.txt"), Path.Combine(strText, "ServerList_Kakao.txt"));
-			File.Copy(Path.Combine(strText, "LangaugePack_01.txt"), Path.Combine(strText, "LangaugePack_99.txt"));
 			return strResources;
 		}
 

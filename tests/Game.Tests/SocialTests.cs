@@ -264,7 +264,9 @@ namespace Game.Tests
 					Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Base/Label_KakaoNickName").GetComponent<UILabel>().text));
 				Assert.Equal("Gift (3)", game.Label(KakaoRow + "Label_Present"));
 
+				var log = new System.IO.StringWriter(); Host.LogWriter = log;   // the Kakao stand-in logs each message it sends
 				Assert.Equal("Send a gift?", Confirm(game, "Btn_Present"));
+				Assert.Contains("Kakao image message to '20000000000000001': I sent you a gift! Open the game to receive it.", log.ToString());
 				GameServer.Account me = Server.Account(long.Parse(InfoMyChar.Info_UID));
 				Assert.Equal(new[] { Hash(1) }, me.KakaoGifts.Keys);
 				Assert.Equal(10, bob.Mails.Single(m => m.Type == 7).Attach.Single().Number);
