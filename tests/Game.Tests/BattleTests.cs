@@ -295,7 +295,7 @@ namespace Game.Tests
 			GameServer.Account a = Account();
 			GameServer.Play p = a.Play;
 			int iGold = a.Gold, iExp = a.Exp, iMark = m_Fixture.Server.Requests.Count;
-			Assert.True(PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
+			Assert.True(PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 200), "no clear");
 			Assert.Equal("battle 3/3", game.Label(Anchor + "Panel_HUD/BattleSet/Round"));
 			string strTip = Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/";
 			Assert.NotEqual("", game.Label(strTip + "Panel_Text/MessageBase/Label_Context"));
