@@ -66,36 +66,84 @@ namespace Game.Tests
 			return pDone();
 		}
 
-		// B8, the last stage of a colony with a helper who is not a friend: the first-clear gem, the dropped capsule opened by a
-		// tap (a new robot shown and its info), then the helper offered as a friend and the store review.
+		// From the lobby's screens: the dungeon tab's colonies, a colony's stages with their cost, the last stage's helpers (one
+		// who is not a friend), the helper's popup, the ready screen with the party and the helper, a team over the cost refused,
+		// and Try. The clear's tip, then the result: the gold and exp, the first-clear gem, the dropped capsule opened by a tap (a
+		// new robot shown and its info), then the helper offered as a friend and the store review.
 		[Fact]
-		public void TheResultOpensTheDropGivesTheFirstClearGemAndOffersTheHelper()
+		public void TheDungeonScreensStartAStageWithAHelperAndItsResultOpensTheDropAndOffersTheHelper()
 		{
 			// the ten who played last, alike: whichever the list draws as adventurers, the helper brings the same robot
 			for (int i = 0; i < 10; i++) Lobby.Other(m_Fixture.Server, "Ace" + i).LastTs = GameServer.Game.Now();
-			var game = LobbyHome.Home(m_Fixture, me => { me.Dungeons[11] = 2; me.Dungeons[12] = 2; });
+			var game = LobbyHome.Home(m_Fixture, me =>
+			{
+				me.Dungeons[11] = 2; me.Dungeons[12] = 2;
+				for (int i = 0; i < 3; i++) { var r = new GameServer.Robot { Slot = me.NextSlot++, Index = 17 }; me.Robots[r.Slot] = r; me.Teams[1, i] = r.Slot; }   // team 2: three robots of cost 10
+			});
+			game.Tab("3Shop", ELobbyType.eLobbyType_Shop);
 			game.Tab("1Dungeon", ELobbyType.eLobbyType_Colony_Normal);
 			game.Row("Alpha Colony");
 			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_ColonySelect), 10));
+			string strPlanet = LobbyHome.Base + "SelectColony(Clone)/Planet0/";
+			Assert.Equal("Alpha-1", game.Label(strPlanet + "TextPos/Label_Title"));
+			Assert.Equal("Stamina 3 / Battles 3", game.Label(strPlanet + "TextPos/Label_Temp"));
 			game.Play("click " + LobbyHome.Base + "SelectColony(Clone)/Planet2/Sprite_Planet");
 			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_Friend_Select) && game.Find(Lobby.SubList).transform.childCount > 1, 10));
 			_TFriendList h;
 			int iRow = Enumerable.Range(0, InfoMyChar.GetFriendCount()).First(i => { _TFriendList f; InfoMyChar.GetFriendData(i, out f); return !f.m_bIsFriend; });
 			InfoMyChar.GetFriendData(iRow, out h);
 			GameServer.Account helper = m_Fixture.Server.Account(h.m_lFriendIndex);
-			game.Play("send " + LobbyHome.Base + "Lobby_List_v2(Clone) OnClick " + (1 + iRow));
-			game.WaitShown(Lobby.Popup + "Friend_Popup(Clone)/");
-			game.Play("click " + Lobby.Popup + "Friend_Popup(Clone)/Btn1");
+			game.Play("send " + LobbyHome.Base + "Lobby_List_v2(Clone) OnClick " + (1 + iRow));   // the row's touch once scrolled to
+			string strPopup = Lobby.Popup + "Friend_Popup(Clone)/";
+			game.WaitShown(strPopup);
+			Assert.Equal(helper.Nick, game.Label(strPopup + "Label_Nick"));
+			string strIcon = game.Find(strPopup + "Sprite").GetComponent<UISprite>().spriteName;
+			game.Play("click " + strPopup + "Btn1");
 			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_GameReady), 10));
+			string strReady = LobbyHome.Base + "GameReady(Clone)/";
+			Assert.Equal("- Alpha Colony", game.Label(strReady + "_Text_MainTitle"));
+			Assert.Equal("Alpha-3 -", game.Label(strReady + "_Text_SubTitle"));
+			Assert.Equal("Hermes", game.Find(strReady + "Sprite_BattleShip").GetComponent<UISprite>().spriteName);   // the account's ship (10000)
+			Assert.Equal(strIcon, game.Find(strReady + "Select/GameReadySelect(Clone)/Sprite_Char5").GetComponent<UISprite>().spriteName);
+			int iEnergy = InfoMyChar.Info_iEnergy, iMark = m_Fixture.Server.Requests.Count;
+			string strCard = strReady + "Select/GameReadySelect(Clone)/Sprite_CharBackGround", strBox = strReady + "ConfirmBox/";
+			System.Action<int> swipe = dx => { game.Play("mouse 400 400"); game.Play("press " + strCard + " true"); game.Play("mouse " + (400 + dx) + " 400"); game.Wait(0.5f); game.Play("press " + strCard + " false"); game.Wait(1); };
+			swipe(-100);   // to team 2, over the cost level 1 allows: refused with its message
+			Assert.Equal(1, InfoMyChar.GetSelectParty());
+			game.Play("click " + strReady + "Btn_Try");
+			Assert.Equal("Cost Over", game.Label(strBox + "Label_Title"));
+			Assert.Equal("Over by 9", game.Label(strBox + "Label_Cause"));   // 30 + the ship 5 over level 1's 21 + the operator's 5
+			game.Play("click " + strBox + "Sprite_Cancel");
+			Assert.DoesNotContain(RequestsSince(iMark), r => r.Contains("/start/dungeon/"));
+			swipe(100);
+			Assert.Equal(0, InfoMyChar.GetSelectParty());
 			UnityEngine.Random.InitState(13);
 			lock (m_Fixture.Server.Game.Lock) m_Fixture.Server.Game.Rnd = new System.Random(13);
-			game.Play("click " + LobbyHome.Base + "GameReady(Clone)/Btn_Try");
+			game.Play("click " + strReady + "Btn_Try");
 			Ingame_Manager m = BattleTests.Battle(Flows.WaitScene(game, "3_InGame"));
+			Assert.Contains(RequestsSince(iMark), r => r.Contains("/start/dungeon/") && r.Contains("dungeon_id=13") && r.Contains("friend_id=" + helper.Uid));
 			GameServer.Account a = Account();
-			int k = a.Play.Drop.FindIndex(d => d != 0), iDrop = a.Play.DropIndex[k], iGem = a.Gem, iMark = m_Fixture.Server.Requests.Count;
-			Assert.Equal(0, a.Play.Box[k]);   // seed 13: a robot first (then a chest of gold)
-			Clear(game, m, 80);
+			GameServer.Play p = a.Play;
+			Assert.Equal(iEnergy - InfoMyChar.Info_PlayGameEnergy[13], a.Energy);   // the cost the stage screen showed
+			Assert.Equal("battle 1/" + p.Waves.Count, Round(game));
+			int k = p.Drop.FindIndex(d => d != 0), iDrop = p.DropIndex[k], iGem = a.Gem, iGold = a.Gold, iExp = a.Exp;
+			Assert.Equal(0, p.Box[k]);   // seed 13: a robot first (then a chest of gold)
+			iMark = m_Fixture.Server.Requests.Count;
+			Assert.True(BattleTests.PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 80), "no clear");
+			Assert.Equal("battle " + p.Waves.Count + "/" + p.Waves.Count, Round(game));
+			string strTip = BattleTests.Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/";
+			Assert.NotEqual("", game.Label(strTip + "Panel_Text/MessageBase/Label_Context"));
+			game.Play("click " + strTip + "Panel_Back/ButtonBase/Sprite_Button");
+			Flows.WaitScene(game, "2_Lobby");
+			Assert.Contains(RequestsSince(iMark), r => r.Contains("/done/dungeon/"));
+			Assert.Null(a.Play);
+			Assert.Equal(2, a.Dungeons[13]);
+			Assert.Equal(iGold + p.Gold + p.BoxGold.Sum(), a.Gold);
+			Assert.Equal(iExp + p.Exp, a.Exp);
 			Assert.Equal(iGem + 1, a.Gem);
+			Assert.True(game.WaitFor(() => game.Label(Result + "TitleObject/Label_Coin") == p.Gold.ToString(), 30), "no gold shown");
+			Assert.True(game.WaitFor(() => game.Label(Result + "LvUpObject/Label_Contents") != null && game.Label(Result + "LvUpObject/Label_Contents").StartsWith("Max Cost +1"), 30), "no level-up bonus");
+			Assert.Equal(2, InfoMyChar.Info_iLevel);
 
 			string strDrop = Result + "MonsterObject/DropItem(Clone)/";
 			Assert.True(TapUntil(game, () => game.Active(strDrop + "Egg")), "no capsule");

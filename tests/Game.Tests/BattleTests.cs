@@ -72,7 +72,7 @@ namespace Game.Tests
 		}
 
 		// Presses on the board at the first cell, drags the mouse over the others and lets go (a cell is row*6+column).
-		public static void Draw(Game game, params int[] cells)
+		internal static void Draw(Game game, params int[] cells)
 		{
 			Ingame_BubbleManager bm = game.Find(Anchor + "Panel_Bubble").GetComponent<Ingame_BubbleManager>();
 			float w = bm.m_fPosX[1] - bm.m_fPosX[0], h = bm.m_fPosY[0] - bm.m_fPosY[1];
@@ -80,7 +80,7 @@ namespace Game.Tests
 		}
 
 		// The same through the mouse's points ("X Y").
-		public static void Draw(Game game, params string[] points)
+		internal static void Draw(Game game, params string[] points)
 		{
 			for (int i = 0; i < points.Length; i++)
 			{
@@ -137,7 +137,7 @@ namespace Game.Tests
 
 		// One turn as a player plays it: heal cores when the party is low, else the longest line of the leader's colour (up
 		// to 5), else any pair; then the shots and the enemies' turn until the board takes input again.
-		public static void Turn(Game game, Ingame_Manager m)
+		internal static void Turn(Game game, Ingame_Manager m)
 		{
 			EBubble eLeader = m.m_pHUDManager.GetParty(0).m_tRobot.m_eColor;
 			Ingame_Party party = m.m_pHUDManager.m_pParty;
@@ -204,61 +204,6 @@ namespace Game.Tests
 			Assert.Empty(Errors());
 		}
 
-		// B1 from the lobby's screens: the dungeon tab's colonies, a colony's stages with their cost, a stage's helpers, a
-		// helper's popup, the ready screen with the party and the helper, and its Try starts that stage with that helper.
-		[Fact]
-		public void TheDungeonScreensStartAStageWithTheChosenHelper()
-		{
-			GameServer.Account ace = global::Game.Tests.Lobby.Other(m_Fixture.Server, "Ace");
-			var game = LobbyHome.Home(m_Fixture, me =>
-			{
-				global::Game.Tests.Lobby.Friends(me, ace);
-				for (int i = 0; i < 3; i++) { var r = new GameServer.Robot { Slot = me.NextSlot++, Index = 17 }; me.Robots[r.Slot] = r; me.Teams[1, i] = r.Slot; }   // team 2: three robots of cost 10
-			});
-			game.Tab("3Shop", ELobbyType.eLobbyType_Shop);
-			game.Tab("1Dungeon", ELobbyType.eLobbyType_Colony_Normal);
-			game.Row("Alpha Colony");
-			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_ColonySelect), 10));
-			string strPlanet = LobbyHome.Base + "SelectColony(Clone)/Planet0/";
-			Assert.Equal("Alpha-1", game.Label(strPlanet + "TextPos/Label_Title"));
-			Assert.Equal("Stamina 3 / Battles 3", game.Label(strPlanet + "TextPos/Label_Temp"));
-			game.Play("click " + strPlanet + "Sprite_Planet");
-			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_Friend_Select), 10));
-			Assert.True(game.WaitFor(() => game.Find(global::Game.Tests.Lobby.SubList).transform.childCount > 1, 10));
-			// the friend's row (below the no-helper row and the adventurers drawn), as its touch reports it once scrolled to
-			int iAce = 1 + Enumerable.Range(0, InfoMyChar.GetFriendCount()).First(i => { _TFriendList f; InfoMyChar.GetFriendData(i, out f); return f.m_lFriendIndex == ace.Uid; });
-			game.Play("send " + LobbyHome.Base + "Lobby_List_v2(Clone) OnClick " + iAce);
-			string strPopup = global::Game.Tests.Lobby.Popup + "Friend_Popup(Clone)/";
-			game.WaitShown(strPopup);
-			Assert.Equal("Ace", game.Label(strPopup + "Label_Nick"));
-			string strIcon = game.Find(strPopup + "Sprite").GetComponent<UISprite>().spriteName;
-			game.Play("click " + strPopup + "Btn1");
-			Assert.True(game.WaitFor(() => LobbyHome.Now(ELobbyType.eLobbyType_GameReady), 10));
-			string strReady = LobbyHome.Base + "GameReady(Clone)/";
-			Assert.Equal("- Alpha Colony", game.Label(strReady + "_Text_MainTitle"));
-			Assert.Equal("Alpha-1 -", game.Label(strReady + "_Text_SubTitle"));
-			Assert.Equal("Hermes", game.Find(strReady + "Sprite_BattleShip").GetComponent<UISprite>().spriteName);   // the account's ship (10000)
-			Assert.Equal(strIcon, game.Find(strReady + "Select/GameReadySelect(Clone)/Sprite_Char5").GetComponent<UISprite>().spriteName);
-			int iEnergy = InfoMyChar.Info_iEnergy, iMark = m_Fixture.Server.Requests.Count;
-			string strCard = strReady + "Select/GameReadySelect(Clone)/Sprite_CharBackGround", strBox = strReady + "ConfirmBox/";
-			System.Action<int> swipe = dx => { game.Play("mouse 400 400"); game.Play("press " + strCard + " true"); game.Play("mouse " + (400 + dx) + " 400"); game.Wait(0.5f); game.Play("press " + strCard + " false"); game.Wait(1); };
-			swipe(-100);   // to team 2, over the cost level 1 allows: refused with its message
-			Assert.Equal(1, InfoMyChar.GetSelectParty());
-			game.Play("click " + strReady + "Btn_Try");
-			Assert.Equal("Cost Over", game.Label(strBox + "Label_Title"));
-			Assert.Equal("Over by 9", game.Label(strBox + "Label_Cause"));   // 30 + the ship 5 over level 1's 21 + the operator's 5
-			game.Play("click " + strBox + "Sprite_Cancel");
-			Assert.DoesNotContain(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/start/dungeon/"));
-			swipe(100);
-			Assert.Equal(0, InfoMyChar.GetSelectParty());
-			game.Play("click " + strReady + "Btn_Try");
-			Ingame_Manager m = Battle(Flows.WaitScene(game, "3_InGame"));
-			Assert.Contains(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/start/dungeon/") && r.Contains("dungeon_id=11") && r.Contains("friend_id=" + ace.Uid));
-			Assert.Equal(iEnergy - 3, Account().Energy);
-			Assert.Equal("battle 1/" + Account().Play.Waves.Count, game.Label(Anchor + "Panel_HUD/BattleSet/Round"));
-			Assert.Empty(Errors());
-		}
-
 		[Fact]
 		public void TooLittleEnergyIsRefusedWithItsMessage()
 		{
@@ -318,32 +263,6 @@ namespace Game.Tests
 			Assert.True(m.m_pHUDManager.m_pParty.GetNowHP() < iMax, "no enemy attack hit the party");
 			Assert.True(PlayUntil(game, m, () => game.Label(Anchor + "Panel_HUD/BattleSet/Round") == "battle 2/3"));
 			Assert.Equal(Account().Play.Waves[1].Count, Enumerable.Range(0, 6).Count(i => game.Active(Enemy + i + "/Prefeb_Unit(Clone)/Enemy")));
-			Assert.Empty(Errors());
-		}
-
-		[Fact]
-		public void ClearingTheLastWaveShowsTheTipAndTheResult()
-		{
-			var game = Lobby();
-			Ingame_Manager m = Start(game, pSeed: m_Fixture.Server);
-			GameServer.Account a = Account();
-			GameServer.Play p = a.Play;
-			int iGold = a.Gold, iExp = a.Exp, iMark = m_Fixture.Server.Requests.Count;
-			Assert.True(PlayUntil(game, m, () => m.m_pPopupManager.IsPopupOpen(), 200), "no clear");
-			Assert.Equal("battle 3/3", game.Label(Anchor + "Panel_HUD/BattleSet/Round"));
-			string strTip = Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/";
-			Assert.NotEqual("", game.Label(strTip + "Panel_Text/MessageBase/Label_Context"));
-			game.Play("click " + strTip + "Panel_Back/ButtonBase/Sprite_Button");
-			Flows.WaitScene(game, "2_Lobby");
-			Assert.Contains(m_Fixture.Server.Requests.Skip(iMark), r => r.Contains("/done/dungeon/"));
-			Assert.Null(a.Play);
-			Assert.Equal(2, a.Dungeons[11]);
-			Assert.Equal(iGold + p.Gold + p.BoxGold.Sum(), a.Gold);
-			Assert.Equal(iExp + p.Exp, a.Exp);
-			string strResult = BattleEndTests.Result;
-			Assert.True(game.WaitFor(() => game.Label(strResult + "LvUpObject/Label_Contents") != null && game.Label(strResult + "LvUpObject/Label_Contents").StartsWith("Max Cost +1"), 30), "no level-up bonus");
-			Assert.Equal(p.Gold.ToString(), game.Label(strResult + "TitleObject/Label_Coin"));
-			Assert.Equal(2, InfoMyChar.Info_iLevel);
 			Assert.Empty(Errors());
 		}
 

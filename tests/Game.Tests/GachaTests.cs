@@ -17,7 +17,7 @@ namespace Game.Tests
 		GameServer.Account Account { get { return m_Fixture.Server.Account(long.Parse(InfoMyChar.Info_UID)); } }
 
 		// Drags the machine's lever a full turn clockwise around its hub, then lets go.
-		public static void TurnLever(Game game)
+		internal static void TurnLever(Game game)
 		{
 			Vector3 c = new Vector3(Screen.width / 2f, Screen.height / 2f) + game.Find(Machine + "Lever").transform.localPosition * Info.fScaleRate;
 			float r = 80 * Info.fScaleRate;
@@ -32,7 +32,7 @@ namespace Game.Tests
 		static string Drawn(Game game) { return game.Find(GetItem + "Egg/Sprite_Robo").GetComponent<UISprite>().spriteName; }
 
 		// The result's robot info (a touch once the capsule has opened), then back to the capsule dialog.
-		public static string ShowAndClose(Game game)
+		internal static string ShowAndClose(Game game)
 		{
 			string Name = Units.Info + "RoboInfo_Base/RoboInfo0/RoboInfo_Text_Base/Label_Robot_Name";
 			Assert.True(game.WaitFor(() =>
