@@ -27,7 +27,7 @@ namespace Player
 			{ "Prefeb/Lobby/MyInfo", new[] {
 				Part("Text_Energy_Time", typeof(Lobby_MyInfo_EnergyText)),
 				Part("Bar_Energy", typeof(Lobby_MyInfo_EnergyBar)) } },
-			// the tutorial (lobby and battle): its root carries Info_Tutorial_Manager, which nothing adds (notes E1 J7)
+			// the tutorial (lobby and battle): its root carries Info_Tutorial_Manager, which nothing adds
 			{ "Prefeb/Tutorial/Prefeb_Tutorial_Base", new[] { Part("", typeof(Info_Tutorial_Manager)) } },
 			// the battle's bullets (Info_InGame_Manager's bullet table names them) carry their flight script, and the hit
 			// effects they leave end the volley: each bullet counts in Ingame_ScreenManager.AddBulletCount and its explosion
@@ -47,13 +47,13 @@ namespace Player
 			{ "Prefeb/Game/Prefeb_Explosion_Bazuka", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
 			{ "Prefeb/Game/Prefeb_Explosion_Lightning", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
 			{ "Prefeb/Game/Prefab_Explosion_Ship_Missile", new[] { Part("", typeof(InGame_Explosion_Bullet)) } },
-			// the team setting's reset question: its buttons report to Lobby_TeamSetting_Popup, which nothing adds (notes C J8)
+			// the team setting's reset question: its buttons report to Lobby_TeamSetting_Popup, which nothing adds
 			{ "Prefeb/Lobby/TeamSetting", new[] { Part("ResetPopup", typeof(Lobby_TeamSetting_Popup)) } },
-			// the robot info's back button: Lobby_RoboInfo_BackButton reaches Lobby_RoboInfo_v2 four parents up, so it sits here (notes C J7)
+			// the robot info's back button: Lobby_RoboInfo_BackButton reaches Lobby_RoboInfo_v2 four parents up, so it sits here
 			{ "Prefeb/Lobby/Prefab_RoboInfo", new[] { Part("Panel/Base/RoboInfo_TitleLeft_Base/Sprite_Back", typeof(Lobby_RoboInfo_BackButton)) } },
-			// the friend search: its root carries Lobby_Friend_Search beside Select_List_Context (both find "Label_ID"), which nothing adds (notes D J2)
+			// the friend search: its root carries Lobby_Friend_Search beside Select_List_Context (both find "Label_ID"), which nothing adds
 			{ "Prefeb/Lobby/Search_ID", new[] { Part("", typeof(Lobby_Friend_Search)) } },
-			// the ready screen: its root carries Lobby_GameReady, which the lobby asks for first as its base Lobby_Panel (notes E1 J4)
+			// the ready screen: its root carries Lobby_GameReady, which the lobby asks for first as its base Lobby_Panel
 			{ "Prefeb/Lobby/GameReady", new[] { Part("", typeof(Lobby_GameReady)) } },
 		};
 

@@ -2,7 +2,7 @@
 // The plain real behaviour of Unity's object model, run in-process without a native engine:
 //  - a GameObject/Transform tree with names, active flags, parent/child, Find, Instantiate (deep copy) and
 //    Destroy (at frame end), DontDestroyOnLoad; components with Unity's lifecycle (see Runtime.cs);
-//  - "scene objects" (DESIGN.md, "Scenes and prefabs are not in the project"): the scenes and prefabs of the
+//  - "scene objects" (SceneRules in Runtime.cs): the scenes and prefabs of the
 //    game are not in the project, so Find hands out blank objects for missing parts of a path, and
 //    GetComponent<T>() on such an object adds the T that the prefab would have carried.
 using System;
@@ -86,7 +86,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_listComponents = new List<Component>();
 		internal Transform m_pTransform;
 		internal bool m_bActiveSelf = true;
-		/// <summary>Stands for something a scene or prefab would hold (DESIGN "Scenes and prefabs"); see GetComponent.</summary>
+		/// <summary>Stands for something a scene or prefab would hold (SceneRules); see GetComponent.</summary>
 		internal bool m_bSceneObject;
 		/// <summary>A prefab/asset: not in the scene, runs no lifecycle (only its Instantiate copies do).</summary>
 		internal bool m_bAsset;
@@ -165,7 +165,7 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		/// <summary>Finds a component; on a scene object lacking one, adds it per DESIGN rule 2 (SceneRules.ShouldAdd).</summary>
+		/// <summary>Finds a component; on a scene object lacking one, adds it per rule 2 (SceneRules.ShouldAdd).</summary>
 		public Component GetComponent(Type type)
 		{
 			Component c = GetComponentNoAdd(type);
@@ -236,7 +236,7 @@ namespace UnityEngine
 		// ---- lookups ----
 		/// <summary>
 		/// By name anywhere in the loaded scene (active objects), or by path ("A/B/C", "/A/B" from a root).
-		/// A missing part is made as a blank scene object (DESIGN rule 1), except names that only a scene load or
+		/// A missing part is made as a blank scene object (SceneRules, rule 1), except names that only a scene load or
 		/// the game's own code create (SceneRules.MayMakeForFind): for those the answer is null, as in Unity.
 		/// </summary>
 		public static GameObject Find(string name)
@@ -394,7 +394,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The child at a relative path ("A/B/C"; ".." is the parent). Where a part is missing under a scene object,
-		/// a blank scene object is made for it (DESIGN rule 1); under the game's own `new GameObject`s the answer is null.
+		/// a blank scene object is made for it (SceneRules, rule 1); under the game's own `new GameObject`s the answer is null.
 		/// </summary>
 		public Transform Find(string name) { return Find(name, true); }
 		public Transform FindChild(string name) { return Find(name, true); }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's asset loading: Resources, TextAsset, AssetBundle, WWW, AsyncOperation.
 //  - Resources.Load: text assets are the files under src/Assets/Resources (matched by path without extension);
 //    anything else (prefabs, atlases, sounds, textures) is art that is not in the project: a blank placeholder of the
-//    asked type ("missing art is a blank placeholder", DESIGN.md). The same path gives the same asset each time.
+//    asked type (missing art is a blank placeholder, README.md). The same path gives the same asset each time.
 //  - AssetBundle: any file is a bundle; if it is a zip archive its entries are its text assets; every other asset
 //    asked for is a blank placeholder. A missing file is an error, as in Unity.
 //  - WWW: a real HTTP GET/POST (System.Net.Http) to 127.0.0.1/localhost only; any other host fails at once with an
@@ -277,7 +277,7 @@ namespace UnityEngine
 			}
 			if (!Host.AllowedHosts.Contains(uri.Host))
 			{
-				// No network on these machines (DESIGN "WWW"): refuse at once and send nothing.
+				// No network here (README.md, "Start"): refuse at once and send nothing.
 				Debug.LogWarning("WWW: not sent (no network beyond this machine): " + url);
 				m_strError = "Could not resolve host: " + uri.Host; m_bDone = true; return;
 			}

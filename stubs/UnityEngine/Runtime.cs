@@ -149,7 +149,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The rules that stand in for the scenes and prefabs that are not in the project (DESIGN.md).
+	/// The rules that stand in for the scenes and prefabs that are not in the project (README.md, "Layout and stand-ins"):
+	/// rule 1, Find makes the missing part of a path as a blank scene object; rule 2, GetComponent on a scene object adds
+	/// what the prefab carried (ShouldAdd).
 	/// </summary>
 	public static class SceneRules
 	{
@@ -359,7 +361,7 @@ namespace UnityEngine
 		public static TextWriter LogWriter = Console.Error;
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static bool QuitRequested { get; internal set; }
-		/// <summary>A WWW to one of these hosts may go out (only the loopback machine: DESIGN "WWW").</summary>
+		/// <summary>A WWW to one of these hosts may go out (only the loopback machine: README.md, "Start").</summary>
 		public static readonly HashSet<string> AllowedHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "127.0.0.1", "localhost", "::1", "[::1]" };
 
 		// ---- state ----
@@ -415,7 +417,7 @@ namespace UnityEngine
 			IEnumerable<Transform> named = among.Where(t => !t.m_bDestroyed && t.m_pGameObject.name == name);
 			return n > 0 ? named.Skip(n - 1).Take(1) : named;
 		}
-		/// <summary>Whether the object stands for part of a scene or prefab (DESIGN "Scenes and prefabs are not in the project").</summary>
+		/// <summary>Whether the object stands for part of a scene or prefab (see SceneRules).</summary>
 		public static bool IsSceneObject(GameObject go) { return go != null && go.m_bSceneObject; }
 
 		/// <summary>SendMessage to one object (no "no receiver" error); true if some script had the method.</summary>

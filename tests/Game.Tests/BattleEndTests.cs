@@ -178,7 +178,7 @@ namespace Game.Tests
 			Assert.Empty(BattleTests.Errors());
 		}
 
-		// B8 for a time attack: the result shows the clear time the server measured, and no exp, then the time-attack menu.
+		// A time attack's result: it shows the clear time the server measured, and no exp, then the time-attack menu.
 		[Fact]
 		public void ATimeAttackResultShowsTheServersClearTime()
 		{

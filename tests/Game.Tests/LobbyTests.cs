@@ -96,7 +96,7 @@ namespace Game.Tests
 		readonly ServerFixture m_Fixture;
 		public LobbyTests(ServerFixture fixture) { m_Fixture = fixture; }
 
-		// L1: the account's values, and the energy clock adds one energy when the server's next-energy time passes.
+		// The account's values, and the energy clock adds one energy when the server's next-energy time passes.
 		[Fact]
 		public void MyInfoShowsTheAccountAndEnergyComesBack()
 		{
@@ -116,7 +116,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// L2: the tabs change the screen and its title; back goes to the parent screen, and ESC on a top screen asks and
+		// The tabs change the screen and its title; back goes to the parent screen, and ESC on a top screen asks and
 		// returns to the title scene.
 		[Fact]
 		public void MenuTabsTitlesAndBack()
@@ -139,7 +139,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// L3: the server's notice and its image notice, whose unreachable banner is skipped; "today" stops it for the day.
+		// The server's notice and its image notice, whose unreachable banner is skipped; "today" stops it for the day.
 		[Fact]
 		public void NoticesOnTheFirstVisit()
 		{
@@ -156,7 +156,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// L4: a new account sees the beginner bonus (Text/Newcomer), then the daily stamp card from 303, cached.
+		// A new account sees the beginner bonus (Text/Newcomer), then the daily stamp card from 303, cached.
 		[Fact]
 		public void LoginBonusesOnTheFirstDay()
 		{
@@ -177,7 +177,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// L5: each option button stores its setting, and the sound managers follow.
+		// Each option button stores its setting, and the sound managers follow.
 		[Fact]
 		public void OptionsStoreTheirSettings()
 		{
@@ -197,7 +197,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// L6: typed name, confirmed, sent as set/nick; the lobby and PlayerPrefs hold the new one.
+		// Typed name, confirmed, sent as set/nick; the lobby and PlayerPrefs hold the new one.
 		[Fact]
 		public void ChangeNickname()
 		{
@@ -214,7 +214,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// L7: the transfer code is issued on the login server and shown with the UID; the password screen copies it.
+		// The transfer code is issued on the login server and shown with the UID; the password screen copies it.
 		[Fact]
 		public void TransferCodeAndPassword()
 		{
@@ -236,7 +236,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// L8: two confirmations, then only the kept settings stay and the title scene loads.
+		// Two confirmations, then only the kept settings stay and the title scene loads.
 		[Fact]
 		public void DeleteId()
 		{

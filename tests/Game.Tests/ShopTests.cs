@@ -22,7 +22,7 @@ namespace Game.Tests
 			return game;
 		}
 
-		// P1: the first-pay message, then a pack: the store answers unpaid and no gem comes; once the store pays,
+		// The first-pay message, then a pack: the store answers unpaid and no gem comes; once the store pays,
 		// buy_gem/pay adds the pack on the server and the lobby shows it.
 		[Fact]
 		public void BuyGems()
@@ -47,7 +47,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// P1 in battle: a defeat with no gem offers the gem list (IngameGemstoneBuy); a pack goes to the store: unpaid, no gem and no
+		// In battle: a defeat with no gem offers the gem list (IngameGemstoneBuy); a pack goes to the store: unpaid, no gem and no
 		// buy_gem/pay; once the store pays, buy_gem/pay adds the pack on the server and the continue offer shows it.
 		[Fact]
 		public void BuyGemsInBattle()
@@ -76,7 +76,7 @@ namespace Game.Tests
 			Assert.Empty(BattleTests.Errors());
 		}
 
-		// P2: energy, storage and friend slots for a gem each, through Lobby_Use_Gem; the server takes the gems.
+		// Energy, storage and friend slots for a gem each, through Lobby_Use_Gem; the server takes the gems.
 		[Fact]
 		public void SpendGems()
 		{
@@ -100,7 +100,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// P2 branches: with no gem the box offers the gem market; a full storage offers the slot purchase.
+		// With no gem the box offers the gem market; a full storage offers the slot purchase.
 		[Fact]
 		public void NoGemGoesToTheGemMarketAndFullStorageOffersSlots()
 		{
@@ -117,7 +117,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// P3: a VIP period bought with gems: consume_gem/vip, the server's end time, the info popup and the buff icon.
+		// A VIP period bought with gems: consume_gem/vip, the server's end time, the info popup and the buff icon.
 		[Fact]
 		public void BuyVip()
 		{
@@ -145,7 +145,7 @@ namespace Game.Tests
 			game.Wait(1f);
 		}
 
-		// P4: a typed code, upper-cased, redeemed by static_coupon; the server grants it.
+		// A typed code, upper-cased, redeemed by static_coupon; the server grants it.
 		[Fact]
 		public void RedeemCoupon()
 		{
@@ -158,7 +158,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// P4 errors: a short code never leaves the client; the server's answers for a used and an unknown code.
+		// Coupon errors: a short code never leaves the client; the server's answers for a used and an unknown code.
 		[Fact]
 		public void CouponErrors()
 		{
@@ -175,7 +175,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// P5: each follow item opens its page, sends its event, and is not listed again.
+		// Each follow item opens its page, sends its event, and is not listed again.
 		[Fact]
 		public void SocialFollowRewards()
 		{

@@ -232,7 +232,7 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		// F7: the Kakao build's friend list: the stand-in's friends who play (gift, friend request), then the others (invite).
+		// The Kakao build's friend list: the stand-in's friends who play (gift, friend request), then the others (invite).
 		const string KakaoRow = Lobby.SubList + "Lobby_List_ItemKakaoFriend(Clone)/Base/";
 		const string Dialog = "GameManager/Prefeb_Dialog(Clone)/UI_Root/Camera/Anchor/Dialog/Panel_Dialog/Dialog_Base/";
 		static string Hash(int i) { return RUtil.MD5HashCrypt("2000000000000000" + i); }
