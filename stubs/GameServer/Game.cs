@@ -364,9 +364,9 @@ namespace GameServer
             Add("G:remove/friend", "48", RemoveFriend);
             Add("G:list/adventurer", "50", Adventurers);
             Add("G:send/mail", "None", SendMail);
-            Add("G:receive/mail", "81", r => Ok("84", D("list", r.A.Mails.Select(m => (object)MailJson(m, r.A)).ToList())));
+            Add("G:receive/mail", "81", r => Ok("84", MailBox(r.A)));
             Add("G:read/mail", "85", ReadMail);
-            Add("G:remove/mail", "83", r => { if (r.A.Mails.RemoveAll(m => m.Id.ToString() == r.S("mail_id")) == 0) throw new Fail(NotFound); return Ok(); });
+            Add("G:remove/mail", "83", r => { if (r.A.Mails.RemoveAll(m => m.Id.ToString() == r.S("mail_id")) == 0) throw new Fail(NotFound); return Ok("84", MailBox(r.A)); });   // the client lists the mailbox again only from an 84 block
             // ranks and recommendation
             Add("G:get_rank/league", "181", r => { Seasons(); return Ok("tier", LeagueTier(LeagueRank(r.A)), "rank", LeagueRank(r.A), "point", r.A.LeaguePoint, "has_reward", r.A.LeagueReward); });
             Add("G:get_top_rank/league", "182", r => { Seasons(); return Ok("top_rank", LeagueTop(r.A)); });
@@ -850,6 +850,8 @@ namespace GameServer
                 d["attach_list"] = m.Attach.Select(t => (object)(t.Type == 5 ? D("type", 5, "id", t.Id, "level", t.Level) : D("type", t.Type, "number", t.Number))).ToList();
             return d;
         }
+
+        Dictionary<string, object> MailBox(Account a) { return D("list", a.Mails.Select(m => (object)MailJson(m, a)).ToList()); }
 
         Dictionary<string, object> ReadMail(Req r)
         {

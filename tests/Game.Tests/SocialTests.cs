@@ -208,27 +208,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ReadingAMailClaimsItsGoldAndDeletesIt()
+		public void ClaimingMailsTakesTheirItemsAndTakesThemOffTheList()
 		{
-			GameServer.Account bob = Lobby.Other(Server, "Bob");
-			Game game = Lobby.Enter(Server, "Alice", me => Lobby.Friends(me, bob));
-			GameServer.Account me2 = Server.Account(long.Parse(InfoMyChar.Info_UID));
-			Server.Game.Handle(false, "reward_mail/gm", "", GameServer.Server.Query("gm_id=" + Server.Game.GmId + "&gm_password=" + Server.Game.GmPassword +
-				"&to_uid=" + me2.Uid + "&content=Welcome&attach_type=3&attach_num=500"));
-			Server.Game.Handle(false, "send/mail", bob.Uid.ToString(), GameServer.Server.Query("subject=A&content=Hi&fid=" + me2.Uid));
-			int iGold = me2.Gold;
+			Game game = Lobby.Enter(Server, "Alice");
+			GameServer.Account me = Server.Account(long.Parse(InfoMyChar.Info_UID));
+			foreach (string s in new[] { "Gold&attach_type=3&attach_num=500", "Gems&attach_type=1&attach_num=3" })
+				Server.Game.Handle(false, "reward_mail/gm", "", GameServer.Server.Query("gm_id=" + Server.Game.GmId + "&gm_password=" + Server.Game.GmPassword + "&to_uid=" + me.Uid + "&content=" + s));
+			int iGold = me.Gold, iGem = me.Gem;
 			Lobby.Menu(game, "5Friend", 2, ELobbyType.eLobbyType_Check_Mail);
-			string strRow = Lobby.SubList + "Lobby_List_ItemMail(Clone)/Base/";
-			Assert.Equal("GM", game.Label(strRow + "Label_ID"));
-			game.Play("click " + strRow + "Btn_Reception");
-			string strMail = Lobby.Base + "Show_Mail(Clone)/";
-			game.WaitShown(strMail + "Panel_Text/Center/Label_Context");
-			Assert.Equal("Welcome", game.Label(strMail + "Panel_Text/Center/Label_Context"));
-			game.Play("click " + strMail + "Btn_OK");
-			game.Wait(2);
-			Assert.Equal(iGold + 500, me2.Gold);
+			string strRow = Lobby.SubList + "Lobby_List_ItemMail(Clone)/Base/", strMail = Lobby.Base + "Show_Mail(Clone)/";
+			Func<string> Rows = () => string.Join(",", game.Find(Lobby.SubList).transform.Cast<Transform>().Select(t => t.Find("Base/Label_Context").GetComponent<UILabel>().text));
+			// each claim's answer lists the mailbox again: the claimed mail leaves the list in the same visit
+			foreach (string[] s in new[] { new[] { "Gold...,Gems...", "Gold" }, new[] { "Gems...", "Gems" } })
+			{
+				Assert.Equal(s[0], Rows());
+				game.Play("click " + strRow + "Btn_Reception");
+				game.WaitShown(strMail + "Panel_Text/Center/Label_Context");
+				Assert.Equal(s[1], game.Label(strMail + "Panel_Text/Center/Label_Context"));
+				game.Play("click " + strMail + "Btn_OK");
+				game.Wait(2);
+			}
+			Assert.Equal("", Rows());
 			Assert.Equal((iGold + 500).ToString("#,#"), game.Label(Lobby.Base + "Panel_AlwaysTop/MyInfo(Clone)/Text_Gold"));
-			Assert.Equal("Hi", me2.Mails.Single().Content);
+			Assert.Equal((iGem + 3).ToString(), game.Label(Lobby.Base + "Panel_AlwaysTop/MyInfo(Clone)/Text_Gem"));
+			Assert.Empty(me.Mails);
 			Assert.Empty(Host.Exceptions);
 		}
 
