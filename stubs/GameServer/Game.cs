@@ -81,7 +81,7 @@ namespace GameServer
         public Dictionary<string, int> CouponsLeft = new Dictionary<string, int>();     // redemptions left; absent = no limit
         public Dictionary<string, int> GemProducts = new Dictionary<string, int>();    // store product -> gems
         public long StartTs, ListTs;
-        // Gacha events (301: gacha_type, event_type, event_sub_type, start_ts, end_ts) and the capsule-ticket period (212); none by default.
+        // Gacha events (301: gacha_type, event_type, event_sub_type, start_ts, end_ts) and the capsule-ticket period (212), from Text/ServerSchedule.
         public List<Dictionary<string, object>> GachaEvents = new List<Dictionary<string, object>>();
         public long TicketStart, TicketEnd;
         public int LeagueSeason, TimeAttackSeason;
@@ -103,6 +103,13 @@ namespace GameServer
             CouponsLeft["USEDCODE99"] = 0;
             int[] gems = { 1, 6, 12, 30, 60, 85 };   // the gem market's six products (DevelopInfo.GetGemString)
             for (int i = 0; i < 6; i++) GemProducts[string.Format("gemstone_{0:00}", i + 1)] = GemProducts[string.Format("gemstone_frontier_{0:00}", i + 1)] = gems[i];
+            // Text/ServerSchedule: a row per ticket period (block 212) or capsule event (301), its days counted from the server's start.
+            foreach (var r in T.Rows("ServerSchedule", 1, 6))
+            {
+                long lStart = StartTs + Tables.I(r[4]) * 86400000L, lEnd = StartTs + Tables.I(r[5]) * 86400000L;
+                if (Tables.I(r[0]) == 212) { TicketStart = lStart; TicketEnd = lEnd; }
+                else GachaEvents.Add(D("gacha_type", Tables.I(r[1]), "event_type", Tables.I(r[2]), "event_sub_type", Tables.I(r[3]), "start_ts", lStart, "end_ts", lEnd));
+            }
             Register();
         }
 

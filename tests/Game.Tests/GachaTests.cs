@@ -144,48 +144,39 @@ namespace Game.Tests
 			return r;
 		}
 
+		// The server's start offers the ticket row (its ticket period, 212, from Text/ServerSchedule).
 		[Fact]
 		public void TicketAndZetaTicketCapsulesTakeATicketEach()
 		{
-			GameServer.Game server = m_Fixture.Server.Game;
-			lock (server.Lock) { server.TicketStart = GameServer.Game.Now() - 86400000L; server.TicketEnd = GameServer.Game.Now() + 86400000L; }
-			try
-			{
-				var game = Units.Start(m_Fixture, a => { a.Ticket = 1; a.ZetaTicket = 1; });
-				game.Menu("4Egg", ELobbyType.eLobbyType_Capsule, "Capsule Ticket");
-				Assert.Equal("Tickets: 1", game.Label(Box1 + "Label_Get"));
-				DrawFromBox1(game, "OK_Ticket", "gacha/ticket");
-				Assert.Equal(0, Account.Ticket);
-				Assert.Equal(0, InfoMyChar.Info_iTicket);
-				game.Play("click " + Box1 + "OK_Ticket");   // none left
-				game.Wait(1);
-				Assert.Equal("You have no capsule tickets.", game.Label(Units.Base + "Panel_MessageBox/Use_Gem/Label_Context"));
-				game.Play("click " + Units.Base + "Panel_MessageBox/Use_Gem/Sprite_Btn_Cancel");
-				game.Wait(1);
+			var game = Units.Start(m_Fixture, a => { a.Ticket = 1; a.ZetaTicket = 1; });
+			game.Menu("4Egg", ELobbyType.eLobbyType_Capsule, "Capsule Ticket");
+			Assert.Equal("Tickets: 1", game.Label(Box1 + "Label_Get"));
+			DrawFromBox1(game, "OK_Ticket", "gacha/ticket");
+			Assert.Equal(0, Account.Ticket);
+			Assert.Equal(0, InfoMyChar.Info_iTicket);
+			game.Play("click " + Box1 + "OK_Ticket");   // none left
+			game.Wait(1);
+			Assert.Equal("You have no capsule tickets.", game.Label(Units.Base + "Panel_MessageBox/Use_Gem/Label_Context"));
+			game.Play("click " + Units.Base + "Panel_MessageBox/Use_Gem/Sprite_Btn_Cancel");
+			game.Wait(1);
 
-				// the menu lists no zeta row (410004's special-event branch skips the next id): the player's message is the row's call
-				game.Play("send LobbyManager OnContextClick 410005");
-				game.Wait(2);
-				Assert.Equal("Z tickets: 1", game.Label(Box1 + "Label_Get"));
-				DrawFromBox1(game, "OK_ZetaTicket", "gacha/zeta_ticket");
-				Assert.Equal(0, Account.ZetaTicket);
-				Assert.Equal(0, InfoMyChar.Info_iZetaTicket);
-				Assert.Empty(Host.Exceptions);
-			}
-			finally { lock (server.Lock) server.TicketStart = server.TicketEnd = 0; }
+			// the menu lists no zeta row (410004's special-event branch skips the next id): the player's message is the row's call
+			game.Play("send LobbyManager OnContextClick 410005");
+			game.Wait(2);
+			Assert.Equal("Z tickets: 1", game.Label(Box1 + "Label_Get"));
+			DrawFromBox1(game, "OK_ZetaTicket", "gacha/zeta_ticket");
+			Assert.Equal(0, Account.ZetaTicket);
+			Assert.Equal(0, InfoMyChar.Info_iZetaTicket);
+			Assert.Empty(Host.Exceptions);
 		}
 
-		// A special capsule event (301, gacha type 3) adds its row with the event's title; a god pass (type 2, event 21) marks the rare row.
+		// The shipped special capsule event (301, gacha type 3) adds its row with the event's title; a god pass (type 2, event 21) marks the rare row.
 		[Fact]
 		public void EventsOfferTheSpecialCapsuleAndMarkTheGodPass()
 		{
 			GameServer.Game server = m_Fixture.Server.Game;
-			long lStart = GameServer.Game.Now() - 86400000L, lEnd = GameServer.Game.Now() + 86400000L;
-			lock (server.Lock)
-			{
-				server.GachaEvents.Add(new System.Collections.Generic.Dictionary<string, object> { { "gacha_type", 3 }, { "event_type", 1 }, { "event_sub_type", 1 }, { "start_ts", lStart }, { "end_ts", lEnd } });
-				server.GachaEvents.Add(new System.Collections.Generic.Dictionary<string, object> { { "gacha_type", 2 }, { "event_type", 21 }, { "event_sub_type", 0 }, { "start_ts", lStart }, { "end_ts", lEnd } });
-			}
+			var pGodPass = new System.Collections.Generic.Dictionary<string, object> { { "gacha_type", 2 }, { "event_type", 21 }, { "event_sub_type", 0 }, { "start_ts", GameServer.Game.Now() - 86400000L }, { "end_ts", GameServer.Game.Now() + 86400000L } };
+			lock (server.Lock) server.GachaEvents.Add(pGodPass);
 			try
 			{
 				var game = Units.Start(m_Fixture, a => a.Gem = 5);
@@ -201,7 +192,7 @@ namespace Game.Tests
 				Assert.Equal(1, Account.CapsuleSpecial);
 				Assert.Empty(Host.Exceptions);
 			}
-			finally { lock (server.Lock) server.GachaEvents.Clear(); }
+			finally { lock (server.Lock) server.GachaEvents.Remove(pGodPass); }
 		}
 	}
 }
