@@ -28,7 +28,7 @@ namespace GameServer
         public string Password = "", Udid = "", Token = "", Nick = "", Platform = "", PushKey = "", KakaoId = "", LoginDay = "";
         public int Type, LangIndex, Exp, Gold, Gem, Energy, InvenMax, FriendMaxBought, Ticket, ZetaTicket, FriendPoint, HelperPoint;
         public int Pilot = 1, Ship = 10000, TutorialIndex, PaySum, PayCount, LoginCount, MonthLogins, LoginMonth, BeginnerLogins, ChatChannel = 10;
-        public int CapsuleHelper, CapsuleRare, CapsuleSpecial, RecommendCount, FriendsUsedToday, AdventurersUsedToday, KakaoBlock;
+        public int CapsuleHelper, CapsuleRare, CapsuleSpecial, RecommendCount, FriendsUsedToday, AdventurersUsedToday;
         public bool DataTransfer, Initialized;
         public SortedDictionary<long, Robot> Robots = new SortedDictionary<long, Robot>();
         public long[,] Teams = new long[5, 5];
@@ -308,18 +308,13 @@ namespace GameServer
             Add("G:version_info/common", "210", r => Ok("202", TestVersion == "" ? D("version_android", ServerVersion, "version_ios", ServerVersion)
                 : D("version_android", ServerVersion, "version_ios", ServerVersion, "test_android", TestVersion, "test_ios", TestVersion), "209", D("version", PatchVersion)), false);
             Add("G:event_ts_all/united", "602", r => EventTimes(), false);
-            Add("G:server_time/common", "200", r => Ok("timestamp", Now()), false);
-            Add("G:skillup_event_ts/common", "208", r => Ok("timestamp", ListTs), false);
             Add("G:ping/common", "203", r => Ok());
             Add("G:login", "103", Login);
             Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "45", "51", "56", "95", "15", "240", "91", "300", "309", "811", "820" }));   // 45: a first log-in never calls GetFriendInfo
             Add("G:init/user", "10", InitUser);
             Add("G:notice/common", "201", r => { string s; if (!Notices.TryGetValue(r.S("lang_index"), out s)) s = Notices.Values.FirstOrDefault() ?? "|"; return Ok("notice", s); }, false);
             Add("G:notice_xml/common", "216", r => Ok("notice_xml", NoticeXml), false);
-            foreach (var p in new[] { new[] { "info/user", "40" }, new[] { "info/energy", "25" }, new[] { "info/gold", "23" }, new[] { "info/gem", "22" }, new[] { "info/inven", "41" },
-                                      new[] { "info/inven_max", "42" }, new[] { "info/team", "43" }, new[] { "info/friend", "45" }, new[] { "info/helper", "27" }, new[] { "info/dungeon", "51" },
-                                      new[] { "info/pilot", "95" }, new[] { "info/vip", "240" }, new[] { "info/recommend", "250" }, new[] { "info/zeta_ticket", "30" }, new[] { "info/pay", "91" },
-                                      new[] { "login_info/event", "300" }, new[] { "get/leader", "72" } })
+            foreach (var p in new[] { new[] { "info/friend", "45" }, new[] { "info/helper", "27" }, new[] { "info/recommend", "250" }, new[] { "get/leader", "72" } })
             {
                 string strCode = p[1];
                 Add("G:" + p[0], strCode, r => { var d = Ok(); foreach (var kv in Block(r.A, strCode)) d[kv.Key] = kv.Value; return d; });
@@ -345,12 +340,11 @@ namespace GameServer
             Add("G:consume_gem/friend_max", "62", r => { Spend(r.A, 1); r.A.FriendMaxBought += FriendStep; return WithInfo(r.A, new[] { "22", "46" }); });
             Add("G:consume_gem/vip", "65", BuyVip);
             Add("G:static_coupon/coupon", "700", Coupon, true, true);
-            foreach (var p in new[] { new[] { "review_event", "305" }, new[] { "facebook_event", "306" }, new[] { "twitter_event", "307" }, new[] { "youtube_event", "308" } })
+            foreach (var p in new[] { new[] { "facebook_event", "306" }, new[] { "twitter_event", "307" }, new[] { "youtube_event", "308" } })
             {
                 int iCode = int.Parse(p[1]);
                 Add("G:" + p[0] + "/event", p[1], r => { if (!r.A.SocialRewards.Add(iCode)) throw new Fail(Already); r.A.Gem += SocialGem; return Ok("22", Block(r.A, "22")); });
             }
-            Add("G:add/gem/test", "999", r => { r.A.Gem += r.I("gem"); return Ok("22", Block(r.A, "22")); });
             // units
             Add("G:sell/user_monster", "57", Sell);
             Add("G:reinforce/user_monster", "58", Reinforce);
@@ -360,7 +354,6 @@ namespace GameServer
             Add("G:set_pilot/pilot", "96", r => { if (!r.A.Operators.Contains(r.I("index"))) throw new Fail(NotMet); r.A.Pilot = r.I("index"); return WithInfo(r.A, new[] { "95" }); });
             Add("G:set_ship/pilot", "97", SetShip);
             Add("G:consume_gem/pilot", "64", BuyPilot);
-            Add("G:add/user_monster/test", "42", r => { if (!T.Robots.ContainsKey(r.I("mon_index"))) throw new Fail(NotFound); AddRobot(r.A, r.I("mon_index"), Math.Max(1, r.I("level"))); return WithInfo(r.A, new[] { "41" }); });
             // gacha
             Add("G:consume_gem/gacha", "63", r => Draw(r.A, r.I("gacha_type") == 3 ? 3 : 2, r.I("gacha_num")));
             Add("G:gacha/helper", "68", r => Draw(r.A, 0, r.I("gacha_num")));
@@ -397,12 +390,9 @@ namespace GameServer
             Add("G:restart/dungeon", "110", RestartDungeon);
             // Kakao
             Add("G:kakao/invite", "810", r => { if (!r.A.KakaoInvites.Add(r.S("k_uid"))) throw new Fail(Already); return WithInfo(r.A, new[] { "811" }); });
-            Add("G:kakao/info_invite", "811", r => { var d = Block(r.A, "811"); d["cmderr"] = 0; return d; });
             Add("G:kakao/send_gift", "821", KakaoGift);
-            Add("G:kakao/info_gift", "820", r => { var d = Block(r.A, "820"); d["cmderr"] = 0; return d; });
             Add("G:kakao/add_friend_mail", "830", r => { RequestFriend(r.A, Accounts.Values.FirstOrDefault(x => x.KakaoId != "" && x.KakaoId == r.S("k_uid"))); return Ok(); });
-            Add("G:kakao/info_block_message", "840", r => Ok("block", r.A.KakaoBlock));
-            Add("G:kakao/block_message", "841", r => { r.A.KakaoBlock = r.I("block") != 0 ? 1 : 0; return Ok(); });
+            Add("G:kakao/block_message", "841", r => Ok());
         }
 
         #endregion
