@@ -25,8 +25,8 @@ namespace GameServer
     public class Account
     {
         public long Uid, JoinTs, LastTs, EnergyTs, NextSlot = 1, Leader, VipEnd, VvipEnd, PayTs, RecommendedUid;
-        public string Password = "", Udid = "", Token = "", Nick = "", Platform = "", PushKey = "", KakaoId = "", LoginDay = "";
-        public int Type, LangIndex, Exp, Gold, Gem, Energy, InvenMax, FriendMaxBought, Ticket, ZetaTicket, FriendPoint, HelperPoint;
+        public string Password = "", Token = "", Nick = "", KakaoId = "", LoginDay = "";
+        public int Type, Exp, Gold, Gem, Energy, InvenMax, FriendMaxBought, Ticket, ZetaTicket, FriendPoint, HelperPoint;
         public int Pilot = 1, Ship = 10000, TutorialIndex, PaySum, PayCount, LoginCount, MonthLogins, LoginMonth, BeginnerLogins, ChatChannel = 10;
         public int CapsuleHelper, CapsuleRare, CapsuleSpecial, RecommendCount, FriendsUsedToday, AdventurersUsedToday;
         public bool DataTransfer, Initialized;
@@ -51,7 +51,6 @@ namespace GameServer
     public class Req
     {
         public Account A;
-        public string Uid;
         public Dictionary<string, string> Q;
         public string S(string k) { string v; return Q.TryGetValue(k, out v) ? v : ""; }
         public int I(string k) { int v; int.TryParse(S(k), out v); return v; }
@@ -72,7 +71,7 @@ namespace GameServer
         public Chat Chat;
         public Random Rnd = new Random();
         public Dictionary<long, Account> Accounts = new Dictionary<long, Account>();
-        public string ServerVersion, TestVersion = "", PatchVersion = "1.0.0.1";
+        public string ServerVersion, PatchVersion = "1.0.0.1";
         public string EncodingKey = "KEY_HERE";
         public string GmId = "GM_ID_PLACEHOLDER", GmPassword = "GM_PASSWORD_PLACEHOLDER";
         public Dictionary<string, string> Notices = new Dictionary<string, string>();   // language index -> "lobby|capsule"
@@ -281,7 +280,7 @@ namespace GameServer
             {
                 long uid;
                 long.TryParse(strUid, out uid);
-                var r = new Req { Uid = strUid, Q = q };
+                var r = new Req { Q = q };
                 // the login server names the account by the uid in the path, the game server by the token of its log-in (block 3)
                 r.A = bLogin ? Get(uid) : Accounts.Values.FirstOrDefault(x => x.Token != "" && x.Token == r.S("token"));
                 if (e.Token && (r.A == null || r.S("token") != r.A.Token)) return D("syserr", 4);
@@ -305,8 +304,7 @@ namespace GameServer
             Add("L:kakao/set_user", "800", r => { var a = Get(r.L("uid")); if (a == null) throw new Fail(NotFound); a.KakaoId = r.S("k_uid"); return Ok(); }, false);
             Add("L:kakao/unset_user", "802", r => { var a = Get(r.L("uid")); if (a == null || a.KakaoId != r.S("k_uid")) throw new Fail(NotFound); a.KakaoId = ""; return Ok(); }, false);
             // start-up and log-in
-            Add("G:version_info/common", "210", r => Ok("202", TestVersion == "" ? D("version_android", ServerVersion, "version_ios", ServerVersion)
-                : D("version_android", ServerVersion, "version_ios", ServerVersion, "test_android", TestVersion, "test_ios", TestVersion), "209", D("version", PatchVersion)), false);
+            Add("G:version_info/common", "210", r => Ok("202", D("version_android", ServerVersion, "version_ios", ServerVersion), "209", D("version", PatchVersion)), false);
             Add("G:event_ts_all/united", "602", r => EventTimes(), false);
             Add("G:ping/common", "203", r => Ok());
             Add("G:login", "103", Login);
@@ -332,7 +330,7 @@ namespace GameServer
             Add("G:set_notice/gm", "500", SetNotice, false);
             Add("G:reward_mail/gm", "501", GmMail, false);
             Add("G:send_chat/chat", "400", SendChat);
-            Add("G:update_channel/chat", "401", r => { int c = r.I("channel"); if (c <= 0 || c > 65535) throw new Fail(NotMet); r.A.ChatChannel = c; if (Chat != null) Chat.Move(r.A.Uid, c); return Ok("channel", c); });
+            Add("G:update_channel/chat", "401", r => { int c = r.I("channel"); if (c <= 0 || c > 65535) throw new Fail(NotMet); r.A.ChatChannel = c; Chat.Move(r.A.Uid, c); return Ok("channel", c); });
             // shop
             Add("G:buy_gem/pay", "90", BuyGem);
             Add("G:consume_gem/inven_max", "60", r => { if (r.A.InvenMax >= InvenMaxAll) throw new Fail(Already); Spend(r.A, 1); r.A.InvenMax = Math.Min(InvenMaxAll, r.A.InvenMax + InvenStep); return WithInfo(r.A, new[] { "22", "42" }); });
@@ -405,7 +403,7 @@ namespace GameServer
             long uid;
             do uid = 1000000000L + (long)(Rnd.NextDouble() * 1147483647L); while (Accounts.ContainsKey(uid));
             long now = Now();
-            var a = new Account { Uid = uid, Password = r.S("password"), Udid = r.S("udid"), LangIndex = r.I("lang_index"), JoinTs = now, LastTs = now, EnergyTs = now, InvenMax = InvenStart, Gold = StartGold };
+            var a = new Account { Uid = uid, Password = r.S("password"), JoinTs = now, LastTs = now, EnergyTs = now, InvenMax = InvenStart, Gold = StartGold };
             a.Energy = EnergyMax(a);
             Accounts[uid] = a;
             return Ok("2", D("uid", uid));
@@ -415,7 +413,6 @@ namespace GameServer
         {
             if (r.A == null) throw new Fail(NotFound);
             if (r.S("password") != r.A.Password) throw new Fail(WrongPassword);
-            r.A.Udid = r.S("udid");
             r.A.Token = Guid.NewGuid().ToString("N");
             return Ok("3", D("token", r.A.Token));
         }
@@ -423,8 +420,6 @@ namespace GameServer
         Dictionary<string, object> Login(Req r)
         {
             Account a = r.A;
-            a.PushKey = r.S("key");
-            a.Platform = r.S("platform");
             long now = Now();
             if (Day(now) != a.LoginDay)
             {
@@ -513,7 +508,6 @@ namespace GameServer
             if (!a.DataTransfer) throw new Fail(Already);
             if (r.S("new_password") == "") throw new Fail(WrongPassword);
             a.Password = r.S("new_password");
-            a.Udid = r.S("udid");
             a.DataTransfer = false;
             a.Token = "";
             return Ok("2", D("uid", a.Uid));
@@ -562,7 +556,7 @@ namespace GameServer
         {
             string strMsg = r.S("msg").Replace("\n", " ").Trim();
             if (strMsg == "") throw new Fail(NotMet);
-            if (Chat != null) Chat.Say(r.A.Uid, r.A.ChatChannel, r.A.Nick, strMsg);
+            Chat.Say(r.A.Uid, r.A.ChatChannel, r.A.Nick, strMsg);
             return Ok();
         }
 
@@ -768,7 +762,7 @@ namespace GameServer
             if (iCount == 1) info["26"] = RobotJson(got[0]);
             else info["31"] = D("list", got.Select(g => (object)RobotJson(g)).ToList());
             var rare = got.Where(g => T.Robots[g.Index].Rare >= 4 && g.Index < 65536).Select(g => g.Index).ToList();
-            if (Chat != null && rare.Count > 0) Chat.Ticker(a.Uid, a.Nick, rare);
+            if (rare.Count > 0) Chat.Ticker(a.Uid, a.Nick, rare);
             return Ok("info", info);
         }
 

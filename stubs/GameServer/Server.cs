@@ -32,10 +32,8 @@ namespace GameServer
             Patch = new Patch(Game);
         }
 
-        public Dictionary<long, Account> Accounts { get { return Game.Accounts; } }
         public Account Account(long uid) { lock (Game.Lock) return Game.Get(uid); }
         public string ServerVersion { get { return Game.ServerVersion; } set { Game.ServerVersion = value; } }
-        public string TestVersion { get { return Game.TestVersion; } set { Game.TestVersion = value; } }
         public string PatchVersion { get { return Game.PatchVersion; } set { Game.PatchVersion = value; } }
         // Every URL received (path and query), in order.
         public List<string> Requests { get { lock (m_listRequests) return m_listRequests.ToList(); } }

@@ -9,9 +9,9 @@ using System.Runtime.CompilerServices;
 namespace GameServer
 {
     public class RobotInfo { public int Index, Rare, Color1, MaxLevel, Skill, ExpBase, ExpType, Price, UpgradeBefore; public int[] UpgradeItems; }
-    public class LevelRow { public int Level, MaxCost, MaxEnergy, MaxFriend, TotalExp; }
+    public class LevelRow { public int Level, MaxEnergy, MaxFriend, TotalExp; }
     public class ColonyInfo { public int Index, Energy, EnterEnergy; public List<int[]> Stages = new List<int[]>(); }
-    public class DungeonMonster { public int Index, DropItem, DropItemLv, PartsDrop, BoxValue, Exp, Gold; public float ItemDrop, BoxDrop; }
+    public class DungeonMonster { public int DropItem, DropItemLv, PartsDrop, BoxValue, Exp, Gold; public float ItemDrop, BoxDrop; }
     public class GachaRow { public int Robot; public float RareRate, NormalRate; }
     public class RewardRow { public int Index, From, To; public int[] Types = new int[5], Values = new int[5]; }
     public class AchievementRow { public int Index, Cond, Value; public int[] Types = new int[5], Values = new int[5]; }
@@ -60,7 +60,7 @@ namespace GameServer
                 if (t.Index > 0) Robots[t.Index] = t;
             }
             foreach (var r in Rows("LevelTable", 1, 5))
-                Levels[I(r[0])] = new LevelRow { Level = I(r[0]), MaxCost = I(r[1]), MaxEnergy = I(r[2]), MaxFriend = I(r[3]), TotalExp = I(r[4]) };
+                Levels[I(r[0])] = new LevelRow { Level = I(r[0]), MaxEnergy = I(r[2]), MaxFriend = I(r[3]), TotalExp = I(r[4]) };
             foreach (var r in Rows("DUNGEON_INFO", 2, 9))
             {
                 var c = new ColonyInfo { Index = I(r[0]), Energy = I(r[7]), EnterEnergy = I(r[8]) };
@@ -74,7 +74,7 @@ namespace GameServer
                 MonsterGroups[I(r[0])] = l;
             }
             foreach (var r in Rows("Info_DungeonMonster", 2, 16))
-                Monsters[I(r[0])] = new DungeonMonster { Index = I(r[0]), ItemDrop = F(r[8]), PartsDrop = I(r[9]), DropItem = I(r[10]), DropItemLv = I(r[11]), BoxDrop = F(r[12]), BoxValue = I(r[13]), Exp = I(r[14]), Gold = I(r[15]) };
+                Monsters[I(r[0])] = new DungeonMonster { ItemDrop = F(r[8]), PartsDrop = I(r[9]), DropItem = I(r[10]), DropItemLv = I(r[11]), BoxDrop = F(r[12]), BoxValue = I(r[13]), Exp = I(r[14]), Gold = I(r[15]) };
             foreach (var r in Rows("gacha", 2, 3))
                 Gacha.Add(new GachaRow { Robot = I(r[0]), RareRate = F(r[1]), NormalRate = F(r[2]) });
             foreach (var r in Rows("OperatorData", 1, 5)) OperatorPrice[I(r[0])] = I(r[4]);
@@ -133,7 +133,7 @@ namespace GameServer
         public LevelRow Level(int iLevel)
         {
             LevelRow l;
-            return Levels.TryGetValue(iLevel, out l) ? l : new LevelRow { Level = iLevel, MaxCost = 20, MaxEnergy = 20, MaxFriend = 20 };
+            return Levels.TryGetValue(iLevel, out l) ? l : new LevelRow { Level = iLevel, MaxEnergy = 20, MaxFriend = 20 };
         }
 
         // Player level from total exp (LevelTable's cumulative exp).
