@@ -25,10 +25,10 @@ namespace GameServer
     public class Account
     {
         public long Uid, JoinTs, LastTs, EnergyTs, NextSlot = 1, Leader, VipEnd, VvipEnd, PayTs, RecommendedUid;
-        public string Password = "", Udid = "", Token = "", Nick = "", Platform = "", PushKey = "", KakaoId = "", LoginDay = "";
-        public int Type, LangIndex, Exp, Gold, Gem, Energy, InvenMax, FriendMaxBought, Ticket, ZetaTicket, FriendPoint, HelperPoint;
+        public string Password = "", Token = "", Nick = "", KakaoId = "", LoginDay = "";
+        public int Type, Exp, Gold, Gem, Energy, InvenMax, FriendMaxBought, Ticket, ZetaTicket, FriendPoint, HelperPoint;
         public int Pilot = 1, Ship = 10000, TutorialIndex, PaySum, PayCount, LoginCount, MonthLogins, LoginMonth, BeginnerLogins, ChatChannel = 10;
-        public int CapsuleHelper, CapsuleRare, CapsuleSpecial, RecommendCount, FriendsUsedToday, AdventurersUsedToday, KakaoBlock;
+        public int CapsuleHelper, CapsuleRare, CapsuleSpecial, RecommendCount, FriendsUsedToday, AdventurersUsedToday;
         public bool DataTransfer, Initialized;
         public SortedDictionary<long, Robot> Robots = new SortedDictionary<long, Robot>();
         public long[,] Teams = new long[5, 5];
@@ -51,7 +51,6 @@ namespace GameServer
     public class Req
     {
         public Account A;
-        public string Uid;
         public Dictionary<string, string> Q;
         public string S(string k) { string v; return Q.TryGetValue(k, out v) ? v : ""; }
         public int I(string k) { int v; int.TryParse(S(k), out v); return v; }
@@ -72,7 +71,7 @@ namespace GameServer
         public Chat Chat;
         public Random Rnd = new Random();
         public Dictionary<long, Account> Accounts = new Dictionary<long, Account>();
-        public string ServerVersion, TestVersion = "", PatchVersion = "1.0.0.1";
+        public string ServerVersion, PatchVersion = "1.0.0.1";
         public string EncodingKey = "KEY_HERE";
         public string GmId = "GM_ID_PLACEHOLDER", GmPassword = "GM_PASSWORD_PLACEHOLDER";
         public Dictionary<string, string> Notices = new Dictionary<string, string>();   // language index -> "lobby|capsule"
@@ -281,7 +280,7 @@ namespace GameServer
             {
                 long uid;
                 long.TryParse(strUid, out uid);
-                var r = new Req { Uid = strUid, Q = q };
+                var r = new Req { Q = q };
                 // the login server names the account by the uid in the path, the game server by the token of its log-in (block 3)
                 r.A = bLogin ? Get(uid) : Accounts.Values.FirstOrDefault(x => x.Token != "" && x.Token == r.S("token"));
                 if (e.Token && (r.A == null || r.S("token") != r.A.Token)) return D("syserr", 4);
@@ -305,21 +304,15 @@ namespace GameServer
             Add("L:kakao/set_user", "800", r => { var a = Get(r.L("uid")); if (a == null) throw new Fail(NotFound); a.KakaoId = r.S("k_uid"); return Ok(); }, false);
             Add("L:kakao/unset_user", "802", r => { var a = Get(r.L("uid")); if (a == null || a.KakaoId != r.S("k_uid")) throw new Fail(NotFound); a.KakaoId = ""; return Ok(); }, false);
             // start-up and log-in
-            Add("G:version_info/common", "210", r => Ok("202", TestVersion == "" ? D("version_android", ServerVersion, "version_ios", ServerVersion)
-                : D("version_android", ServerVersion, "version_ios", ServerVersion, "test_android", TestVersion, "test_ios", TestVersion), "209", D("version", PatchVersion)), false);
+            Add("G:version_info/common", "210", r => Ok("202", D("version_android", ServerVersion, "version_ios", ServerVersion), "209", D("version", PatchVersion)), false);
             Add("G:event_ts_all/united", "602", r => EventTimes(), false);
-            Add("G:server_time/common", "200", r => Ok("timestamp", Now()), false);
-            Add("G:skillup_event_ts/common", "208", r => Ok("timestamp", ListTs), false);
             Add("G:ping/common", "203", r => Ok());
             Add("G:login", "103", Login);
             Add("G:info_all/united", "601", r => WithInfo(r.A, new[] { "40", "42", "41", "43", "72", "22", "23", "25", "27", "28", "29", "30", "46", "45", "51", "56", "95", "15", "240", "91", "300", "309", "811", "820" }));   // 45: a first log-in never calls GetFriendInfo
             Add("G:init/user", "10", InitUser);
             Add("G:notice/common", "201", r => { string s; if (!Notices.TryGetValue(r.S("lang_index"), out s)) s = Notices.Values.FirstOrDefault() ?? "|"; return Ok("notice", s); }, false);
             Add("G:notice_xml/common", "216", r => Ok("notice_xml", NoticeXml), false);
-            foreach (var p in new[] { new[] { "info/user", "40" }, new[] { "info/energy", "25" }, new[] { "info/gold", "23" }, new[] { "info/gem", "22" }, new[] { "info/inven", "41" },
-                                      new[] { "info/inven_max", "42" }, new[] { "info/team", "43" }, new[] { "info/friend", "45" }, new[] { "info/helper", "27" }, new[] { "info/dungeon", "51" },
-                                      new[] { "info/pilot", "95" }, new[] { "info/vip", "240" }, new[] { "info/recommend", "250" }, new[] { "info/zeta_ticket", "30" }, new[] { "info/pay", "91" },
-                                      new[] { "login_info/event", "300" }, new[] { "get/leader", "72" } })
+            foreach (var p in new[] { new[] { "info/friend", "45" }, new[] { "info/helper", "27" }, new[] { "info/recommend", "250" }, new[] { "get/leader", "72" } })
             {
                 string strCode = p[1];
                 Add("G:" + p[0], strCode, r => { var d = Ok(); foreach (var kv in Block(r.A, strCode)) d[kv.Key] = kv.Value; return d; });
@@ -337,7 +330,7 @@ namespace GameServer
             Add("G:set_notice/gm", "500", SetNotice, false);
             Add("G:reward_mail/gm", "501", GmMail, false);
             Add("G:send_chat/chat", "400", SendChat);
-            Add("G:update_channel/chat", "401", r => { int c = r.I("channel"); if (c <= 0 || c > 65535) throw new Fail(NotMet); r.A.ChatChannel = c; if (Chat != null) Chat.Move(r.A.Uid, c); return Ok("channel", c); });
+            Add("G:update_channel/chat", "401", r => { int c = r.I("channel"); if (c <= 0 || c > 65535) throw new Fail(NotMet); r.A.ChatChannel = c; Chat.Move(r.A.Uid, c); return Ok("channel", c); });
             // shop
             Add("G:buy_gem/pay", "90", BuyGem);
             Add("G:consume_gem/inven_max", "60", r => { if (r.A.InvenMax >= InvenMaxAll) throw new Fail(Already); Spend(r.A, 1); r.A.InvenMax = Math.Min(InvenMaxAll, r.A.InvenMax + InvenStep); return WithInfo(r.A, new[] { "22", "42" }); });
@@ -345,12 +338,11 @@ namespace GameServer
             Add("G:consume_gem/friend_max", "62", r => { Spend(r.A, 1); r.A.FriendMaxBought += FriendStep; return WithInfo(r.A, new[] { "22", "46" }); });
             Add("G:consume_gem/vip", "65", BuyVip);
             Add("G:static_coupon/coupon", "700", Coupon, true, true);
-            foreach (var p in new[] { new[] { "review_event", "305" }, new[] { "facebook_event", "306" }, new[] { "twitter_event", "307" }, new[] { "youtube_event", "308" } })
+            foreach (var p in new[] { new[] { "facebook_event", "306" }, new[] { "twitter_event", "307" }, new[] { "youtube_event", "308" } })
             {
                 int iCode = int.Parse(p[1]);
                 Add("G:" + p[0] + "/event", p[1], r => { if (!r.A.SocialRewards.Add(iCode)) throw new Fail(Already); r.A.Gem += SocialGem; return Ok("22", Block(r.A, "22")); });
             }
-            Add("G:add/gem/test", "999", r => { r.A.Gem += r.I("gem"); return Ok("22", Block(r.A, "22")); });
             // units
             Add("G:sell/user_monster", "57", Sell);
             Add("G:reinforce/user_monster", "58", Reinforce);
@@ -360,7 +352,6 @@ namespace GameServer
             Add("G:set_pilot/pilot", "96", r => { if (!r.A.Operators.Contains(r.I("index"))) throw new Fail(NotMet); r.A.Pilot = r.I("index"); return WithInfo(r.A, new[] { "95" }); });
             Add("G:set_ship/pilot", "97", SetShip);
             Add("G:consume_gem/pilot", "64", BuyPilot);
-            Add("G:add/user_monster/test", "42", r => { if (!T.Robots.ContainsKey(r.I("mon_index"))) throw new Fail(NotFound); AddRobot(r.A, r.I("mon_index"), Math.Max(1, r.I("level"))); return WithInfo(r.A, new[] { "41" }); });
             // gacha
             Add("G:consume_gem/gacha", "63", r => Draw(r.A, r.I("gacha_type") == 3 ? 3 : 2, r.I("gacha_num")));
             Add("G:gacha/helper", "68", r => Draw(r.A, 0, r.I("gacha_num")));
@@ -397,12 +388,9 @@ namespace GameServer
             Add("G:restart/dungeon", "110", RestartDungeon);
             // Kakao
             Add("G:kakao/invite", "810", r => { if (!r.A.KakaoInvites.Add(r.S("k_uid"))) throw new Fail(Already); return WithInfo(r.A, new[] { "811" }); });
-            Add("G:kakao/info_invite", "811", r => { var d = Block(r.A, "811"); d["cmderr"] = 0; return d; });
             Add("G:kakao/send_gift", "821", KakaoGift);
-            Add("G:kakao/info_gift", "820", r => { var d = Block(r.A, "820"); d["cmderr"] = 0; return d; });
             Add("G:kakao/add_friend_mail", "830", r => { RequestFriend(r.A, Accounts.Values.FirstOrDefault(x => x.KakaoId != "" && x.KakaoId == r.S("k_uid"))); return Ok(); });
-            Add("G:kakao/info_block_message", "840", r => Ok("block", r.A.KakaoBlock));
-            Add("G:kakao/block_message", "841", r => { r.A.KakaoBlock = r.I("block") != 0 ? 1 : 0; return Ok(); });
+            Add("G:kakao/block_message", "841", r => Ok());
         }
 
         #endregion
@@ -415,7 +403,7 @@ namespace GameServer
             long uid;
             do uid = 1000000000L + (long)(Rnd.NextDouble() * 1147483647L); while (Accounts.ContainsKey(uid));
             long now = Now();
-            var a = new Account { Uid = uid, Password = r.S("password"), Udid = r.S("udid"), LangIndex = r.I("lang_index"), JoinTs = now, LastTs = now, EnergyTs = now, InvenMax = InvenStart, Gold = StartGold };
+            var a = new Account { Uid = uid, Password = r.S("password"), JoinTs = now, LastTs = now, EnergyTs = now, InvenMax = InvenStart, Gold = StartGold };
             a.Energy = EnergyMax(a);
             Accounts[uid] = a;
             return Ok("2", D("uid", uid));
@@ -425,7 +413,6 @@ namespace GameServer
         {
             if (r.A == null) throw new Fail(NotFound);
             if (r.S("password") != r.A.Password) throw new Fail(WrongPassword);
-            r.A.Udid = r.S("udid");
             r.A.Token = Guid.NewGuid().ToString("N");
             return Ok("3", D("token", r.A.Token));
         }
@@ -433,8 +420,6 @@ namespace GameServer
         Dictionary<string, object> Login(Req r)
         {
             Account a = r.A;
-            a.PushKey = r.S("key");
-            a.Platform = r.S("platform");
             long now = Now();
             if (Day(now) != a.LoginDay)
             {
@@ -523,7 +508,6 @@ namespace GameServer
             if (!a.DataTransfer) throw new Fail(Already);
             if (r.S("new_password") == "") throw new Fail(WrongPassword);
             a.Password = r.S("new_password");
-            a.Udid = r.S("udid");
             a.DataTransfer = false;
             a.Token = "";
             return Ok("2", D("uid", a.Uid));
@@ -572,7 +556,7 @@ namespace GameServer
         {
             string strMsg = r.S("msg").Replace("\n", " ").Trim();
             if (strMsg == "") throw new Fail(NotMet);
-            if (Chat != null) Chat.Say(r.A.Uid, r.A.ChatChannel, r.A.Nick, strMsg);
+            Chat.Say(r.A.Uid, r.A.ChatChannel, r.A.Nick, strMsg);
             return Ok();
         }
 
@@ -778,7 +762,7 @@ namespace GameServer
             if (iCount == 1) info["26"] = RobotJson(got[0]);
             else info["31"] = D("list", got.Select(g => (object)RobotJson(g)).ToList());
             var rare = got.Where(g => T.Robots[g.Index].Rare >= 4 && g.Index < 65536).Select(g => g.Index).ToList();
-            if (Chat != null && rare.Count > 0) Chat.Ticker(a.Uid, a.Nick, rare);
+            if (rare.Count > 0) Chat.Ticker(a.Uid, a.Nick, rare);
             return Ok("info", info);
         }
 
