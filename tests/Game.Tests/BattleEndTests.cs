@@ -277,8 +277,11 @@ namespace Game.Tests
 			Assert.Empty(BattleTests.Errors());
 		}
 
+		// The played tutorial: its first dungeon from the lobby's click zone, then each drill from its message into its own
+		// training dungeon and back through the result (a start between drills takes up the next), then the rare capsule that
+		// the five first clears pay for. The next start has no tutorial and lists the colonies.
 		[Fact]
-		public void TheTutorialLeadsANewAccountThroughItsDungeonAndBack()
+		public void TheTutorialLeadsANewAccountThroughItsDungeonsToTheCapsule()
 		{
 			const string Tutorial = BattleTests.Tutorial;
 			var game = Flows.NewAccountToLobby(new Game());
@@ -291,23 +294,45 @@ namespace Game.Tests
 			Assert.Equal("Btn_light01", game.Find(Tutorial + "Tutorial_Indicator/Sprite_Indicator").GetComponent<UISprite>().spriteName);
 			Message(game, Tutorial, "Missions start here. Tap to begin your first sortie!");
 			game.WaitShown(Tutorial + "Tutorial_Click_Zone/Sprite_Click_Zone", 10);
-			int iMark = m_Fixture.Server.Requests.Count;
 			game.Play("click " + Tutorial + "Tutorial_Click_Zone/Sprite_Click_Zone");
+			Drill(game, 1, "Connect bubbles of the same colour to attack the enemy!");
+			Message(game, Tutorial, "Well done! Training goes on: clear each drill in turn.");
+			Message(game, Tutorial, "Next drill: longer lines.");
+			Drill(game, 2, "Link as many bubbles of one colour as you can: the longer the line, the harder the hit!", "That is it! Now clear the drill.");
 
-			Flows.WaitScene(game, "3_InGame");
-			Assert.Contains(RequestsSince(iMark), r => r.Contains("/start/dungeon/") && r.Contains("dungeon_id=9011"));
-			Message(game, InGameTutorial, "Connect bubbles of the same colour to attack the enemy!");
-			Ingame_Manager m = BattleTests.Battle(game);
-			Clear(game, m, 80);
+			game.Play("quit");
+			game = Flows.LoginToLobby(new Game(game.DataPath));
+			Message(game, Tutorial, "Next drill: watch the numbers over the enemies and strike before they do.");
+			Drill(game, 3);
+			Message(game, Tutorial, "Next drill: your leader robot powers up the whole team.");
+			Drill(game, 4);
+			Message(game, Tutorial, "Last drill: when a robot's skill is charged, tap the robot to use it.");
+			Drill(game, 5);
+			Assert.Equal(5, Account().Gem);
+			BattleTests.SkippedStage(game);
+			Assert.Equal(new[] { 0, 1 }, new[] { Account().Gem, Account().CapsuleRare });
 
-			// the result screen, tapped through, hands back to the tutorial
-			TapUntil(game, () => game.Active(Tutorial + "Tutorial_MessageBox"));
-			Message(game, Tutorial, "Well done! Now build your team and explore the colonies.");
-			Assert.True(game.WaitFor(() => InfoMyChar.m_iTutorialProcess == -1, 10), "the tutorial did not end");
-			Assert.True(game.Find("LobbyManager").GetComponent<UI_LobbyManager>().m_pLobbyMessageBox.gameObject.activeInHierarchy, "no notice after the tutorial");
-			Assert.Equal(2, Account().Dungeons[9011]);
-			Assert.Null(Account().Play);
+			game = Units.Again(game);
+			Assert.Null(game.Find("LobbyManager/TutorialBase/Camera/Tutorial_Anchor/Prefeb_Tutorial_Base(Clone)"));
+			Assert.True(game.WaitFor(() => game.HasRow("Alpha Colony"), 10));
 			Assert.Empty(BattleTests.Errors());
+		}
+
+		// A tutorial stage's dungeon played to the clear, its in-battle messages closed (the first before the first turn, each
+		// next after one more turn), and its result tapped through until the tutorial speaks again.
+		void Drill(Game game, int iStage, params string[] texts)
+		{
+			Flows.WaitScene(game, "3_InGame");
+			if (texts.Length > 0) Message(game, InGameTutorial, texts[0]);
+			Ingame_Manager m = BattleTests.Battle(game);
+			for (int i = 1; i < texts.Length; i++)
+			{
+				BattleTests.Turn(game, m);
+				Message(game, InGameTutorial, texts[i]);
+			}
+			Clear(game, m, 80);
+			Assert.True(TapUntil(game, () => game.Active(BattleTests.Tutorial + "Tutorial_MessageBox")), "the tutorial did not go on");
+			Assert.Equal(2, Account().Dungeons[9001 + iStage * 10]);
 		}
 
 		// The skip's stage ends with the rare capsule its gems pay for; the lobby's bar then works, and on a later start too.
