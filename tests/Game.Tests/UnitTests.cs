@@ -320,6 +320,9 @@ namespace Game.Tests
 		{
 			var game = Units.Start(m_Fixture, a => a.Exp = 100);   // rank 5
 			game.Menu("2Monster", ELobbyType.eLobbyType_Robot, "Battleship");
+			UILabel[] ranks = game.Find(Units.List + "/Item_Base").GetComponentsInChildren<UILabel>().Where(l => l.name == "Label_Rank").Reverse().ToArray();   // the list holds the last ship first
+			Assert.Equal(new[] { "Rank 1", "Rank 5", "Rank 10", "Rank 15", "Rank 20", "Rank 25", "Rank 30" }, ranks.Select(l => l.text));
+			Assert.Equal(new[] { false, false, true, true, true, true, true }, ranks.Select(l => l.color == Color.red));
 			string Ship = Units.Base + "Panel_MessageBox/BattleShip_Popup(Clone)/";
 			int iMark = m_Server.Requests.Count;
 			game.Play("send " + Units.List + " OnClick 4");   // the third ship: rank 10
