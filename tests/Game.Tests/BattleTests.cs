@@ -278,7 +278,13 @@ namespace Game.Tests
 			Assert.True(Defeat(game, m, strContinue + "Text"), "no continue offer");
 			Assert.Equal("Continue?", game.Label(strContinue + "Text_Title"));
 			Assert.Equal("Spend 1 Gem to continue with full HP.\nGems: " + iGem, game.Label(strContinue + "Text"));
+			Host.WwwLatency = 2f;   // the answer comes later, as over a real network
 			game.Play("click " + strContinue + "101");
+			Assert.True(game.WaitFor(() => m_Fixture.Server.Requests.Skip(iMark).Any(r => r.Contains("/continue/dungeon/")), 5), "no continue request");
+			Assert.True(m.m_pHUDManager.m_pParty.GetNowHP() < m.m_pHUDManager.m_pParty.GetMaxHP());   // still under way
+			string strWait = Anchor + "Prefab_MessageBox_Scroll(Clone)/MessageBox_Base/Panel_Text/MessageBase/Label_Context";
+			Assert.True(game.Active(strWait));
+			Assert.Equal("Waiting for the server...", game.Label(strWait));
 			Assert.True(game.WaitFor(() => m.m_pHUDManager.m_pParty.GetNowHP() == m.m_pHUDManager.m_pParty.GetMaxHP(), 20), "not healed");
 			Assert.Equal(iGem - 1, a.Gem);
 			Assert.Equal(iGem - 1, InfoMyChar.Info_iGem);
