@@ -921,7 +921,7 @@ namespace GameServer
         }
 
         int TaIndex(Req r) { int i = r.I("index"); if (i < 1 || i > 3) throw new Fail(NotFound); return i; }
-        static int TaIndex(int iDungeon) { return Math.Max(1, Math.Min(3, iDungeon % 1000 / 10)); }
+        static int TaIndex(int iDungeon) { return Math.Max(1, Math.Min(3, iDungeon % 10)); }
         int TimeRank(Account a, int i) { int t = a.ClearTime[i - 1]; return t <= 0 ? 0 : 1 + Accounts.Values.Count(x => x.ClearTime[i - 1] > 0 && x.ClearTime[i - 1] < t); }
         List<object> TimeTop(Account viewer, int i)
         {
@@ -1158,7 +1158,7 @@ namespace GameServer
             long now = Now();
             a.Play = null;
             int iLevel = Level(a);
-            a.Exp += p.Exp;
+            if (p.Dungeon < 1000000) a.Exp += p.Exp;
             if (Level(a) > iLevel) { Regen(a); a.Energy = Math.Max(a.Energy, EnergyMax(a)); }
             a.Gold += p.Gold + p.BoxGold.Sum();
             var blocks = new List<string> { "25", "41", "51", "27", "28" };
