@@ -178,7 +178,8 @@ namespace Game.Tests
 			Assert.Empty(BattleTests.Errors());
 		}
 
-		// A time attack's result (x2): it shows the clear time the server measured for x2, x1's left alone, and no exp, then the time-attack menu.
+		// A time attack's result (x2): it shows the clear time the server measured for x2, x1's left alone, and no exp, then the
+		// time-attack menu.
 		[Fact]
 		public void ATimeAttackResultShowsTheServersClearTime()
 		{
