@@ -1146,7 +1146,8 @@ namespace GameServer
         }
 
         // Applies what start/dungeon drew: exp, gold and boxes, dropped robots, first-clear gem, helper points, league points
-        // or time-attack time. Exp and gold go at the top level, which the client skips (its result screen adds them itself).
+        // or time-attack time. Exp and gold go at the top level, which the client skips (its result screen adds them itself,
+        // and none for a time attack).
         Dictionary<string, object> DoneDungeon(Req r)
         {
             Account a = r.A;
@@ -1160,7 +1161,7 @@ namespace GameServer
             int iLevel = Level(a);
             if (p.Dungeon < 1000000) a.Exp += p.Exp;
             if (Level(a) > iLevel) { Regen(a); a.Energy = Math.Max(a.Energy, EnergyMax(a)); }
-            a.Gold += p.Gold + p.BoxGold.Sum();
+            if (p.Dungeon < 1000000) a.Gold += p.Gold + p.BoxGold.Sum();
             var blocks = new List<string> { "25", "41", "51", "27", "28" };
             for (int i = 0; i < p.Drop.Count; i++)
                 if (p.Drop[i] != 0 && p.Box[i] == 0 && T.Robots.ContainsKey(p.DropIndex[i]))

@@ -178,20 +178,21 @@ namespace Game.Tests
 			Assert.Empty(BattleTests.Errors());
 		}
 
-		// A time attack's result (x2): it shows the clear time the server measured for x2, x1's left alone, and no exp, then the
-		// time-attack menu.
+		// A time attack's result (x2): it shows the clear time the server measured for x2, x1's left alone, and no exp or gold,
+		// then the time-attack menu.
 		[Fact]
 		public void ATimeAttackResultShowsTheServersClearTime()
 		{
 			var game = BattleTests.Lobby();
 			Account().ClearTime[0] = 99999;
 			Ingame_Manager m = BattleTests.Start(game, 1000012, 5, m_Fixture.Server);
-			int iExp = InfoMyChar.GetEXP(), iServerExp = Account().Exp;
+			int iExp = InfoMyChar.GetEXP(), iServerExp = Account().Exp, iServerGold = Account().Gold;
 			Clear(game, m, 150);
 			int iTime = Account().ClearTime[1];
 			Assert.True(iTime > 0);
 			Assert.Equal(99999, Account().ClearTime[0]);
 			Assert.Equal(iServerExp, Account().Exp);
+			Assert.Equal(iServerGold, Account().Gold);
 			string strTime = Result + "ClearTimeObject/Base/";
 			string strShown = (iTime / 6000).ToString("00") + (iTime / 100 % 60).ToString("00") + (iTime % 100).ToString("00");
 			Assert.True(TapUntil(game, () => string.Concat(Enumerable.Range(0, 3).Select(i => game.Label(strTime + "Timmer_Base/Label_Timmer_" + i))) == strShown), strShown);
