@@ -1159,9 +1159,10 @@ namespace GameServer
             long now = Now();
             a.Play = null;
             int iLevel = Level(a);
-            if (p.Dungeon < 1000000) a.Exp += p.Exp;
+            bool bTimeAttack = p.Dungeon >= 1000000;
+            if (!bTimeAttack) a.Exp += p.Exp;
             if (Level(a) > iLevel) { Regen(a); a.Energy = Math.Max(a.Energy, EnergyMax(a)); }
-            if (p.Dungeon < 1000000) a.Gold += p.Gold + p.BoxGold.Sum();
+            if (!bTimeAttack) a.Gold += p.Gold + p.BoxGold.Sum();
             var blocks = new List<string> { "25", "41", "51", "27", "28" };
             for (int i = 0; i < p.Drop.Count; i++)
                 if (p.Drop[i] != 0 && p.Box[i] == 0 && T.Robots.ContainsKey(p.DropIndex[i]))
@@ -1189,7 +1190,7 @@ namespace GameServer
             var d = Ok("40", Block(a, "40"), "23", Block(a, "23"));
             var info = Blocks(a, blocks);
             if (p.Dungeon / 1000 == 8) { Seasons(); a.LeaguePoint += LeagueWinPoint; }
-            if (p.Dungeon >= 1000000)
+            if (bTimeAttack)
             {
                 Seasons();
                 int iTime = (int)((now - p.StartTs) / 10), i = TaIndex(p.Dungeon);
