@@ -54,6 +54,7 @@ public class ASkill_HEAL : ASkill_Base {
 		m_pHUDManager.m_pParty.SetNowHP(m_pHUDManager.m_pParty.GetNowHP() + iHeal);
 		m_pHUDManager.SetHeal(iHeal);
 		m_pHUDManager.UpdateLife();
+		m_pHUDManager.EndHealSkill();
 		yield return StartCoroutine(RUtil._WaitForSecound(1.0f));
 		m_pBubbleManager.HideShadow();	
 	}
