@@ -276,6 +276,9 @@ public class AssetBundleManager : MonoBehaviour
 
 		yield return StartCoroutine(_CheckVersion());
 
+		if (m_bError)
+			yield break;
+
 		m_ePatchStartVer            = m_mapVersion_Info.GetEnumerator();
 		int iVersionCode			= RUtil.GetVersionToNumber(m_strClient_Ver);
 
@@ -310,6 +313,9 @@ public class AssetBundleManager : MonoBehaviour
 		}
 
 		yield return StartCoroutine(_MakePatchList(m_ePatchStartVer));
+
+		if (m_bError)
+			yield break;
 
 		if (DevelopInfo.m_bPatchLog)
 		{
@@ -430,6 +436,7 @@ public class AssetBundleManager : MonoBehaviour
 			if (www.error != null)
 			{
 				Debug.LogError(www.url + " //// " + www.error);
+				m_bError = true;
 				yield break;
 			}
 
@@ -777,7 +784,11 @@ public class AssetBundleManager : MonoBehaviour
 						Debug.Log("Error - " + pWWW.error);
 				}
 
+				if (tBundle.pBundle == null)
+					tBundle.bLoading = false;
 				m_mapAssetBundle[strBundleName] = tBundle;
+				if (tBundle.pBundle == null)
+					break;
 			}
 			else
 			{
