@@ -11,6 +11,10 @@ public class RoboInfo_Title : MonoBehaviour
         m_vTargetPos = this.transform.localPosition;
         StartCoroutine( this.AnimateObject() );
     }
+    private void OnDisable()
+    {
+        m_bAnimate = false;
+    }
     public void Show( bool bShow )
     {
         if( bShow ) {
@@ -23,6 +27,7 @@ public class RoboInfo_Title : MonoBehaviour
     IEnumerator AnimateObject()
     {
         if( m_bAnimate == false ) {
+            m_bAnimate = true;
             Vector3 vPosTemp = this.transform.localPosition;
             while ( true )
             {
