@@ -179,9 +179,9 @@ public class SelectServer : OnClick_Parent
             tServerItem.SetData(pParser);
             while (!pParser.EOF)
             {
-                if ( true == m_listServerList.Contains( tServerItem ))
+                if ( true == m_listServerList.Exists( item => item.m_iIndex == tServerItem.m_iIndex ))
                 {
-                    m_listServerList.Remove( tServerItem );
+                    m_listServerList.RemoveAll( item => item.m_iIndex == tServerItem.m_iIndex );
                 }
 
                 m_listServerList.Add(tServerItem);
