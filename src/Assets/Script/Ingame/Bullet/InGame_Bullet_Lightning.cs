@@ -121,7 +121,7 @@ public class InGame_Bullet_Lightning : InGame_Bullet
             while (fRangeRate < 1.0f)
             {
                 yield return new WaitForEndOfFrame();
-                fRangeRate = (Time.time - fTimeStart)/fEndTime;
+                fRangeRate = Mathf.Max(fRangeRate, (Time.time - fTimeStart)/fEndTime);
                 transform.localPosition = vPosBase + vPosDistance2*fRangeRate;
 
             }
