@@ -111,6 +111,7 @@ public class Lobby_VIP_Info : OnClick_Parent
 	// Blink
 	bool m_bVipIconBlink						= false;
 	bool m_bVipIconBlinkOneDayLeft				= false;
+	int m_iVipIconBlinkSerial					= 0;
 	
 	Vector3 m_vButton_BuyAgain_Close_Pos;
 	
@@ -120,6 +121,7 @@ public class Lobby_VIP_Info : OnClick_Parent
 	bool m_bResourceLoad						= false;
 	bool m_bShowBuff							= false;
 	bool m_bRefresher							= false;
+	int m_iRefresherSerial						= 0;
 	
 	public bool bShow							= false;
 	
@@ -134,33 +136,36 @@ public class Lobby_VIP_Info : OnClick_Parent
 	
 	IEnumerator _VipIconBlink( ) 
 	{
+		int iSerial					= ++m_iVipIconBlinkSerial;
 		m_pSprite_Icon_VIP_Blink.gameObject.SetActive( true );
 		m_bVipIconBlink				= true;
 		m_bBlink					= true;
 		
 		AnimationController pController = new AnimationController( );
-		while( m_bVipIconBlink )
+		while( m_bVipIconBlink && iSerial == m_iVipIconBlinkSerial )
 		{
 			StartCoroutine( RUtil._Animation_Alpha( pController, m_pSprite_Icon_VIP_Blink, 1f, 0f, 1f, E_ANIMATION_STYLE.SIN ) );
-			while( !pController.m_bDoneAnimation_Alpha && m_bVipIconBlink ) 
+			while( !pController.m_bDoneAnimation_Alpha && m_bVipIconBlink && iSerial == m_iVipIconBlinkSerial ) 
 				yield return StartCoroutine( RUtil._WaitForSecound( 0.01f ) );
 		}
 		m_bBlink					= false;
 		pController.StopAll( );
 		
-		m_pSprite_Icon_VIP_Blink.gameObject.SetActive( false );
+		if( !m_bVipIconBlink )
+			m_pSprite_Icon_VIP_Blink.gameObject.SetActive( false );
 	}
 	
 	IEnumerator _VipIconBlink_OneDayLeft( )
 	{
+		int iSerial					= ++m_iVipIconBlinkSerial;
 		m_bVipIconBlinkOneDayLeft	= true;
 		m_bBlink					= true;
 		
 		AnimationController pController = new AnimationController( );
-		while( m_bVipIconBlinkOneDayLeft )
+		while( m_bVipIconBlinkOneDayLeft && iSerial == m_iVipIconBlinkSerial )
 		{
 			StartCoroutine( RUtil._Animation_Alpha( pController, m_pSprite_Icon_VIP, 1f, 0f, 1f, E_ANIMATION_STYLE.SIN ) );
-			while( !pController.m_bDoneAnimation_Alpha && m_bVipIconBlinkOneDayLeft )
+			while( !pController.m_bDoneAnimation_Alpha && m_bVipIconBlinkOneDayLeft && iSerial == m_iVipIconBlinkSerial )
 				yield return StartCoroutine( RUtil._WaitForSecound( 0.01f ) );
 		}
 		m_pSprite_Icon_VIP.alpha	= 1f;
@@ -884,8 +889,9 @@ public class Lobby_VIP_Info : OnClick_Parent
 			if( pLeftTime.Days == 0 )		iNowState	= 1;
 			
 			m_bRefresher					= true;
+			int iSerial						= ++m_iRefresherSerial;
 			bool bLoop						= true;
-			while( bLoop && m_bRefresher )
+			while( bLoop && m_bRefresher && iSerial == m_iRefresherSerial )
 			{
 				yield return StartCoroutine( RUtil._WaitForSecound( 0.5f ) );
 				pLeftTime					= pRunningTime - RUtil.GetTimeNow( );
