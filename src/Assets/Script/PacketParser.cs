@@ -428,7 +428,8 @@ public partial class PacketParser : MonoBehaviour
 
         m_bServerResult = false;
 
-        if (!string.IsNullOrEmpty(www.error))
+        Dictionary<string, object> DicParsed = string.IsNullOrEmpty(www.error) ? Json.Deserialize(www.text) as Dictionary<string, object> : null;
+        if (DicParsed == null)
         {
             if(DevelopInfo.IsPacketLogShow())
             {
@@ -438,7 +439,7 @@ public partial class PacketParser : MonoBehaviour
         }
         else
         {
-            m_DicResult = Json.Deserialize(www.text) as Dictionary<string, object>;
+            m_DicResult = DicParsed;
 
             if (m_DicResult.ContainsKey("syserr"))
             {
@@ -3838,7 +3839,7 @@ public partial class PacketParser : MonoBehaviour
         {
             Dictionary<string, object> DicResult = Json.Deserialize(www.text) as Dictionary<string, object>;
 
-            if (!DicResult.ContainsKey("syserr_str") && DicResult.ContainsKey(tPacket.strResultPacket))
+            if (DicResult != null && !DicResult.ContainsKey("syserr_str") && DicResult.ContainsKey(tPacket.strResultPacket))
             {
                 Dictionary<string, object> DicFirstData = DicResult[tPacket.strResultPacket] as Dictionary<string, object>;
                 if (DicFirstData.ContainsKey("cmderr"))
