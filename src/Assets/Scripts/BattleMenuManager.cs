@@ -334,7 +334,7 @@ public class BattleMenuManager : MonoBehaviour {
 			}
 		}
 		
-		return m_mapLeagueReward[0];
+		return m_mapTimeAttackReward[iType-1][0];
 	}
 	
 	// 인덱스로 해당 리그 보상 데이터 가져오기.
