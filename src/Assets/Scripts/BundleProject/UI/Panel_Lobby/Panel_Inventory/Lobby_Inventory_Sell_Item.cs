@@ -56,6 +56,7 @@ public class Lobby_Inventory_Sell_Item : MonoBehaviour
 
     public void SwitchLabelInit()
     {
+        StopCoroutine("_Switch_Info");
         m_bSwitchLabel = false;
         m_bSwitchLabelProceed = false;
     }
@@ -88,6 +89,7 @@ public class Lobby_Inventory_Sell_Item : MonoBehaviour
     public void SetRobot(_TInventoryRobot tInvenRobot, bool bShowLevel = true)
     {
         Initialize();
+        SwitchLabelInit();
         m_pLabel_Plus.text = string.Empty;
         m_pLabel_Plus.alpha = 1.0f;
         for (int i = 0; i < 3; i++)
@@ -164,7 +166,7 @@ public class Lobby_Inventory_Sell_Item : MonoBehaviour
             return;
         }
 
-        StartCoroutine( _Switch_Info( m_listIconInfo ) );
+        StartCoroutine( "_Switch_Info", m_listIconInfo );
     }
 
     private IEnumerator _Switch_Info( List<_TRobotIconInfo> listIconInfo  )
