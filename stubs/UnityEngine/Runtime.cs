@@ -66,6 +66,7 @@ namespace UnityEngine
 			return Host.StartCoroutine(this, e, methodName, null);
 		}
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.m_strMethod == methodName); }
+		public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -110,6 +110,10 @@ namespace Game.Tests
 			Assert.Equal(new[] { "robo_icon_0001", "robo_icon_0016", "robo_icon_0013", "robo_icon_0005" }, Enumerable.Range(0, 4).Select(game.Icon));
 			Assert.Equal(InfoMyChar.GetRobotData(InfoMyChar.ConvertSlotIndexToSort(1)).GetLevelAtk(true).ToString(), game.Label(Units.Cells + "1/Base/Text"));
 			Assert.Equal(EInventory_Sort.By_Atk, (EInventory_Sort)RUtil.GetInventorySort());
+			// a sort picked while the options still slide in closes them all the same
+			game.Play("click " + Units.Base + "PanelMainBackGround/Title(Clone)/Title/_TitleRight");
+			game.Play("click " + Units.Base + "Panel_Inventory/SortMenu/Sprite_Btn_04");
+			Assert.True(game.WaitFor(() => !game.Find(Units.Base + "Panel_Inventory/SortMenu").activeSelf, 5));
 			Assert.Empty(Host.Exceptions);
 		}
 

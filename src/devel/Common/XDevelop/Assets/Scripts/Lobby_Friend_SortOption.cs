@@ -154,6 +154,7 @@ public class Lobby_Friend_SortOption : OnClick_Parent
 
             InfoMyChar.SortFriendList();
 
+            StopAllCoroutines();
             StartCoroutine(ClosePopup());
 
             ELobbyType eLobbyType = UI_LobbyManager.GetNowLobbyType();

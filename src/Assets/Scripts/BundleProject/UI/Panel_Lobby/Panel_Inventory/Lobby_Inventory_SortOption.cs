@@ -148,6 +148,7 @@ public class Lobby_Inventory_SortOption : OnClick_Parent
 
             InfoMyChar.SortInventory();
             m_pLobbyManager.RefreshBox();
+            StopAllCoroutines();
             StartCoroutine(ClosePopup());
 
         }
