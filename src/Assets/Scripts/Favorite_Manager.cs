@@ -266,6 +266,7 @@ public class Favorite_Manager : MonoBehaviour
         Initialize();
 
         // 저장 슬롯 인덱스랑 변경되었으면
+        List<KeyValuePair<int, long>> listMoved = new List<KeyValuePair<int, long>>();
         foreach (_TInventoryRobot kRobot in InfoMyChar.Info_MonsterList.Values)
         {
             // 서버 인덱스로 체크
@@ -276,12 +277,17 @@ public class Favorite_Manager : MonoBehaviour
                     if (kInventory.Key != kRobot.m_iSlotIndex)
                     {
                         m_mapInventoryFavorite.Remove(kInventory.Key);
-                        m_mapInventoryFavorite.Add(kRobot.m_iSlotIndex, kRobot.m_lServerIndex);
+                        listMoved.Add(new KeyValuePair<int, long>(kRobot.m_iSlotIndex, kRobot.m_lServerIndex));
                     }
 
                     break;
                 }
             }
+        }
+
+        foreach (KeyValuePair<int, long> kMoved in listMoved)
+        {
+            m_mapInventoryFavorite[kMoved.Key] = kMoved.Value;
         }
 
         foreach (KeyValuePair<int, long> kvp in m_mapInventoryFavorite)
