@@ -82,6 +82,11 @@ namespace Game.Tests
 			Assert.Equal("Idiot", s);
 			pFilter.CheckMessageString("you Idiot, stupid", out s);
 			Assert.Equal("you ***, ***", s);
+			// every time a word stands
+			pFilter.CheckNicknameString("AdminADMIN", out s);
+			Assert.Equal("******", s);
+			pFilter.CheckMessageString("idiot idiot", out s);
+			Assert.Equal("*** ***", s);
 		}
 	}
 }

@@ -114,11 +114,16 @@ public class FilterManager
                     if(strDataLower.Contains(lData[i]))
                     {
                         iIndex = strDataLower.IndexOf(lData[i]);
-                        strDataLower = strDataLower.Remove(iIndex, lData[i].Length);
-                        strDataLower = strDataLower.Insert(iIndex, "***");
+                        while (iIndex >= 0)
+                        {
+                            strDataLower = strDataLower.Remove(iIndex, lData[i].Length);
+                            strDataLower = strDataLower.Insert(iIndex, "***");
 
-                        strData = strData.Remove(iIndex, lData[i].Length);
-                        strData = strData.Insert(iIndex, "***");
+                            strData = strData.Remove(iIndex, lData[i].Length);
+                            strData = strData.Insert(iIndex, "***");
+
+                            iIndex = strDataLower.IndexOf(lData[i], iIndex + 3);
+                        }
                     }
                 }
             }
@@ -149,11 +154,16 @@ public class FilterManager
                     if (strDataLower.Contains(lData[i]))
                     {
                         iIndex = strDataLower.IndexOf(lData[i]);
-                        strDataLower = strDataLower.Remove(iIndex, lData[i].Length);
-                        strDataLower = strDataLower.Insert(iIndex, "***");
+                        while (iIndex >= 0)
+                        {
+                            strDataLower = strDataLower.Remove(iIndex, lData[i].Length);
+                            strDataLower = strDataLower.Insert(iIndex, "***");
 
-                        strData = strData.Remove(iIndex, lData[i].Length);
-                        strData = strData.Insert(iIndex, "***");
+                            strData = strData.Remove(iIndex, lData[i].Length);
+                            strData = strData.Insert(iIndex, "***");
+
+                            iIndex = strDataLower.IndexOf(lData[i], iIndex + 3);
+                        }
                     }
                 }
             }
