@@ -186,6 +186,7 @@ public class Panel_SelectColony : MonoBehaviour
         fTargetAlpha = fAlpha;
         yield return StartCoroutine(RUtil._WaitForSecound(0.5f));
         pPanel.alpha = fTargetAlpha;
-        gameObject.SetActive(false);
+        if (fTargetAlpha == 0)
+            gameObject.SetActive(false);
     }
 }
