@@ -43,7 +43,7 @@ public class InGame_Bullet_Bazuka : InGame_Bullet
         while (fRangeRate < 1f)
         {
             yield return new WaitForEndOfFrame();
-            fRangeRate = (Time.time - fTimeStart) / fEndTime;
+            fRangeRate = Mathf.Max(0.5f, (Time.time - fTimeStart) / fEndTime);
             transform.localPosition = vPosBase + (vPosDistance * fRangeRate);
             CreateSmoke();
         }
