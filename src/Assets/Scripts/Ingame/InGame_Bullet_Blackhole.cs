@@ -78,7 +78,7 @@ public class InGame_Bullet_Blackhole : InGame_Bullet
                 yield return StartCoroutine(RUtil._WaitForSecound(0.02f));
                 transform.localPosition += vPosDistance;
             }
-            transform.localPosition = this.vPosDistance;
+            transform.localPosition = m_vTargetPos;
 
             float fDt = 0;
             float fEt = 0.5f;
