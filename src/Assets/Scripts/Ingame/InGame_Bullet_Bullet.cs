@@ -60,7 +60,7 @@ public class InGame_Bullet_Bullet : InGame_Bullet
             while (fRangeRate < 1)
             {
                 yield return new WaitForEndOfFrame();
-                fRangeRate = (Time.time - fTimeStart) / fEndTime;
+                fRangeRate = Mathf.Max(0.5f, (Time.time - fTimeStart) / fEndTime);
                 transform.localPosition = vPosBase + (vPosDistance * fRangeRate);
             }
             transform.localPosition = m_vTargetPos;
