@@ -782,6 +782,7 @@ public class Ingame_Party : MonoBehaviour
 		{
 			tBuffFriend.Clear();
 			m_tSetItemOption[0].CalcOption(m_pUIParty);
+			m_tSetItemOption[1].CalcOption(m_pUIParty);
 		}	
 
 		float fHP = 0;
@@ -1311,7 +1312,7 @@ public class Ingame_Party : MonoBehaviour
 			switch(tComboBuff.m_iAtkType)
 			{
 			case 3:
-				return (int)(m_pUIParty[0].GetBasePower() * tComboBuff.m_fRate);
+				return (int)(m_pUIParty[iPartyNum].GetBasePower() * tComboBuff.m_fRate);
 			}
 		}
 
@@ -1705,7 +1706,6 @@ public class Ingame_Party : MonoBehaviour
 
 		int iLife = 1;
 		GameManager.Instance.m_pSaveManager.GetHP(out iLife);
-		SetNowHP(iLife);
 
 		int iOrder = 0;
 		GameManager.Instance.m_pSaveManager.GetOrderInfo(out iOrder);
@@ -1723,5 +1723,6 @@ public class Ingame_Party : MonoBehaviour
 
 		RefreshLeaderBuff();
 		RefreshLeaderStatus();
+		SetNowHP(iLife);
 	}
 }
