@@ -93,6 +93,27 @@ namespace Game.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
+		// A list longer than its four rows scrolls to its last friend and back to its first: a row takes the data of its place.
+		[Fact]
+		public void FriendListScrollsToItsLastFriendAndBack()
+		{
+			GameServer.Account[] others = Enumerable.Range(0, 6).Select(i => Lobby.Other(Server, "Pal" + i)).ToArray();
+			Game game = Lobby.Enter(Server, "Alice", me => { foreach (GameServer.Account a in others) Lobby.Friends(me, a); });
+			Lobby.Menu(game, "5Friend", 0, ELobbyType.eLobbyType_Friend_List);
+			Func<string[]> Shown = () => Enumerable.Range(1, 4).Select(n => game.Label(Lobby.SubList + "Lobby_List_ItemFriend(Clone)[" + n + "]/Base/Label_ID")).OrderBy(x => x).ToArray();
+			Func<int, string> Friend = i => { _TFriendList t; InfoMyChar.GetFriendData(i, out t); return t.m_strFriendName; };
+			foreach (int iDirection in new[] { 1, -1 })
+			{
+				game.Play("mouse 360 640");
+				game.Play("send " + Lobby.Base + "Lobby_List_v2(Clone) OnPress 0");
+				for (int y = 1; y <= 20; y++) { game.Play("mouse 360 " + (640 + iDirection * 50 * y)); game.Wait(0.05f); }
+				game.Play("send " + Lobby.Base + "Lobby_List_v2(Clone) OnRelease 0");
+				game.Wait(2);
+				Assert.Equal(Enumerable.Range(iDirection > 0 ? 2 : 0, 4).Select(Friend).OrderBy(x => x), Shown());
+			}
+			Assert.Empty(Host.Exceptions);
+		}
+
 		// The search box of "Add Friend": a 10-digit ID, then its OK.
 		static void Search(Game game, long lUid)
 		{

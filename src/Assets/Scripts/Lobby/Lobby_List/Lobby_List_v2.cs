@@ -587,7 +587,7 @@ public class Lobby_List_v2 : MonoBehaviour {
         int iSkip = 0;
         for (int i = 0; i < InfoMyChar.GetFriendCount(); i++) {
             Lobby_List_DataFriend pData = new Lobby_List_DataFriend();
-            pData.m_iIndex = (i + 1 - iSkip);
+            pData.m_iIndex = m_pMap_Data.Count;
 
             pData.m_pGameObject_ListItem = pObj;
             _TFriendList tFriendData;
