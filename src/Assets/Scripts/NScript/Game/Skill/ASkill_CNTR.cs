@@ -69,7 +69,19 @@ public class ASkill_CNTR : ASkill_Base
 
                 if (iCount == 0)
                 {
+                    Ingame_ScreenManager.m_bWaitForShot = false;
+                    m_pScreenManager.m_pMyUnit[m_pOwner.m_iIndex].SetBulletPower(300, true);
+                    m_pScreenManager.m_pMyUnit[m_pOwner.m_iIndex].SetMainBullet(0);
+                    m_pScreenManager.m_bShowMyUnit = false;
+                    m_pBubbleManager.BubbleResetCheck();
+                    m_pScreenManager.m_bPlayShotScene = false;
+                    m_pScreenManager.ResetBullet();
+                    m_pHUDManager.ResetAttackerDamage();
                     m_bDoBuff = false;
+                    if (InfoMyChar.m_bIsTutorialDungeon && InfoMyChar.m_iTutorialStage == 5)
+                    {
+                        InfoMyChar.m_bIsWaitSkill = false;
+                    }
                     yield break;
                 }
 
