@@ -363,6 +363,7 @@ public class Ingame_BubbleManager : OnClick_Parent {
 				if (iProb < pCondition.m_iConditionValue[0]) {
 					iProb = UnityEngine.Random.Range(pCondition.m_iConditionValue[1], pCondition.m_iConditionValue[2] + 1);
 					m_pBubbles[i].SetDisturbCore(eBubble, iProb);
+					m_pBubbles[i].Reset(EBubble.eBubble_Disturb);
 					eBubble		= EBubble.eBubble_Disturb;
 					isDisturb	= true;
 				}
