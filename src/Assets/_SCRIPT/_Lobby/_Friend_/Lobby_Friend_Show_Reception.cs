@@ -140,7 +140,7 @@ public class Lobby_Friend_Show_Reception : OnClick_Parent {
 		m_pLabel_TimeSpan.text = StringManager.GetGameString(511003, -1) +
 			string.Format(
 			StringManager.GetGameString(511004, -1),
-			RUtil.GetTimeNow().Subtract(m_tMail.m_TimeAdd).Minutes);
+			(int)RUtil.GetTimeNow().Subtract(m_tMail.m_TimeAdd).TotalMinutes);
 	
 	
     	GameManager.Instance.m_pABManager.SetRobotIcon(m_tMail.m_pFriend.m_tRobot.m_iRobotIndex, m_pRobo_Sprite);
