@@ -61,8 +61,13 @@ public class Lobby_Friend_Show_Robo : OnClick_Parent {
         if( bPressed && !m_bIsPress )
 		{
 			m_bIsPress = true;
+			m_bShowRobo = false;
 
 			StartCoroutine( OnPressCheck() );
+		}
+		else if( !bPressed )
+		{
+			m_bIsPress = false;
 		}
     }
  	
