@@ -230,6 +230,7 @@ public class Lobby_List_ItemFriend : Lobby_List_ItemBase
 		
 		m_pFavorit.gameObject.SetActive(	pCastedData.m_tFriendData.m_bIsFavorite	);
 
+		m_pSprite_Tier.gameObject.SetActive(false);
 		if( pCastedData.m_tFriendData.m_iLeagueTier != 0 )
 		{
 			m_pSprite_Tier.gameObject.SetActive(true);
