@@ -346,6 +346,7 @@ public class MessageBox_Scroll : OnClick_Parent {
 		bool bBreak = false;
 		
 		while(fDt < fEt && !bBreak && !m_bIsPressed){
+			vTempPos = m_pLabel_Context.transform.localPosition;
 			float fPer = QuinticEaseOut(fDt, fEt, 0.0f, 1.0f);	// 이동해야할 총 길이에서 비율에 값을 얻는 도구
 			vTempPos.y = vTemp.y - (fDist * fPer);	// 텍스트의 최종 움직임
 			
