@@ -428,7 +428,7 @@ public class Lobby_Inventory_PowerUp_Log : OnClick_Parent {
         m_bIsPlayCharAniOut = false;
         m_bIsLogAni = false;
         m_bIsLogAniout = false;
-        m_bIsClicked = true;
+        m_bIsClicked = false;
         m_bIsWaitClick = false;
         m_bCanSkip = false;
         m_iEarnExp = 0;
@@ -578,7 +578,7 @@ public class Lobby_Inventory_PowerUp_Log : OnClick_Parent {
                 {
                     SetTarget(m_tInvenRobot);
                     m_bIsRobotLevelUp = true;
-                    StartCoroutine(RobotLevelUp());
+                    StartCoroutine("RobotLevelUp");
 
                 }
 
@@ -742,7 +742,7 @@ public class Lobby_Inventory_PowerUp_Log : OnClick_Parent {
     {
         m_bIsPlayLetterAni = true;
 
-        StartCoroutine(LetterAnimation());
+        StartCoroutine("LetterAnimation");
 
         while (true == m_bIsPlayLetterAni)
         {
@@ -780,7 +780,7 @@ public class Lobby_Inventory_PowerUp_Log : OnClick_Parent {
 
         if (true == m_bIsPlayLetterAni)
         {
-            StartCoroutine(LogAnimation());
+            StartCoroutine("LogAnimation");
         }
 
         m_bIsPlayCharAniOut = true;
@@ -912,7 +912,7 @@ public class Lobby_Inventory_PowerUp_Log : OnClick_Parent {
 
         if (m_bIsPlayLetterAni)
         {
-            StartCoroutine(LogAnimationOut());
+            StartCoroutine("LogAnimationOut");
         }
     }
 
