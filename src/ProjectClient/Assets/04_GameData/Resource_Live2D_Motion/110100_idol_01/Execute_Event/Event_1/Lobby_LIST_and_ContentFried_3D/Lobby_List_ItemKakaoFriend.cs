@@ -503,11 +503,18 @@ public class Lobby_List_ItemKakaoFriend : Lobby_List_ItemBase
 	private IEnumerator _GetKakaoPortrat()
 	{
 		WWW www = new WWW( m_strProfileURL );
+		string strHashedID = m_strHashedID;
 		m_bDownloadProfile = true;
 
-		while ( www.isDone == false && m_bDownloadProfile == true )
+		while ( www.isDone == false && m_bDownloadProfile == true && strHashedID == m_strHashedID )
 		{
 			yield return new WaitForEndOfFrame();
+		}
+
+		if ( strHashedID != m_strHashedID )
+		{
+			www.Dispose();
+			yield break;
 		}
 
 		// 기본 이미지일 때.
