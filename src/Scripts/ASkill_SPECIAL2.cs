@@ -16,15 +16,15 @@ public class ASkill_SPECIAL2 : ASkill_Base
 		UnityEngine.Debug.Log(Info.GetIntToBubble(this.m_pOwner.m_tSkill.m_iSubIndex1));
 		if (!this.m_pOwner.GetIsShip())
 		{
-			int num = (int)((float)this.m_pOwner.m_tSkill.m_iSubIndex2 / 100f * (1f - (float)this.m_pHUDManager.m_pParty.GetNowHP() / (float)this.m_pHUDManager.m_pParty.m_iMaxHP)) + (int)(this.m_pOwner.m_tSkill.m_iSubIndex2 / 100f);
-			base.StartCoroutine(this.SceneSkill_Shot(this.m_pOwner.m_iIndex, Info.GetIntToBubble(this.m_iBulletColor), this.m_pOwner.m_iAttackBase * num));
+			float num = (float)this.m_pOwner.m_tSkill.m_iSubIndex2 / 100f * (1f - (float)this.m_pHUDManager.m_pParty.GetNowHP() / (float)this.m_pHUDManager.m_pParty.m_iMaxHP) + (float)this.m_pOwner.m_tSkill.m_iSubIndex2 / 100f;
+			base.StartCoroutine(this.SceneSkill_Shot(this.m_pOwner.m_iIndex, Info.GetIntToBubble(this.m_iBulletColor), (int)((float)this.m_pOwner.m_iAttackBase * num)));
 		}
 		else
 		{
 			_TBattleShip_Unlock battleShipSkillGroup = Info.GetBattleShipSkillGroup(InfoMyChar.Info_Ship);
 			_TSkill skill = Info.GetSkillManager().GetSkill(battleShipSkillGroup.m_iShipSkill[ASkill_BattleShip.m_iSelectSkill]);
-			int num2 = (int)((float)skill.m_iSubIndex2 / 100f * (1f - (float)this.m_pHUDManager.m_pParty.GetNowHP() / (float)this.m_pHUDManager.m_pParty.m_iMaxHP)) + (int)((float)skill.m_iSubIndex2 / 100f);
-			this.m_pScreenManager.m_pMyUnit[9].SetBulletPower(this.m_pOwner.m_iAttackBase * num2, true);
+			float num2 = (float)skill.m_iSubIndex2 / 100f * (1f - (float)this.m_pHUDManager.m_pParty.GetNowHP() / (float)this.m_pHUDManager.m_pParty.m_iMaxHP) + (float)skill.m_iSubIndex2 / 100f;
+			this.m_pScreenManager.m_pMyUnit[9].SetBulletPower((int)((float)this.m_pOwner.m_iAttackBase * num2), true);
 			base.StartCoroutine(this.SceneBattleShipShot(EBubble.eBubble_None, 0));
 		}
 	}
