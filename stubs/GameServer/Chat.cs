@@ -63,22 +63,19 @@ namespace GameServer
             {
                 NetworkStream s = pClient.GetStream();
                 byte[] buf = new byte[2048];
-                int n = 0, at = 0;
-                // Chat_Manager sets its 1024-byte receive buffer on the connect's SocketAsyncEventArgs: .NET sends that buffer
-                // on connect (Mono does not), so a chunk of 1024 bytes can come before the join (which is shorter): skip it.
-                while (n < 14 || (n >= 1024 && n < 1024 + 14))
+                int n = 0;
+                while (n < 14)
                 {
                     int r = s.Read(buf, n, buf.Length - n);
                     if (r <= 0) { pClient.Close(); return; }
                     n += r;
-                    if (n < 14 || (n >= 1024 && n < 1024 + 14)) continue;
+                    if (n < 14) continue;
                     Thread.Sleep(20);
                     while (s.DataAvailable && n < buf.Length) n += s.Read(buf, n, buf.Length - n);
                 }
-                if (n >= 1024) at = 1024;
-                c.Uid = (long)Big(buf, at + 4, 8);
-                c.Channel = (int)Big(buf, at + 12, 2);
-                c.Nick = Encoding.UTF8.GetString(buf, at + 14, n - at - 14);
+                c.Uid = (long)Big(buf, 4, 8);
+                c.Channel = (int)Big(buf, 12, 2);
+                c.Nick = Encoding.UTF8.GetString(buf, 14, n - 14);
                 lock (m_listConn) m_listConn.Add(c);
                 while (s.Read(buf, 0, buf.Length) > 0) { }
             }

@@ -179,7 +179,7 @@ public class Chat_Manager : MonoBehaviour
 			socketEventArg.Completed += new EventHandler<SocketAsyncEventArgs> (ConnectComplete);
 						
 			// 설정된 사이즈만큼 버퍼를 생성 한다
-			socketEventArg.SetBuffer (m_byteReciveData, 0, m_byteReciveData.Length);
+			socketEventArg.SetBuffer (m_byteReciveData, 0, 0);
 						
 			// 소캣 생성 함
 			Socket newclient = new Socket (AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -189,12 +189,13 @@ public class Chat_Manager : MonoBehaviour
 						
 			// 세팅된 이벤트로 접속시도
 			newclient.ConnectAsync (socketEventArg);
-		} catch (SocketException e) {
+		} catch (System.Exception e) {
 			if (DevelopInfo.m_bSocketLogShow) {
 				Debug.Log (">>>>>>>>>>>>> Socket connect error! : " + e.ToString ());
 			}
 			
 			m_pSocket = null;
+			m_bIsTryReConnect = false;
 		}
 	}
 
