@@ -231,7 +231,7 @@ public class StringManager : MonoBehaviour
 		
 		string strTitle = GetGameStringTitle( iStringIndex );
 		
-		return strResult.Substring( strTitle.Length );
+		return strResult.IndexOf( '\n' ) < 0 ? strResult : strResult.Substring( strTitle.Length );
 	}
 	
 	public static int GetSubStringCount( int iContextIndex, out int iSubContextIndex )
