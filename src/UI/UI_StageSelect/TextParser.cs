@@ -2,6 +2,7 @@ using UnityEngine;
 using System.IO;
 using System;
 using System.Text;
+using System.Globalization;
 
 
 
@@ -57,11 +58,10 @@ public class TextParser : MonoBehaviour
 
 		StringBuilder pBuilder = new StringBuilder();
 
-		char ch = System.Convert.ToChar( m_strReader.Read() );
+		char ch;
 		
 		while( m_strReader.Peek() != -1 )
 		{
-			pBuilder.Append( ch );
 			ch = System.Convert.ToChar( m_strReader.Read() );
 			
 			if( ch == '\\' )
@@ -69,6 +69,7 @@ public class TextParser : MonoBehaviour
 				if( m_strReader.Peek() == -1 )
 				{
 					pBuilder.Append( '\\' );
+					break;
 				}
 				else{
 					ch = System.Convert.ToChar( m_strReader.Read() );
@@ -87,7 +88,7 @@ public class TextParser : MonoBehaviour
 						}
 						else if( ch == '\r' )
 						{
-							ch = System.Convert.ToChar( m_strReader.Read() );
+							m_strReader.Read();
 							break;
 						}
 					}
@@ -101,10 +102,12 @@ public class TextParser : MonoBehaviour
 				}
 				else if( ch == '\r' )
 				{
-					ch = System.Convert.ToChar( m_strReader.Read() );
+					m_strReader.Read();
 					break;
 				}
 			}
+
+			pBuilder.Append( ch );
 		}
 	
 		return pBuilder.ToString();		
@@ -146,7 +149,7 @@ public class TextParser : MonoBehaviour
 		
 		string strRead = ReadBlockString();
 
-		if( float.TryParse( strRead, out fResult ) )
+		if( float.TryParse( strRead, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fResult ) )
 		{
 			return fResult;
 		}
