@@ -25,11 +25,27 @@ public class AnimationNumber : MonoBehaviour {
     private int m_iAddNum = 1;
 
 	private bool m_bMakeComma = true;
+    private bool m_bResume = false;
 
 	// Use this for initialization
 	void Start () {
         m_pLabel = GetComponent<UILabel>();
 	}
+
+    void OnEnable()
+    {
+        if (m_bResume)
+        {
+            m_bResume = false;
+            StartCoroutine(AnimateNumber());
+        }
+    }
+
+    void OnDisable()
+    {
+        m_bResume = m_bAnimate;
+        m_bAnimate = false;
+    }
 
 	public void SetMakeComma(bool bMakeComma)
 	{
@@ -153,36 +169,6 @@ public class AnimationNumber : MonoBehaviour {
 
         string strFormat = "{0:#,0}";
         
-		if(m_bMakeComma == false)
-		{
-			if (m_bMinus == true)
-			{
-				strFormat = "-{0}";
-			}
-			else if (m_bShowPlus == true)
-			{
-				strFormat = "+{0}";
-			}
-			else
-			{
-				strFormat = "{0}";
-			}
-		}
-		else
-		{
-			if (m_bMinus == true)
-			{
-				strFormat = "-{0:#,0}";
-			}
-			else if (m_bShowPlus == true)
-			{
-				strFormat = "+{0:#,0}";
-			}
-			else
-			{
-				strFormat = "{0:#,0}";
-			}
-		}
 
 
 
@@ -192,6 +178,10 @@ public class AnimationNumber : MonoBehaviour {
             yield return StartCoroutine(RUtil._WaitForSecound(0.01f));
         }
 
+        if(m_pLabel == null)
+        {
+            m_pLabel = GetComponent<UILabel>();
+        }
         if(m_pLabel != null)
         {
             while (m_iNowData != m_iNumber)
@@ -205,6 +195,37 @@ public class AnimationNumber : MonoBehaviour {
                 {
                     m_iNowData = m_iNumber;
                 }
+
+				if(m_bMakeComma == false)
+				{
+					if (m_bMinus == true)
+					{
+						strFormat = "-{0}";
+					}
+					else if (m_bShowPlus == true)
+					{
+						strFormat = "+{0}";
+					}
+					else
+					{
+						strFormat = "{0}";
+					}
+				}
+				else
+				{
+					if (m_bMinus == true)
+					{
+						strFormat = "-{0:#,0}";
+					}
+					else if (m_bShowPlus == true)
+					{
+						strFormat = "+{0:#,0}";
+					}
+					else
+					{
+						strFormat = "{0:#,0}";
+					}
+				}
 
                 m_pLabel.text = string.Format(strFormat, m_iNowData);
             }
