@@ -200,7 +200,7 @@ public class Lobby_Image_Notice : OnClick_Parent
 
                 tTemp.m_strLink = m_pXmlReader.ReadElementContentAsString();
 
-                if (!tTemp.m_strLink.Contains("http://"))
+                if (!tTemp.m_strLink.Contains("http://") && !tTemp.m_strLink.Contains("https://"))
                 {
                     tTemp.m_strLink = "http://" + tTemp.m_strLink;
                 }
