@@ -88,6 +88,7 @@ public class Lobby_Inventory_Over : OnClick_Parent
 
     public void OpenWnd(int iOption)
     {
+        m_bIsOpen = true;
         gameObject.SetActive(true);
         
         SetData(iOption);
@@ -97,6 +98,7 @@ public class Lobby_Inventory_Over : OnClick_Parent
 
     public void CloseWnd()
     {
+        m_bIsOpen = false;
         StartCoroutine(_OpenWnd(0.0f, 720.0f));
     }
 
@@ -143,7 +145,7 @@ public class Lobby_Inventory_Over : OnClick_Parent
         vTemp.x = fMoveTo;
         transformTarget.localPosition = vTemp;
 
-        if (transform.localPosition.x == 720.0f)
+        if (!m_bIsOpen && transform.localPosition.x == 720.0f)
         {
             gameObject.SetActive(false);
         }
