@@ -498,6 +498,7 @@ public class Lobby_Chatting : OnClick_Parent
 
         while (fDt < fEt && bBreak == false && m_bIsPressed == false)
         {
+            vTempPos = m_pLabel_Context.transform.localPosition;
             float fPer = RUtil.QuinticEaseOut(fDt, fEt, 0.0f, 1.0f);
             vTempPos.y = vLockedPos.y - (fDist * fPer);
 

@@ -480,6 +480,7 @@ public class SelectServer : OnClick_Parent
         bool bBreak = false;
         while ( fDt < fEt && false == bBreak && false == m_bIsPressed )
         {
+            vTempPos = m_Transform_Base_Contents.localPosition;
             float fPer = QuinticEaseOut( fDt, fEt, 0.0f, 1.0f );
 
             vTempPos.y = vTemp.y - ( fDist * fPer );
