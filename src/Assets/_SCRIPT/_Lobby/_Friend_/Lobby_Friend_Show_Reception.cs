@@ -226,6 +226,10 @@ public class Lobby_Friend_Show_Reception : OnClick_Parent {
 
 			StartCoroutine( OnPressCheck() );
 		}
+		else if( !bPressed )
+		{
+			m_bIsPress = false;
+		}
     }	
 	
     IEnumerator OnPressCheck()
