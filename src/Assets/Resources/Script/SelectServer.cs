@@ -179,9 +179,9 @@ public class SelectServer : OnClick_Parent
             tServerItem.SetData(pParser);
             while (!pParser.EOF)
             {
-                if ( true == m_listServerList.Contains( tServerItem ))
+                if ( true == m_listServerList.Exists( item => item.m_iIndex == tServerItem.m_iIndex ))
                 {
-                    m_listServerList.Remove( tServerItem );
+                    m_listServerList.RemoveAll( item => item.m_iIndex == tServerItem.m_iIndex );
                 }
 
                 m_listServerList.Add(tServerItem);
@@ -480,6 +480,7 @@ public class SelectServer : OnClick_Parent
         bool bBreak = false;
         while ( fDt < fEt && false == bBreak && false == m_bIsPressed )
         {
+            vTempPos = m_Transform_Base_Contents.localPosition;
             float fPer = QuinticEaseOut( fDt, fEt, 0.0f, 1.0f );
 
             vTempPos.y = vTemp.y - ( fDist * fPer );
