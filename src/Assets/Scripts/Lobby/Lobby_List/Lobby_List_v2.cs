@@ -584,7 +584,6 @@ public class Lobby_List_v2 : MonoBehaviour {
             AddData(pData);
         }
 
-        int iSkip = 0;
         for (int i = 0; i < InfoMyChar.GetFriendCount(); i++) {
             Lobby_List_DataFriend pData = new Lobby_List_DataFriend();
             pData.m_iIndex = m_pMap_Data.Count;
@@ -595,12 +594,10 @@ public class Lobby_List_v2 : MonoBehaviour {
             if (bFriendPointShow && tFriendData.m_bIsFriend) {
                 System.TimeSpan pTime = RUtil.GetTimeNow().Subtract(tFriendData.m_TimePlay);
                 if (pTime.TotalHours > 12) {
-                    iSkip++;
                     continue;
                 }
                 pTime = tFriendData.m_TimeUsed.Subtract(tFriendData.m_TimePlay);
                 if (pTime.TotalHours > 0) {
-                    iSkip++;
                     continue;
                 }
             }
