@@ -15,7 +15,7 @@ namespace GameServer
 {
     public class Chat
     {
-        public class Conn { public TcpClient Client; public long Uid; public int Channel; public string Nick = ""; public DateTime LastSend; }
+        public class Conn { public TcpClient Client; public long Uid; public int Channel; public string Nick = ""; }
 
         TcpListener m_pListener;
         readonly List<Conn> m_listConn = new List<Conn>();
@@ -86,14 +86,10 @@ namespace GameServer
 
         void Send(BlockingCollection<Tuple<Conn, byte[]>> queue)
         {
-            // messages to one connection 50 ms apart (the client parses each read as one message); others do not wait for it
             foreach (var t in queue.GetConsumingEnumerable())
             {
-                TimeSpan wait = t.Item1.LastSend.AddMilliseconds(50) - DateTime.UtcNow;
-                if (wait > TimeSpan.Zero) Thread.Sleep(wait);
                 try { t.Item1.Client.GetStream().Write(t.Item2, 0, t.Item2.Length); }
                 catch (Exception) { }
-                t.Item1.LastSend = DateTime.UtcNow;
             }
         }
 

@@ -71,6 +71,21 @@ namespace Game.Tests
 				Assert.Equal("Bob : Hi Alice", Line(pBob));
 				Assert.True(Until(game, () => game.Label(Window + "Panel_Text/MessageBase/Label_Context").EndsWith("\nBob : Hi Alice")));
 
+				// two lines and a capsule ticker in one read, then the last line over two reads: each is shown once, whole
+				byte[] nick = Encoding.UTF8.GetBytes("Bob");
+				Func<string, byte[]> Say = m => new byte[] { 1, 0, (byte)(9 + m.Length), 0, 0, 0, 1, 3 }.Concat(nick).Concat(new[] { (byte)m.Length }).Concat(Encoding.UTF8.GetBytes(m)).ToArray();
+				byte[] ticker = new byte[] { 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1, 3 }.Concat(nick).Concat(new byte[] { 0, 1 }).ToArray();   // uid, 0 s, one entry: nick, robot 1
+				byte[] b = Say("One").Concat(ticker).Concat(Say("Two")).Concat(Say("Three")).ToArray();
+				NetworkStream s = Server.Chat.Connections.Single(c => c.Uid == lMe).Client.GetStream();
+				s.Write(b, 0, b.Length - 4);
+				game.Wait(0.5f);
+				s.Write(b, b.Length - 4, 4);
+				string strTicker = "System : " + string.Format(StringManager.GetGameString(534), "Bob", Info.GetRobotManager().GetRobot(1).m_iRare, Info.GetRobotManager().GetRobot(1).GetRobotName());
+				Assert.True(Until(game, () => game.Label(Window + "Panel_Text/MessageBase/Label_Context").Contains("\nBob : Three") && game.Label(Window + "Panel_Text/MessageBase/Label_Context").Contains(strTicker)));
+				var lines = game.Label(Window + "Panel_Text/MessageBase/Label_Context").Split('\n').SkipWhile(l => l != "Bob : Hi Alice").Skip(1).ToList();
+				Assert.Equal(new[] { "Bob : One", "Bob : Two", "Bob : Three" }, lines.Where(l => l != strTicker));
+				Assert.Single(lines, strTicker);
+
 				// channel 7: the server moves the socket; lines in channel 10 no longer reach it
 				game.Play("click " + Window + "Panel_Back/ChangeChannelBase/Sprite_InputChannel");
 				game.Play("type 7");

@@ -92,6 +92,7 @@ public class Chat_Manager : MonoBehaviour
 	public bool m_bIsInit = false;
 	
 	byte[] m_byteReciveData = new byte[1024];
+	int m_iReciveLength = 0;	// 버퍼에 받아 둔 바이트 수
 	
 	bool m_bIsNewContext = false;
 	bool m_bIsNewChannel = false;
@@ -224,6 +225,7 @@ public class Chat_Manager : MonoBehaviour
 		m_pSocket = sender as Socket;
 		
 		if (m_pSocket.Connected) {
+			m_iReciveLength = 0;
 			m_pSocket.BeginReceive (m_byteReciveData, 0, m_byteReciveData.Length, SocketFlags.None, ReceiveComplete, null);
 			
 			m_bIsConnected = true;
@@ -269,97 +271,106 @@ public class Chat_Manager : MonoBehaviour
 			if (iRecv == 0) {
 				Shutdown ();
 			} else {
-				m_tChatPacket = new _TChatPacket (m_byteReciveData);
+				m_iReciveLength += iRecv;
 				
-				GetHeader (ref m_tChatPacket);
+				// 다 받은 메시지마다 하나씩 읽음
+				int iPacketLength;
+				while ((iPacketLength = GetPacketLength ()) > 0) {
+					m_tChatPacket = new _TChatPacket (m_byteReciveData);
 				
-				// channel change
-				if (m_tChatPacket.m_Header1 == 99) {
-					if (DevelopInfo.m_bSocketLogShow) {
-						Debug.Log(" ************ Move channel to : " + m_tChatPacket.m_Header2);
-					}
-					
-					m_sChannel = m_tChatPacket.m_Header2;
-	
-					m_bIsNewChannel = true;
-				} 
-				else if (m_tChatPacket.m_Header1 == 2) {
-					// gacha
-					
-					// uid
-					long iUid = 0;
-					
-					// iDataCount
-					uint iDataCount = 0;
-					
-					// strNick list length
-					ushort sLength = 0;
-					
-					GetData (ref m_tChatPacket, ref iUid);
-					GetData (ref m_tChatPacket, ref iDataCount);
-					GetData (ref m_tChatPacket, ref sLength);
-					
-					String[] strNickList = new String[sLength];
-					int[] iRobotIndexList = new int[sLength];
-					
-					for (int i = 0; i < strNickList.Length; i++) {
-						// nick length
-						byte bNickLength = 0;
-						
-						// nick 
-						string strNick = string.Empty;
-						
-						// robot index
-						ushort sRobotIndex = 0;
-						
-						
-						GetData (ref m_tChatPacket, ref bNickLength);
-						GetData (ref m_tChatPacket, ref strNick, bNickLength);
-						GetData (ref m_tChatPacket, ref sRobotIndex);
-						
+					GetHeader (ref m_tChatPacket);
+				
+					// channel change
+					if (m_tChatPacket.m_Header1 == 99) {
 						if (DevelopInfo.m_bSocketLogShow) {
-							Debug.Log ( string.Format( "{0}, {1}, {2}", strNick, sRobotIndex, iDataCount));
+							Debug.Log(" ************ Move channel to : " + m_tChatPacket.m_Header2);
 						}
+					
+						m_sChannel = m_tChatPacket.m_Header2;
+	
+						m_bIsNewChannel = true;
+					} 
+					else if (m_tChatPacket.m_Header1 == 2) {
+						// gacha
+					
+						// uid
+						long iUid = 0;
+					
+						// iDataCount
+						uint iDataCount = 0;
+					
+						// strNick list length
+						ushort sLength = 0;
+					
+						GetData (ref m_tChatPacket, ref iUid);
+						GetData (ref m_tChatPacket, ref iDataCount);
+						GetData (ref m_tChatPacket, ref sLength);
+					
+						String[] strNickList = new String[sLength];
+						int[] iRobotIndexList = new int[sLength];
+					
+						for (int i = 0; i < strNickList.Length; i++) {
+							// nick length
+							byte bNickLength = 0;
 						
-						strNickList [i] = strNick;
-						iRobotIndexList [i] = sRobotIndex;
-					}
+							// nick 
+							string strNick = string.Empty;
+						
+							// robot index
+							ushort sRobotIndex = 0;
+						
+						
+							GetData (ref m_tChatPacket, ref bNickLength);
+							GetData (ref m_tChatPacket, ref strNick, bNickLength);
+							GetData (ref m_tChatPacket, ref sRobotIndex);
+						
+							if (DevelopInfo.m_bSocketLogShow) {
+								Debug.Log ( string.Format( "{0}, {1}, {2}", strNick, sRobotIndex, iDataCount));
+							}
+						
+							strNickList [i] = strNick;
+							iRobotIndexList [i] = sRobotIndex;
+						}
 					
-					AutoGachaText (strNickList, iRobotIndexList, (int)iDataCount);
-				} else {
+						AutoGachaText (strNickList, iRobotIndexList, (int)iDataCount);
+					} else {
 					
-					ushort iDataLength = m_tChatPacket.m_Header2;
+						ushort iDataLength = m_tChatPacket.m_Header2;
 					
-					byte[] bLength = new byte[2];
+						byte[] bLength = new byte[2];
 								
-					_TChatData tData = new _TChatData ();
+						_TChatData tData = new _TChatData ();
 
-					tData.m_iType = m_tChatPacket.m_Header1;
+						tData.m_iType = m_tChatPacket.m_Header1;
 					
-					GetData (ref m_tChatPacket, ref tData.m_iUID);
+						GetData (ref m_tChatPacket, ref tData.m_iUID);
 					
-					GetData (ref m_tChatPacket, ref bLength [0]);
-					GetData (ref m_tChatPacket, ref tData.m_strNick, bLength [0]);
+						GetData (ref m_tChatPacket, ref bLength [0]);
+						GetData (ref m_tChatPacket, ref tData.m_strNick, bLength [0]);
 					
-					GetData (ref m_tChatPacket, ref bLength [1]);
-					GetData (ref m_tChatPacket, ref tData.m_strMessage, bLength [1]);
+						GetData (ref m_tChatPacket, ref bLength [1]);
+						GetData (ref m_tChatPacket, ref tData.m_strMessage, bLength [1]);
 					
-					if (DevelopInfo.m_bSocketLogShow) {
-						Debug.Log ( string.Format("> > > > > > > > > > > recive type : {0}", tData.m_iType));
-						Debug.Log ( string.Format("> > > > > > > > > > > recive data length : {0}", iDataLength));
-						Debug.Log ( string.Format("> > > > > > > > > > > recive uid : {0}", tData.m_iUID));
+						if (DevelopInfo.m_bSocketLogShow) {
+							Debug.Log ( string.Format("> > > > > > > > > > > recive type : {0}", tData.m_iType));
+							Debug.Log ( string.Format("> > > > > > > > > > > recive data length : {0}", iDataLength));
+							Debug.Log ( string.Format("> > > > > > > > > > > recive uid : {0}", tData.m_iUID));
  
-						Debug.Log ( string.Format("> > > > > > > > > > > recive nickname length : {0}", bLength [0]));
-						Debug.Log ( string.Format("> > > > > > > > > > > recive nickname : {0}", tData.m_strNick));
+							Debug.Log ( string.Format("> > > > > > > > > > > recive nickname length : {0}", bLength [0]));
+							Debug.Log ( string.Format("> > > > > > > > > > > recive nickname : {0}", tData.m_strNick));
 						
-						Debug.Log ( string.Format("> > > > > > > > > > > recive message length : {0}", bLength [1]));
-						Debug.Log ( string.Format("> > > > > > > > > > > recive message : {0}", tData.m_strMessage));
-					}
+							Debug.Log ( string.Format("> > > > > > > > > > > recive message length : {0}", bLength [1]));
+							Debug.Log ( string.Format("> > > > > > > > > > > recive message : {0}", tData.m_strMessage));
+						}
 
-					AddListText (tData.m_strNick, tData.m_strMessage, tData.m_iType);
+						AddListText (tData.m_strNick, tData.m_strMessage, tData.m_iType);
+					}
+					
+					m_iReciveLength -= iPacketLength;
+					Array.Copy (m_byteReciveData, iPacketLength, m_byteReciveData, 0, m_iReciveLength);
 				}
 				
-				m_pSocket.BeginReceive (m_byteReciveData, 0, m_byteReciveData.Length, SocketFlags.None, ReceiveComplete, null);
+				m_pSocket.BeginReceive (m_byteReciveData, m_iReciveLength, m_byteReciveData.Length - m_iReciveLength, SocketFlags.None, ReceiveComplete, null);
 			}
 		} catch (System.Exception e) {
 						
@@ -508,6 +519,34 @@ public class Chat_Manager : MonoBehaviour
 		return m_bIsStartConnect;
 	}
 
+	// 버퍼 앞의 메시지를 다 받았으면 그 길이, 아니면 0
+	int GetPacketLength ()
+	{
+		if (m_iReciveLength < 3)
+			return 0;
+		
+		// 채팅은 헤더2 가 데이터 길이
+		int iLength = 3 + (m_byteReciveData [1] << 8 | m_byteReciveData [2]);
+		
+		if (m_byteReciveData [0] == 99) {
+			iLength = 3;
+		} else if (m_byteReciveData [0] == 2) {
+			// 뽑기 : uid 8, 시간 4, 개수 2, 개수만큼 (닉네임 길이 1, 닉네임, 로봇 인덱스 2)
+			iLength = 3 + 8 + 4 + 2;
+			if (m_iReciveLength < iLength)
+				return 0;
+			
+			int iCount = m_byteReciveData [15] << 8 | m_byteReciveData [16];
+			for (int i = 0; i < iCount; i++) {
+				if (m_iReciveLength <= iLength)
+					return 0;
+				iLength += 1 + m_byteReciveData [iLength] + 2;
+			}
+		}
+		
+		return (m_iReciveLength < iLength) ? 0 : iLength;
+	}
+	
 	void GetHeader (ref _TChatPacket tChatPacket)
 	{
 		GetData (ref tChatPacket, ref tChatPacket.m_Header1);
