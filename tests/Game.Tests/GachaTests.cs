@@ -85,9 +85,12 @@ namespace Game.Tests
 			Assert.Equal("robo_" + Account.Robots.Values.Last().Index.ToString("0000"), Drawn(game));
 			ShowAndClose(game);
 
+			int iSent = m_Fixture.Server.Requests.Count;
 			game.Play("click " + Box + "OK2");
 			game.Play("click " + Box + "NoticeGacha/Sprite_Btn_OK");
+			game.Play("click " + Box + "NoticeGacha/Sprite_Btn_OK");   // a second tap while the box slides away starts nothing
 			game.Wait(2);
+			Assert.Single(m_Fixture.Server.Requests.Skip(iSent), r => r.StartsWith("/consume_gem/gacha/"));
 			Assert.EndsWith("&gacha_type=2&gacha_num=10", Units.LastRequest(m_Fixture.Server, "consume_gem/gacha"));
 			Assert.Equal(5, Account.Gem);
 			Assert.Equal(13, Account.Robots.Count);   // the starter, one, then eleven

@@ -406,12 +406,14 @@ public class Lobby_NoticeGacha : OnClick_Parent
 				case 1:
 					m_pLobbyManager.SetLobbyButtonActive(false);
 					m_pLobbyManager.m_pLobby_GachaMessageBox_v2.startNormalGacha2();
+					m_iType = 0;
 					StartCoroutine("CloseMessageBox",false);
 
 					break;
 				case 2: //레어가챠 뽑을 지 확인
 					m_pLobbyManager.SetLobbyButtonActive(false);
 					m_pLobbyManager.m_pLobby_GachaMessageBox_v2.startRareGacha2();
+					m_iType = 0;
 					StartCoroutine("CloseMessageBox",false);
 					
 					break;
