@@ -173,6 +173,9 @@ namespace Game.Tests
 			game.Play("click " + strRow + "Btn_Accept");
 			game.WaitShown(strShow + "Label_Context");
 			Assert.Equal("Accept this friend request?", game.Label(strShow + "Label_Context"));
+			game.Wait(1);
+			Assert.Equal("Lobby_02", game.Find(strShow + "Sprite_Attribute").GetComponent<UISprite>().atlas.name);
+			Assert.Equal(Info.GetRobotManager().GetSpriteRobot(bob.Robots.Values.First().Index).m_strIconAtlas, game.Find(strShow + "Robo_Sprite").GetComponent<UISprite>().atlas.name);
 			game.Play("click " + strShow + "Btn_OK");
 			game.Wait(2);
 			Assert.Contains(bob.Uid, Server.Account(long.Parse(InfoMyChar.Info_UID)).Friends.Keys);

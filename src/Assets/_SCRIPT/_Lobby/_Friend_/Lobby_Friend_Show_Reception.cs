@@ -79,7 +79,7 @@ public class Lobby_Friend_Show_Reception : OnClick_Parent {
 		
 		m_pRobo_Sprite 						= transform.Find( "Robo_Sprite" ).GetComponent< UISprite >();
 		m_pSpriteBackground 				= transform.Find( "BackGround" ).GetComponent< UISprite >();
-		m_pSpriteAttribute 					= transform.Find( "Robo_Sprite" ).GetComponent< UISprite >();
+		m_pSpriteAttribute 					= transform.Find( "Sprite_Attribute" ).GetComponent< UISprite >();
 
 		
 		m_pLabel_Title = transform.Find( "Label_Title" ).GetComponent< UILabel >();
