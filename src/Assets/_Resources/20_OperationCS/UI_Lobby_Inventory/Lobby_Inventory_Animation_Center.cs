@@ -265,6 +265,6 @@ public class Lobby_Inventory_Animation_Center : MonoBehaviour
 		
 		yield return StartCoroutine( RUtil._WaitForSecound( 1.0f ) );
 			   		
-        gameObject.SetActive( false );				
+        if ( m_bAnimation == false ) gameObject.SetActive( false );				// 그사이 시작된 애니메이션은 끄지 않음
 	}
 }
