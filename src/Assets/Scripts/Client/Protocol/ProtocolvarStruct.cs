@@ -671,7 +671,11 @@ public struct _TFriendList
 	}
 
 	public void Set(int iFriendIndex, string strFriendName, string strID, int iLevel, double dTime, double dUsedTS, _TInventoryRobot tInvenRobot, int iLeagueTier = 0, bool bIsFavorite = false ) {
+		m_lFriendIndex			= iFriendIndex;
 		m_strFriendName			= strFriendName;
+		m_strHashedID			= strID;
+		RUtil.GetDateTime( (long)dTime, out m_TimePlay );
+		RUtil.GetDateTime( (long)dUsedTS, out m_TimeUsed );
 		m_bIsFavorite			= bIsFavorite;
 		m_iLevel				= iLevel;
 		m_iLeagueTier			= iLeagueTier;
