@@ -188,8 +188,9 @@ public class Chat_Manager : MonoBehaviour
 			newclient.SetSocketOption (SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 10000);
 			newclient.SetSocketOption (SocketOptionLevel.Socket, SocketOptionName.SendTimeout, 10000);
 						
-			// 세팅된 이벤트로 접속시도
-			newclient.ConnectAsync (socketEventArg);
+			// 세팅된 이벤트로 접속시도 (바로 끝나면 이벤트가 오지 않음)
+			if (!newclient.ConnectAsync (socketEventArg))
+				ConnectComplete (newclient, socketEventArg);
 		} catch (System.Exception e) {
 			if (DevelopInfo.m_bSocketLogShow) {
 				Debug.Log (">>>>>>>>>>>>> Socket connect error! : " + e.ToString ());
@@ -506,10 +507,10 @@ public class Chat_Manager : MonoBehaviour
 	
 	public void StartChatting ()
 	{
-		Initialize ();
-		
-		// 10번으로 고정
+		// 10번으로 고정 (접속이 바로 끝나면 Initialize 안에서 채널에 들어감)
 		m_sChannel = 10;
+		
+		Initialize ();
 		
 		m_bIsStartConnect = true;
 	}
