@@ -526,19 +526,24 @@ public class Chat_Manager : MonoBehaviour
 		if (m_iReciveLength < 3)
 			return 0;
 		
-		// 채팅은 헤더2 가 데이터 길이
-		int iLength = 3 + (m_byteReciveData [1] << 8 | m_byteReciveData [2]);
+		_TChatPacket tPacket = new _TChatPacket (m_byteReciveData);
+		GetHeader (ref tPacket);
 		
-		if (m_byteReciveData [0] == 99) {
+		// 채팅은 헤더2 가 데이터 길이
+		int iLength = 3 + tPacket.m_Header2;
+		
+		if (tPacket.m_Header1 == 99) {
 			iLength = 3;
-		} else if (m_byteReciveData [0] == 2) {
+		} else if (tPacket.m_Header1 == 2) {
 			// 뽑기 : uid 8, 시간 4, 개수 2, 개수만큼 (닉네임 길이 1, 닉네임, 로봇 인덱스 2)
 			iLength = 3 + 8 + 4 + 2;
 			if (m_iReciveLength < iLength)
 				return 0;
 			
-			int iCount = m_byteReciveData [15] << 8 | m_byteReciveData [16];
-			for (int i = 0; i < iCount; i++) {
+			ushort sCount = 0;
+			tPacket.m_iItor = 3 + 8 + 4;
+			GetData (ref tPacket, ref sCount);
+			for (int i = 0; i < sCount; i++) {
 				if (m_iReciveLength <= iLength)
 					return 0;
 				iLength += 1 + m_byteReciveData [iLength] + 2;
